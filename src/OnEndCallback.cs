@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Called when an action ends.
+/// </summary>
+public delegate void OnEndCallback();

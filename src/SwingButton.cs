@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SwingButton : MonoBehaviour
+{
+	public void SwingClicked ()
+	{
+	}
+}
