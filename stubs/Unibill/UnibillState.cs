@@ -1,0 +1,5 @@
+// Stand-in for Unibill's UnibillState: how the biller came up.
+public enum UnibillState
+{
+	SUCCESS,
+}
