@@ -1,0 +1,12 @@
+public enum BaseballPositions
+{
+	P = Global.POSITION.PITCHER,
+	C = Global.POSITION.CATCHER,
+	_1B = Global.POSITION.BASE_1,
+	_2B = Global.POSITION.BASE_2,
+	TW = Global.POSITION.BASE_3,
+	SS = Global.POSITION.SHORT_STOP,
+	LF = Global.POSITION.LEFT_FIELD,
+	CF = Global.POSITION.CENTER_FIELD,
+	RW = Global.POSITION.RIGHT_FIELD,
+}

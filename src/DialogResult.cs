@@ -1,0 +1,5 @@
+public static class DialogResult
+{
+	public const int None = 0;
+	public const int No = 2;
+}
