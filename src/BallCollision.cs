@@ -1,4 +1,5 @@
 using UnityEngine;
+using Quadarel;
 
 public class BallCollision : MonoBehaviour
 {	

@@ -170,7 +170,8 @@ public class Baseball
     public enum LOAD_TYPE
     {
         FOUL,
-        AUTOMATIC_DOUBLE
+        AUTOMATIC_DOUBLE,
+        RUNNING
     };
 
     public enum ANNOUNCEMENT : int

@@ -1372,7 +1372,7 @@ public class BaseballPlayer : Player
 					// and the ball is within safeCheckDistance of the base.
 					if(slid && (Singleton<BaseballGame>.Instance.GetThrowToFirst() != 0f) && (distance < safeCheckDistance))
 					{
-						Singleton<Events>.Instance.TriggerEvent(Events.EVENT.SAFE);
+						Singleton<Events>.Instance.TriggerEvent(EVENT.SAFE);
 					}
 				}
 				else if( !slid && GetID() != Global.POSITION.BATTER)
@@ -1430,7 +1430,7 @@ public class BaseballPlayer : Player
 					
 					if(slid && (Singleton<BaseballGame>.Instance.GetThrowToFirst() != 0f) && (distance < safeCheckDistance))
 					{
-						Singleton<Events>.Instance.TriggerEvent(Events.EVENT.SAFE);
+						Singleton<Events>.Instance.TriggerEvent(EVENT.SAFE);
 					}
 				}
 				else if( !slid && GetID() != Global.POSITION.BATTER)
@@ -1622,7 +1622,7 @@ public class BaseballPlayer : Player
 					
 					if(slid && (Singleton<BaseballGame>.Instance.GetThrowToSecond() != 0f) && (distance < safeCheckDistance))
 					{
-						Singleton<Events>.Instance.TriggerEvent(Events.EVENT.SAFE);
+						Singleton<Events>.Instance.TriggerEvent(EVENT.SAFE);
 					}
 				}
 				else if( !slid)
@@ -1679,7 +1679,7 @@ public class BaseballPlayer : Player
 					
 					if(slid && (Singleton<BaseballGame>.Instance.GetThrowToSecond() != 0f) && (distance < safeCheckDistance))
 					{
-						Singleton<Events>.Instance.TriggerEvent(Events.EVENT.SAFE);
+						Singleton<Events>.Instance.TriggerEvent(EVENT.SAFE);
 					}
 				}
 				else if( !slid)
@@ -1742,7 +1742,7 @@ public class BaseballPlayer : Player
 					
 					if(slid && (Singleton<BaseballGame>.Instance.GetThrowToThird() != 0f) && (distance < safeCheckDistance))
 					{
-						Singleton<Events>.Instance.TriggerEvent(Events.EVENT.SAFE);
+						Singleton<Events>.Instance.TriggerEvent(EVENT.SAFE);
 					}
 				}
 				else if( !slid)
@@ -1797,7 +1797,7 @@ public class BaseballPlayer : Player
 					
 					if(slid && (Singleton<BaseballGame>.Instance.GetThrowToThird() != 0f) && (distance < safeCheckDistance))
 					{
-						Singleton<Events>.Instance.TriggerEvent(Events.EVENT.SAFE);
+						Singleton<Events>.Instance.TriggerEvent(EVENT.SAFE);
 					}
 				}
 				else if( !slid)
@@ -4743,7 +4743,7 @@ public class BaseballPlayer : Player
 			bp.SetLookAtTarget("throw to 1 2", Global.POSITION.BALL);
 		}
 		
-		Singleton<Events>.Instance.TriggerEvent(Events.EVENT.THROW_FIRST);
+		Singleton<Events>.Instance.TriggerEvent(EVENT.THROW_FIRST);
 	}
 	
 	void	ThrowToSecond(float throwMultiplier = 1f)
@@ -4758,7 +4758,7 @@ public class BaseballPlayer : Player
 			bp.InboundBall = true;
 		}
 		
-		Singleton<Events>.Instance.TriggerEvent(Events.EVENT.THROW_SECOND);
+		Singleton<Events>.Instance.TriggerEvent(EVENT.THROW_SECOND);
 	}
 	
 	void	ThrowToThird(float throwMultiplier = 1f)
@@ -4774,7 +4774,7 @@ public class BaseballPlayer : Player
 			bp.InboundBall = true;
 		}
 		
-		Singleton<Events>.Instance.TriggerEvent(Events.EVENT.THROW_THIRD);
+		Singleton<Events>.Instance.TriggerEvent(EVENT.THROW_THIRD);
 	}
 	
 	public void	ThrowToFourth(float throwMultiplier = 1f)
@@ -4790,7 +4790,7 @@ public class BaseballPlayer : Player
 			bp.InboundBall = true;
 		}
 		
-		Singleton<Events>.Instance.TriggerEvent(Events.EVENT.THROW_HOME);
+		Singleton<Events>.Instance.TriggerEvent(EVENT.THROW_HOME);
 	}
 	
 	public void	ThrowToPitcher(float throwMultiplier = 1f)

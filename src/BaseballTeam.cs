@@ -140,7 +140,7 @@ public class BaseballTeam : STeam
             player.SetPosition(Global.POSITION.DUGOUT);
             player.DefensiveID = (Global.POSITION) pos[k];
             // Add a glove, they're removed when selecting the batter
-            GameObject g = (k.Throws == ThrowsEnum.left)
+            GameObject g = (k.Throws == Handed.Left)
               ? GameObject.Find("Glove_Left_Low")
               : GameObject.Find("Glove_Right_Low")
               ;

@@ -9,7 +9,7 @@ public class BasketballOutOfBounds : MonoBehaviour
 			return;
 		}
 		
-		if(col.name == "Ball_Default" && !Singleton<BasketballGame>.Instance.OutOfBounds && Singleton<BasketballGame>.Instance.SetPiece == SetPieceType.NONE)
+		if(col.name == "Ball_Default" && !Singleton<BasketballGame>.Instance.OutOfBounds && Singleton<BasketballGame>.Instance.SetPiece == SET_PIECE.NONE)
 		{
 		Singleton<BasketballGame>.Instance.TriggerOutOfBounds(ref col);
 	}

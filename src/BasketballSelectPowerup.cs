@@ -130,7 +130,7 @@ public class BasketballSelectPowerup : MonoBehaviour
     void Update()
     {
         BasketballPowerUp powerUpClass = Singleton<BasketballGame>.Instance.GetCurrentPowerUpClass();
-        if (powerUpClass != null && (powerUpClass.id != BASK_POWERUPS.NULL))
+        if (powerUpClass != null && (powerUpClass.id != BASK_POWERUPS.NONE))
         {
             UpdateUITimers();
         }

@@ -159,37 +159,37 @@ public class ChooseField : BaseScreen
 
 	private void OnHoverOver()
 	{
-		GameObject background = gameObject.FindChild(UIEventTrigger.current.gameObject, "Background");
+		GameObject background = UIEventTrigger.current.gameObject.FindChild("Background");
 		TweenColor.Begin(background, 0.5f, Global.GetColorSet(2).Hover);
 
-		GameObject texture = gameObject.FindChild(UIEventTrigger.current.gameObject, "Texture");
+		GameObject texture = UIEventTrigger.current.gameObject.FindChild("Texture");
 		TweenColor.Begin(texture, 0.5f, Global.GetColorSet(4).Hover);
 	}
 
 	private void OnHoverOut()
 	{
-		GameObject background = gameObject.FindChild(UIEventTrigger.current.gameObject, "Background");
+		GameObject background = UIEventTrigger.current.gameObject.FindChild("Background");
 		TweenColor.Begin(background, 0.5f, Global.GetColorSet(2).Normal);
 
-		GameObject texture = gameObject.FindChild(UIEventTrigger.current.gameObject, "Texture");
+		GameObject texture = UIEventTrigger.current.gameObject.FindChild("Texture");
 		TweenColor.Begin(texture, 0.5f, Global.GetColorSet(4).Normal);
 	}
 
 	private void OnPress()
 	{
-		GameObject background = gameObject.FindChild(UIEventTrigger.current.gameObject, "Background");
+		GameObject background = UIEventTrigger.current.gameObject.FindChild("Background");
 		TweenColor.Begin(background, 0.5f, Global.GetColorSet(2).Pressed);
 
-		GameObject texture = gameObject.FindChild(UIEventTrigger.current.gameObject, "Texture");
+		GameObject texture = UIEventTrigger.current.gameObject.FindChild("Texture");
 		TweenColor.Begin(texture, 0.5f, Global.GetColorSet(4).Pressed);
 	}
 	
 	private void OnRelease()
 	{
-		GameObject background = gameObject.FindChild(UIEventTrigger.current.gameObject, "Background");
+		GameObject background = UIEventTrigger.current.gameObject.FindChild("Background");
 		TweenColor.Begin(background, 0.5f, Global.GetColorSet(2).Normal);
 
-		GameObject texture = gameObject.FindChild(UIEventTrigger.current.gameObject, "Texture");
+		GameObject texture = UIEventTrigger.current.gameObject.FindChild("Texture");
 		TweenColor.Begin(texture, 0.5f, Global.GetColorSet(4).Normal);
 	}
 }

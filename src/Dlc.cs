@@ -544,6 +544,7 @@ static class Dlc
             Log("Found cached bundle " + pack.Id);
             pack.Bundle = AssetBundle.CreateFromFile(localPath);
             AssetLoader.LoadIndex(pack);
+            loadedPacks.Add(pack);
         } 
         else
         {

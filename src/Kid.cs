@@ -297,7 +297,7 @@ public class Kid
         this.ID = empty;
         // Bats is only read for MLB. Otherwise, or for any value other than "Left"/"Right", it
         // keeps the enum default.
-        if (Global.GameType == GameType.MLB)
+        if (Global.GameType == GameType.Baseball)
         {
             JSONObject field = jSONObject.GetField("Bats");
             if (field != null)

@@ -22,7 +22,7 @@ public class Store : BaseScreen
         }
 
         Object prefab = Resources.Load("Menus/Store Item");
-        List<DlcItem> items = Dlc.GetItemsMatchingFilter(new Dictionary<string, string>());
+        List<DlcItem> items = Dlc.GetItemsMatchingFilter(null);
         foreach (DlcItem item in items)
         {
             // Only items in the current Category are listed. Required and hidden items are always

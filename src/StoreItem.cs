@@ -255,7 +255,7 @@ public class StoreItem : MonoBehaviour
 				{
 					if (!FPHelper.IsOwned(_item.Id + number))
 					{
-						yield return ui.StartCoroutine(FPHelper.AddOwnedItem(_item.Id + number));
+						yield return ui.StartCoroutine(FPHelper.AddOwnedItem(_item.Id + number, null));
 
 						if (!FPHelper.AddedItem)
 						{

@@ -346,7 +346,7 @@ public class TeamRoster : BaseScreen
 		var rosterKids = new List<RosterKid>(grid.GetComponentsInChildren<RosterKid>());
 		for(int i = rosterKids.Count - 1; i >= 0; --i)
 		{
-			if(rosterKids[i].Taken != Taken.None || rosterKids[i].Locked == true)
+			if(rosterKids[i].Taken != Taken.Available || rosterKids[i].Locked == true)
 			{
 				rosterKids.RemoveAt(i);
 			}
@@ -372,7 +372,7 @@ public class TeamRoster : BaseScreen
 		var rosterKids = new List<RosterKid>(grid.GetComponentsInChildren<RosterKid>());
 		for(int i = rosterKids.Count - 1; i >= 0; --i)
 		{
-			if(rosterKids[i].Taken != Taken.None)
+			if(rosterKids[i].Taken != Taken.Available)
 			{
 				rosterKids.RemoveAt(i);
 			}
