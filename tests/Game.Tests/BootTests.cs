@@ -1,0 +1,30 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class BootTests : GameTest
+{
+	[Fact]
+	public void BootsOfflineFromThePackageThenFromTheCache()
+	{
+		Boot(GameType.Baseball);
+
+		Assert.Equal("Baseball", Host.LoadedLevel);
+		Assert.Contains(Host.Logs, l => l.StartsWith("ERROR: ") && l.Contains("dlc.gamecontent.example"));
+		Assert.Contains("^^^^ Loading offline index from package", Host.Logs);
+		Assert.True(File.Exists(Path.Combine(dataPath, "ActionTrack_v1.unity3d")));
+		Assert.True(Global.kids.Count >= 9);
+		Assert.Equal(3, Global.teams.Count);
+		Assert.True(Unibiller.Initialised);
+		Assert.Equal(0, Profile.instance.pros["mccutchen"]);
+		int kids = Global.kids.Count;
+
+		Restart();
+		Boot(GameType.Baseball);
+
+		Assert.Contains("Found cached bundle ActionTrack", Host.Logs);
+		Assert.Contains("Already loaded bundle ActionTrack", Host.Logs);
+		Assert.Equal("Baseball", Host.LoadedLevel);
+		Assert.Equal(kids, Global.kids.Count);
+	}
+}
