@@ -61,6 +61,7 @@ namespace UnityEngine
 			scenes.Clear();
 			levelIndices.Clear();
 			Logs.Clear();
+			Logged = null;
 			Exceptions.Clear();
 			LevelsLoaded.Clear();
 			Screenshots.Clear();

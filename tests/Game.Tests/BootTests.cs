@@ -27,4 +27,19 @@ public class BootTests : GameTest
 		Assert.Equal("Baseball", Host.LoadedLevel);
 		Assert.Equal(kids, Global.kids.Count);
 	}
+
+	[Fact]
+	public void BasketballShowsTheLegalPanelForTwoSecondsBeforeItsLevel()
+	{
+		BootScene(GameType.Basketball);
+		Host.RunUntil(() => BootHelper.loaded);
+		Host.Step();
+		int shownAt = Host.Frame;
+
+		Assert.True(GameObject.Find("/UI Root/Panel/Legal") != null);
+		Assert.Null(GameObject.Find("/UI Root/Panel/Initial"));
+		Host.RunUntil(() => Host.LoadedLevel != null);
+		Assert.Equal("Basketball", Host.LoadedLevel);
+		Assert.InRange(Host.Frame - shownAt, 59, 61);
+	}
 }

@@ -115,13 +115,19 @@ public abstract class GameTest : IDisposable
 	/// </summary>
 	protected Bootstrap Boot(GameType gameType)
 	{
+		var bootstrap = BootScene(gameType);
+		Assert.True(Host.RunUntil(() => Host.LoadedLevel != null, 600), "boot did not load a level");
+		return bootstrap;
+	}
+
+	protected static Bootstrap BootScene(GameType gameType)
+	{
 		Make("/UI Root/Panel/Initial");
 		Make("/UI Root/Panel/Legal").SetActive(false);
 		Make("/UI Root/Warning").SetActive(false);
 		var bootstrap = new GameObject("Bootstrap").AddComponent<Bootstrap>();
 		bootstrap.gameType = gameType;
 		bootstrap.progressBar = Make("/UI Root/Panel/Progress Bar").AddComponent<UIProgressBar>();
-		Assert.True(Host.RunUntil(() => Host.LoadedLevel != null, 600), "boot did not load a level");
 		return bootstrap;
 	}
 
