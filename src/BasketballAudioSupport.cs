@@ -320,7 +320,7 @@ public class BasketballAudioSupport : MonoBehaviour
 	{
 		if(player != null && player.kid.IsPro == false)
 		{
-			GlobalSingleton<AudioManager>.Instance.PlayVO("VO_Bask_CallForBall_" + player.kid.ID, true, volumePercent, 1f);
+			GlobalSingleton<AudioManager>.Instance.PlayVO("VO_Bask_CallForBall_" + player.kid.ID, true, 0, volumePercent);
 		}
 	}
 	

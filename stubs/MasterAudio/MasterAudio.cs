@@ -196,6 +196,7 @@ public class MasterAudio : MonoBehaviour
 		v.volume = volumePercentage;
 		v.delay = delaySoundTime > 0f ? delaySoundTime : 0f;
 		v.length = length;
+		v.startTime = Time.time;
 		v.sourceTrans = sourceTrans;
 		v.follows = follows;
 		v.position = position;
@@ -264,7 +265,7 @@ public class MasterAudio : MonoBehaviour
 			{
 				v.position = v.sourceTrans.position;
 			}
-			v.elapsed += deltaTime;
+			v.elapsed = Time.time - v.startTime;
 			if (v.fadeSpeed > 0f)
 			{
 				v.volume = Toward(v.volume, 0f, v.fadeSpeed * deltaTime);

@@ -14,6 +14,7 @@ public class SoundGroupVariation : MonoBehaviour
 	internal float delay;
 	internal float length;
 	internal float elapsed;
+	internal float startTime;
 	internal Transform sourceTrans;
 	internal bool follows;
 	internal Vector3 position;
