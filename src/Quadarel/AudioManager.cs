@@ -275,7 +275,7 @@ namespace Quadarel
 							// RestoreVolumes runs before SetVOFinished because it was subscribed
 							// first.
 							soundResult.ActingVariation.SoundFinished += new SoundGroupVariation.SoundFinishedEventHandler(RestoreVolumes);
-							soundResult.ActingVariation.SoundFinished += new SoundGroupVariation.SoundFinishedEventHandler(SetVOFinished);
+							if(!allowOverlap) soundResult.ActingVariation.SoundFinished += new SoundGroupVariation.SoundFinishedEventHandler(SetVOFinished);
 							// Ducking is skipped when SFX is already at or below the ducked level,
 							// or muted, so VO never raises the volume.
 							if(SFXVolumeDucked < SFXVolume && SFXVolume != 0)
@@ -372,7 +372,7 @@ namespace Quadarel
 					// Volumes are restored and the flag cleared before the callback runs, so the
 					// callback can start new VO straight away.
 					RestoreVolumes();
-					stitchedAudioPlaying = false;
+					stitchedAudioPlaying &= allowOverlap;
 					// The stored callback is always replaced, so a callback from an earlier
 					// sequence is never run again.
 					if (endVOCallback != null)

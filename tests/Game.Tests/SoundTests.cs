@@ -128,4 +128,103 @@ public class SoundTests : GameTest
 		Assert.True(Host.RunUntil(() => sources.Skip(3).Any(s => s.isPlaying), 300));
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void VolumesFollowTheProfileOnEveryLevelAndVoNeverRaisesThem()
+	{
+		Profile.instance.sfxVolume = 0.2f;
+		Profile.instance.musicVolume = 0f;
+		var audio = GlobalSingleton<AudioManager>.Instance;
+		Host.Step();
+		Assert.DoesNotContain(Host.Logs, l => l.Contains("bus"));
+		Host.RegisterScene("Baseball", () =>
+		{
+			MasterAudio.AddBus("SFX");
+			MasterAudio.SetGroupBus("VO_Pick_kid", "VO");
+		});
+		Application.LoadLevel("Baseball");
+		Host.Step(2);
+		Assert.Equal(0.2f, Sfx);
+		Assert.Equal(1f, MasterAudio.GrabBusByName("VO").volume);
+
+		Assert.True(audio.PlayVO("VO_Pick_kid").SoundPlayed);
+		Host.Step(5);
+		Assert.Equal(0.2f, Sfx);
+		Assert.Equal(0f, MasterAudio.PlaylistMasterVolume);
+		Host.Step(40);
+		Assert.Equal(0.2f, Sfx);
+		Assert.Equal(0f, MasterAudio.PlaylistMasterVolume);
+
+		audio.SFXVolume = 2f;
+		Assert.Equal(1f, Sfx);
+		audio.VOVolume = 0f;
+		Assert.Null(audio.PlayVO("VO_Pick_kid"));
+		Assert.Single(MasterAudio.played);
+	}
+
+	[Fact]
+	public void StitchedVoSkipsMissingLinesAndOverlappingLinesLeaveTheChannelHeld()
+	{
+		var audio = StartAudio();
+		var caller = new GameObject("Events").AddComponent<Events>();
+		caller.StartCoroutine(audio.PlayStitchedVO("A", "B", null, "D", endVOCallback: () => audio.PlayVO("E")));
+		caller.StartCoroutine(audio.PlayStitchedVO("Over1", "Over2", allowOverlap: true));
+		audio.PlayVO("Cheer", true);
+		Host.Step(75);
+		Assert.True(audio.StitchedAudioPlaying);
+		caller.StartCoroutine(audio.PlayStitchedVO("X", "Y"));
+		Assert.Null(audio.PlayVO("Z"));
+		Host.Step(30);
+		Assert.Equal(new[] { "A", "B", "D", "E" }, MasterAudio.played.Where(g => g.Length == 1));
+		Assert.True(audio.StitchedAudioPlaying);
+	}
+
+	[Fact]
+	public void AnnouncementsShowInTurnWithTheirColourAndHideAfterTheirTime()
+	{
+		Global.GameType = GameType.Basketball;
+		var shown = Make("/UI Root/Announcements");
+		var background = Make("/UI Root/Announcements/Container/Panel/Background").AddComponent<UISprite>();
+		foreach (var part in new[] { "Halftone 1", "Halftone 2", "Dark Fill 1", "Dark Fill 2" })
+		{
+			Make("/UI Root/Announcements/Container/Panel/Background/" + part).AddComponent<UISprite>();
+		}
+		var label = Make("/UI Root/Announcements/Container/Panel/Background/Label").AddComponent<UILabel>();
+		var announcements = new Announcements(shown);
+		Assert.False(shown.activeSelf);
+		System.Action<int> run = frames =>
+		{
+			for (int i = 0; i < frames; i++)
+			{
+				Host.Step();
+				announcements.UpdateAnnouncements();
+			}
+		};
+
+		announcements.ShowAnnouncement_Basketball(Basketball.ANNOUNCEMENT.FOUL_GOOD);
+		announcements.ShowAnnouncement_Basketball(Basketball.ANNOUNCEMENT.BACKCOURT_BAD);
+		run(1);
+		Assert.True(shown.activeSelf);
+		Assert.Equal("Foul!", label.text);
+		Assert.Equal(Basketball.Colors[1].Normal, background.color);
+		run(55);
+		Assert.True(shown.activeSelf);
+		run(6);
+		Assert.False(shown.activeSelf);
+		Assert.True(announcements.IsAnnouncementOnScreen);
+		run(16);
+		Assert.True(shown.activeSelf);
+		Assert.Equal("Backcourt Violation!", label.text);
+		Assert.Equal(Basketball.Colors[3].Normal, background.color);
+		Assert.Equal(0, announcements.GetAnnouncementCount);
+
+		Global.arcade = true;
+		announcements.Clear();
+		Assert.False(shown.activeSelf);
+		announcements.ShowAnnouncement_Basketball(Basketball.ANNOUNCEMENT.SHOTCLOCK_BAD);
+		run(1);
+		Assert.Equal("Shot Clock Violation!", label.text);
+		run(31);
+		Assert.False(shown.activeSelf);
+	}
 }
