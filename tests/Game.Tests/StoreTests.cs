@@ -1,0 +1,262 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using K4os.Compression.LZ4;
+using UnityEngine;
+using Xunit;
+
+public partial class StoreTests : GameTest
+{
+	const string ServerIndex = @"<Dlc><Packs>
+<Pack Id=""rookies"" Version=""2"" Path=""{PackId}"" Url=""{Platform}/{PackId}.unity3d.lz4""><Items><Item Id=""zed"" Filter=""Kids"" /><Item Id=""yuki"" Filter=""Kids"" /></Items></Pack>
+<Pack Id=""broken"" Path=""{PackId}"" Url=""{Platform}/{PackId}.unity3d.lz4"" />
+</Packs></Dlc>";
+
+	[Fact]
+	public void F2_DlcFromAServer()
+	{
+		Boot(GameType.Baseball);
+		using (var server = new PackServer())
+		{
+			server.files["/index.xml"] = Encoding.UTF8.GetBytes(ServerIndex);
+			server.files["/Android/rookies.unity3d.lz4"] = Pack("rookies/index.json.txt", "{\"Kids\":[\"zed\",\"yuki\"]}");
+			server.files["/Android/broken.unity3d.lz4"] = Zip("broken/index.json.txt", "{}");
+			server.Hold("/Android/rookies.unity3d.lz4");
+			Dlc.RemoteUrl = server.url;
+			var monitor = Make("/UI Root").AddComponent<UIRoot>();
+
+			Run(monitor, Dlc.LoadIndexFromServer(monitor));
+			Assert.Null(Dlc.GetPack("ActionTrack"));
+			var rookies = Dlc.GetPack("rookies");
+			Assert.Equal(rookies, Dlc.GetItemById("yuki").Pack);
+
+			monitor.StartCoroutine(Dlc.DownloadPack(rookies));
+			Assert.True(Dlc.downloading);
+			Assert.Equal(0f, Dlc.GetPercentLoaded());
+			server.Release();
+			Assert.True(Host.RunUntil(() => !Dlc.IsLoading, 30));
+			Assert.Equal(1f, Dlc.GetPercentLoaded());
+			Assert.True(File.Exists(Path.Combine(dataPath, "rookies_v2.unity3d")));
+			Assert.Contains(Global.kids, k => k.Name == "zed" && k.Pack == rookies);
+			Assert.Contains(Global.kids, k => k.Name == "yuki" && k.Pack == rookies);
+
+			Run(monitor, Dlc.DownloadPack(Dlc.GetPack("broken")));
+			Assert.Contains("Error saving pack broken to cache: Invalid signature in compressed asset bundle broken", Host.Logs);
+			Assert.Empty(Directory.GetFiles(dataPath, "broken*"));
+			Assert.Null(AssetLoader.GetAssetBundle("broken"));
+		}
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void F9_Store()
+	{
+		Host.RegisterScene("Baseball", BuildMenuScene);
+		Boot(GameType.Baseball);
+		Host.Step(2);
+		Click("/UI Root/Main Menu/Button Container/Store Button");
+
+		Click("/UI Root/Store/Coins");
+		Assert.True(categories.gameObject.activeSelf);
+		Assert.False(store.gameObject.activeSelf);
+
+		Click("/UI Root/Store/Powerups");
+		Assert.Equal(18, store.grid.transform.childCount);
+		Item("powerhit1").OnClicked();
+		Assert.Equal("You do not have enough coins.", Banner);
+		Back();
+
+		Fingerprint.PassNextParentGate();
+		Click("/UI Root/Store/Coins");
+		Assert.Equal(new[] { "coins500", "coins1500" }, Listed());
+		Buy("coins500");
+		Assert.Equal("Buy 500 Coins for $0.99?", lastDialog);
+		Host.Step(2);
+		Assert.Equal("Coin purchase failed.", Banner);
+		Assert.Equal(0, Profile.instance.coins);
+		Unibiller.PayNextPurchase();
+		Buy("coins1500");
+		Host.Step(2);
+		Assert.Equal("You got 1500 coins!", Banner);
+		Assert.Equal(1500, Profile.instance.coins);
+		Back();
+
+		Click("/UI Root/Store/Powerups");
+		Buy("powerhit1");
+		Assert.Equal("You got Metal Bat!", Banner);
+		Assert.Equal(1400, Profile.instance.coins);
+		Assert.Equal(3, Profile.instance.GetPowerupQuantity("powerhit1"));
+		Assert.Equal("You have 3", Item("powerhit1").gameObject.FindChild("Requires").GetComponent<UILabel>().text);
+		Back();
+
+		Click("/UI Root/Store/Pros");
+		Assert.Equal(new[] { "trout" }, Listed());
+		Buy("trout");
+		Assert.Equal("Downloading Sam Rivers...", Banner);
+		Assert.True(Host.RunUntil(() => unlocked.gameObject.activeSelf, 30));
+		Assert.Equal(400, Profile.instance.coins);
+		Assert.True(FPHelper.IsOwned("trout1"));
+		Assert.Contains(Global.kids, k => k.Name == "trout");
+
+		Profile.Load();
+		Assert.Equal(400, Profile.instance.coins);
+		Assert.Equal(3, Profile.instance.GetPowerupQuantity("powerhit1"));
+		Assert.Equal(1, Profile.instance.pros["trout"]);
+		Assert.True(Host.Exceptions.Count == 0, string.Join("\n", Host.Exceptions));
+	}
+
+	string lastDialog;
+
+	string Banner
+	{
+		get { return notification.gameObject.FindChild("Banner/Background/Label").GetComponent<UILabel>().text; }
+	}
+
+	StoreItem Item(string id)
+	{
+		return store.grid.transform.Find(id).GetComponent<StoreItem>();
+	}
+
+	string[] Listed()
+	{
+		return store.grid.transform.children.Select(t => t.name).ToArray();
+	}
+
+	void Buy(string id)
+	{
+		Item(id).OnClicked();
+		lastDialog = Banner;
+		Host.Step();
+		Click("/UI Root/Notification/Yes");
+	}
+
+	static void Back()
+	{
+		Host.PressKey(KeyCode.Escape);
+		Host.Step();
+	}
+
+	static void Run(MonoBehaviour monitor, System.Collections.IEnumerator routine)
+	{
+		var done = false;
+		monitor.StartCoroutine(Then(routine, () => done = true));
+		Assert.True(Host.RunUntil(() => done, 30));
+	}
+
+	static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action after)
+	{
+		yield return routine;
+		after();
+	}
+
+	static byte[] Zip(string name, string text)
+	{
+		using (var memory = new MemoryStream())
+		{
+			using (var zip = new ZipArchive(memory, ZipArchiveMode.Create, true))
+			using (var writer = new StreamWriter(zip.CreateEntry(name).Open()))
+			{
+				writer.Write(text);
+			}
+			return memory.ToArray();
+		}
+	}
+
+	static byte[] Pack(string name, string text)
+	{
+		var zip = Zip(name, text);
+		var block = new byte[LZ4Codec.MaximumOutputSize(zip.Length)];
+		int size = LZ4Codec.Encode(zip, 0, zip.Length, block, 0, block.Length);
+		var pack = new MemoryStream();
+		var writer = new BinaryWriter(pack);
+		writer.Write(Encoding.ASCII.GetBytes("LZ4"));
+		writer.Write((byte)1);
+		writer.Write(zip.Length);
+		writer.Write(size);
+		writer.Write(block, 0, size);
+		return pack.ToArray();
+	}
+
+	/// <summary>
+	/// The DLC host on 127.0.0.1: serves its files, counts requests, and can hold one file back
+	/// until released.
+	/// </summary>
+	sealed class PackServer : IDisposable
+	{
+		internal readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+		internal readonly List<string> requests = new List<string>();
+		internal readonly string url;
+		readonly HttpListener listener = new HttpListener();
+		readonly ManualResetEventSlim released = new ManualResetEventSlim(true);
+		string held;
+
+		internal PackServer()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			listener.Prefixes.Add(url + "/");
+			listener.Start();
+			new Thread(Serve) { IsBackground = true }.Start();
+		}
+
+		internal void Hold(string path)
+		{
+			held = path;
+			released.Reset();
+		}
+
+		internal void Release()
+		{
+			released.Set();
+		}
+
+		void Serve()
+		{
+			while (listener.IsListening)
+			{
+				HttpListenerContext context;
+				try
+				{
+					context = listener.GetContext();
+				}
+				catch (HttpListenerException)
+				{
+					return;
+				}
+				var path = context.Request.Url.AbsolutePath;
+				lock (requests)
+				{
+					requests.Add(path);
+				}
+				if (path == held)
+				{
+					released.Wait();
+				}
+				byte[] body;
+				if (files.TryGetValue(path, out body))
+				{
+					context.Response.OutputStream.Write(body, 0, body.Length);
+				}
+				else
+				{
+					context.Response.StatusCode = 404;
+				}
+				context.Response.Close();
+			}
+		}
+
+		public void Dispose()
+		{
+			released.Set();
+			listener.Close();
+		}
+	}
+}
