@@ -111,6 +111,49 @@ public partial class StoreTests : GameTest
 		Assert.True(Host.Exceptions.Count == 0, string.Join("\n", Host.Exceptions));
 	}
 
+	[Fact]
+	public void F11_UnlockedCard()
+	{
+		Host.RegisterScene("Baseball", BuildMenuScene);
+		Boot(GameType.Baseball);
+		Host.Step(2);
+		Profile.instance.coins = 1000;
+		Click("/UI Root/Main Menu/Button Container/Store Button");
+		Click("/UI Root/Store/Pros");
+		Buy("trout");
+		Assert.True(Host.RunUntil(() => unlocked.gameObject.activeSelf, 30));
+		Assert.Equal("Unlock_Card_trout", Card("Card Front"));
+		Assert.Equal("Unlock_Card_Back", Card("Card Back"));
+		Host.Step(40);
+		Assert.InRange(unlocked.d3.FindChild("Card").transform.localPosition.z, 1200f, 1400f);
+		Assert.True(unlocked.flashGameObject.activeSelf);
+		Click("/UI Root/Unlocked Item/OK");
+		Assert.True(store.gameObject.activeSelf);
+		Assert.Equal("Pros", Store.Category);
+		Assert.Empty(Listed());
+		Assert.False(unlocked.d3.activeSelf);
+		Back();
+		Back();
+		Assert.True(menu.gameObject.activeSelf);
+
+		UnlockedScreen.cardTexture = "ActionPoints";
+		UnlockedScreen.cardPoints = "250";
+		UnlockedScreen.postCardMessage = "Points added";
+		menu.ShowUI("Unlocked Item");
+		Assert.Equal("Unlock_Card_ActionPoints", Card("Card Front"));
+		Assert.Equal("250", unlocked.d3.FindChild("Card/Card Front/Card Points").GetComponent<TextMesh>().text);
+		Host.Step();
+		Click("/UI Root/Unlocked Item/OK");
+		Assert.True(menu.gameObject.activeSelf);
+		Assert.Equal("Points added", Banner);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	string Card(string side)
+	{
+		return unlocked.d3.FindChild("Card/" + side).GetComponent<MeshRenderer>().material.textures["_MainTex"].name;
+	}
+
 	string lastDialog;
 
 	string Banner
