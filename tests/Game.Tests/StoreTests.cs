@@ -182,7 +182,7 @@ public partial class StoreTests : GameTest
 	static void Back()
 	{
 		Host.PressKey(KeyCode.Escape);
-		Host.Step();
+		Host.Step(2);
 	}
 
 	static void Run(MonoBehaviour monitor, System.Collections.IEnumerator routine)
