@@ -154,6 +154,118 @@ public partial class StoreTests : GameTest
 		return unlocked.d3.FindChild("Card/" + side).GetComponent<MeshRenderer>().material.textures["_MainTex"].name;
 	}
 
+	const string StoreIndex = @"<Dlc><Packs>
+<Pack Id=""base"" Required=""True""><Items><Item Id=""kit"" Filter=""Powerups"" /></Items></Pack>
+<Pack Id=""shop""><Items>
+<Item Id=""bat"" Filter=""Powerups"" Image=""images/{ItemId}.png""><Price Currency=""IGC"" Units=""10"" /><Consumable Type=""powerhit1"" Quantity=""1"" /></Item>
+<Item Id=""glove"" Filter=""Powerups"" Requires=""bat"" Image=""images/{ItemId}.png""><Price Currency=""IGC"" Units=""10"" /></Item>
+<Item Id=""secret"" Filter=""Powerups"" Hidden=""True"" Image=""images/{ItemId}.png"" />
+<Item Id=""owned"" Filter=""Pros"" Image=""images/{ItemId}.png"" />
+<Item Id=""mojo"" Filter=""Pros"" Image=""images/{ItemId}.png""><Mojo Level=""0"">Hot</Mojo></Item>
+<Item Id=""rookie"" Filter=""Pros"" Image=""images/{ItemId}.png"" />
+</Items></Pack>
+</Packs></Dlc>";
+
+	[Fact]
+	public void StoreFiltersLocksAndCachesThumbnails()
+	{
+		Host.RegisterScene("Baseball", BuildMenuScene);
+		Boot(GameType.Baseball);
+		Host.Step(2);
+		using (var server = new PackServer())
+		{
+			server.files["/index.xml"] = Encoding.UTF8.GetBytes(StoreIndex);
+			server.files["/images/bat.png"] = File.ReadAllBytes(Path.Combine(Application.dataPath, "Resources/Baseball/Fields/steele.logo.png"));
+			Dlc.RemoteUrl = server.url;
+			Run(menu, Dlc.LoadIndexFromServer(menu));
+			Profile.instance.pros["owned"] = 1;
+			Profile.instance.coins = 50;
+			Click("/UI Root/Main Menu/Button Container/Store Button");
+
+			Click("/UI Root/Store/Powerups");
+			Assert.Equal(new[] { "bat", "glove" }, Listed());
+			Assert.True(Item("glove").gameObject.FindChild("Thumbnail/Locked Banner").activeSelf);
+			Assert.Equal("Needs bat", Item("glove").gameObject.FindChild("Requires").GetComponent<UILabel>().text);
+			Item("glove").OnClicked();
+			Assert.False(notification.gameObject.activeSelf);
+			Assert.True(Host.RunUntil(() => Host.Logs.Any(l => l.StartsWith("Thumbnail download error (" + server.url + "/images/glove.png): 404")), 30));
+			Assert.NotNull(Item("bat").gameObject.FindChild("Thumbnail").GetComponent<UITexture>().mainTexture);
+			Assert.True(File.Exists(Path.Combine(dataPath, "bat.png")));
+			Assert.False(File.Exists(Path.Combine(dataPath, "glove.png")));
+			Back();
+
+			Click("/UI Root/Store/Pros");
+			Assert.Equal(new[] { "rookie" }, Listed());
+			Back();
+
+			Click("/UI Root/Store/Powerups");
+			Assert.NotNull(Item("bat").gameObject.FindChild("Thumbnail").GetComponent<UITexture>().mainTexture);
+			Host.Step(3);
+			Assert.Equal(1, server.requests.Count(r => r == "/images/bat.png"));
+			Assert.Equal(2, server.requests.Count(r => r == "/images/glove.png"));
+			Assert.Equal(50, Profile.instance.coins);
+		}
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void PurchaseWaitsForTheAnswerAndChecksCoinsAgain()
+	{
+		Host.RegisterScene("Baseball", BuildMenuScene);
+		Boot(GameType.Baseball);
+		Host.Step(2);
+		Profile.instance.coins = 150;
+		Click("/UI Root/Main Menu/Button Container/Store Button");
+		Click("/UI Root/Store/Powerups");
+
+		Item("bunt1").OnClicked();
+		Host.Step(5);
+		Assert.Equal(150, Profile.instance.coins);
+		Click("/UI Root/Notification/No");
+		Assert.Contains("Purchase of Gumdrop Bunt cancelled.", Host.Logs);
+
+		Item("bunt1").OnClicked();
+		Profile.instance.coins = 50;
+		Host.Step();
+		Click("/UI Root/Notification/Yes");
+		Assert.Equal("You do not have enough coins.", Banner);
+		Assert.Equal(50, Profile.instance.coins);
+		Assert.Equal(0, Profile.instance.GetPowerupQuantity("bunt1"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void DownloadPackKeepsOneVersionAndRefusesBadPacks()
+	{
+		Boot(GameType.Baseball);
+		using (var server = new PackServer())
+		{
+			server.files["/index.xml"] = Encoding.UTF8.GetBytes(ServerIndex);
+			var pack = Pack("rookies/index.json.txt", "{\"Kids\":[\"zed\"]}");
+			pack[3] = 2;
+			server.files["/Android/rookies.unity3d.lz4"] = pack;
+			Dlc.RemoteUrl = server.url;
+			var monitor = Make("/UI Root").AddComponent<UIRoot>();
+			Run(monitor, Dlc.LoadIndexFromServer(monitor));
+
+			Run(monitor, Dlc.DownloadPack(Dlc.GetPack("broken")));
+			Assert.Contains("Error downloading pack broken: 404 Not Found", Host.Logs);
+			Run(monitor, Dlc.DownloadPack(Dlc.GetPack("rookies")));
+			Assert.Contains("Error saving pack rookies to cache: Invalid version number in compressed asset bundle rookies", Host.Logs);
+			Assert.Empty(Directory.GetFiles(dataPath, "rookies*"));
+
+			File.WriteAllText(Path.Combine(dataPath, "rookies_v1.unity3d"), "old");
+			pack[3] = 1;
+			Run(monitor, Dlc.DownloadPack(Dlc.GetPack("rookies")));
+			Assert.Equal(new[] { Path.Combine(dataPath, "rookies_v2.unity3d") }, Directory.GetFiles(dataPath, "rookies*"));
+			Run(monitor, Dlc.DownloadPack(Dlc.GetPack("rookies")));
+			Assert.Contains("Already loaded bundle rookies", Host.Logs);
+			Assert.Equal(3, server.requests.Count(r => r.EndsWith(".lz4")));
+			Assert.Single(Global.kids, k => k.Name == "zed");
+		}
+		Assert.Empty(Host.Exceptions);
+	}
+
 	string lastDialog;
 
 	string Banner
