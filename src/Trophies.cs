@@ -169,6 +169,29 @@ internal class Trophies {
     }
 
     private static void Award(string trophyId) {
+        Trophy trophy = Find(trophyId);
+        if (trophy == null) {
+            Debug.Log("Unknown trophy " + trophyId);
+            return;
+        }
+        if (trophy.Awarded)
+            return;
+
+        if (!IgnorePriorAwards) {
+            ReadOnlyCollection<Trophy> prior = FPHelper.UserTrophies;
+            if (prior != null) {
+                foreach (var t in prior) {
+                    if (t.Id == trophyId) {
+                        trophy.AwardInternal(t.Date);
+                        return;
+                    }
+                }
+            }
+        }
+
+        trophy.AwardInternal(DateTime.UtcNow);
+        _pendingNotifications.Add(trophy);
+        FPHelper.AwardTrophy(trophyId);
     }
 
     internal static ReadOnlyCollection<Trophy> AllTrophies

@@ -43,7 +43,8 @@ public class TrophyScreen : BaseScreen {
         scrollView.ResetPosition();
     }
 
-    void Update() {
+    protected override void Update() {
+        base.Update();
         if (!initialized) {
             initialized = true;
             ShowBackButton(new EventDelegate(OnBackClicked));
