@@ -53,10 +53,10 @@ public class Avatar : MonoBehaviour
             }
             else
             {
-                AddAvatarItem("Avatars/ricky.head");
-                AddAvatarItem("Avatars/ricky.pants");
-                AddAvatarItem("Avatars/ricky.shirt");
-                AddAvatarItem("Avatars/ricky.shoes");
+                AddAvatarItem("Avatars/ricky.head.prefab");
+                AddAvatarItem("Avatars/ricky.pants.prefab");
+                AddAvatarItem("Avatars/ricky.shirt.prefab");
+                AddAvatarItem("Avatars/ricky.shoes.prefab");
             }
 		}
 		else

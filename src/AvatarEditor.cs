@@ -34,7 +34,7 @@ public class AvatarEditor : MonoBehaviour
             _avatar = null;
         }
 
-        GameObject prefab = AssetLoader.Load<GameObject>(bodyResourceName);
+        GameObject prefab = AssetLoader.Load<GameObject>(bodyResourceName + ".prefab");
         GameObject model = Instantiate(prefab) as GameObject;
         _avatar = model.GetComponent<BaseballPlayer>() as Avatar;
         Destroy(_avatar);
@@ -68,7 +68,7 @@ public class AvatarEditor : MonoBehaviour
 
         if (!string.IsNullOrEmpty(avatarName))
         {
-            _avatar.AddAvatarItem("Avatars/" + avatarName + itemType);
+            _avatar.AddAvatarItem("Avatars/" + avatarName + itemType + ".prefab");
         }
     }
 
