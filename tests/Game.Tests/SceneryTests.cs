@@ -103,4 +103,59 @@ public class SceneryTests : GameTest
 		Near(new Vector3(20f, 0f, 0f), car.transform.position);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	static int Shells()
+	{
+		return Host.SceneObjects().Count(go => go.GetComponent<TankProjectile>() != null);
+	}
+
+	[Fact]
+	public void S2_TankDrivesShiftsLanesAndFires()
+	{
+		var forward = Prop<TankAlwaysForward>("/Tank");
+		forward.TrailMaterial = new Material(Shader.Find("Trail"));
+		forward.Speed = 0.1f;
+		forward.TrailSpeed = 0.01f;
+		var translator = Prop<TankTranslator>("/Tank");
+		translator.TranslateDistance = 2f;
+		translator.TrailTranslationEnabled = true;
+		var trail = Prop<TrailRenderer_Base>("/Tank/Trail");
+		Prop<Animation>("/Tank/Turret");
+		var weapon = Prop<TankWeaponController>("/Tank/Turret");
+		weapon.Nozzle = Make("/Tank/Turret/Nozzle").transform;
+		weapon.Nozzle.localPosition = new Vector3(0f, 1f, 2f);
+		var shell = Host.NewPrefab("Shell").AddComponent<TankProjectile>();
+		shell.Speed = 30f;
+		shell.Lifetime = 0.5f;
+		weapon.ProjectilePrefab = shell;
+
+		Host.Step(30);
+		Near(new Vector3(0f, 0f, 2.9f), forward.transform.position);
+		Assert.Equal(0.29f, forward.TrailMaterial.mainTextureOffset.x, 3);
+
+		Host.PressKey(KeyCode.A);
+		Host.Step();
+		Assert.Equal(2f, forward.transform.position.x, 3);
+		Assert.All(trail.points, p => Assert.Equal(2f, p.x, 3));
+		Host.PressKey(KeyCode.D);
+		Host.Step();
+		Assert.Equal(0f, forward.transform.position.x, 3);
+		Assert.All(trail.points, p => Assert.Equal(0f, p.x, 3));
+
+		Host.PressKey(KeyCode.Space);
+		Host.Step();
+		var fired = (TankProjectile)Object.FindObjectOfType(typeof(TankProjectile));
+		Near(weapon.Nozzle.position, fired.transform.position);
+		Host.PressKey(KeyCode.Space);
+		Host.Step(10);
+		Assert.Equal(1, Shells());
+		Assert.Equal(weapon.Nozzle.position.z + 9f, fired.transform.position.z, 1);
+		Host.Step(7);
+		Assert.Equal(0, Shells());
+		Host.Step(15);
+		Host.PressKey(KeyCode.Space);
+		Host.Step();
+		Assert.Equal(1, Shells());
+		Assert.Empty(Host.Exceptions);
+	}
 }
