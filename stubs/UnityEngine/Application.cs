@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's player services (Application, Debug, Time, Input, Screen, settings, attributes): state kept for the code's own checks.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -197,8 +198,11 @@ namespace UnityEngine
 
 	public static class GUI
 	{
+		internal static readonly List<string> textAreas = new List<string>();
+
 		public static string TextArea(Rect position, string text)
 		{
+			textAreas.Add(text);
 			return text;
 		}
 	}

@@ -64,6 +64,7 @@ namespace UnityEngine
 			Exceptions.Clear();
 			LevelsLoaded.Clear();
 			Screenshots.Clear();
+			GUI.textAreas.Clear();
 			LoadedLevel = null;
 			QuitRequested = false;
 			Frame = 0;
@@ -114,6 +115,8 @@ namespace UnityEngine
 				Stepped(FrameTime);
 			}
 			Tick("LateUpdate");
+			GUI.textAreas.Clear();
+			Tick("OnGUI");
 			ProcessDestroys();
 			if (pendingLevel != null)
 			{

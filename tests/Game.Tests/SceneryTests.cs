@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using PigeonCoopToolkit.Effects.Trails;
 using UnityEngine;
@@ -5,6 +6,14 @@ using Xunit;
 
 public class SceneryTests : GameTest
 {
+	readonly string cwd = Directory.GetCurrentDirectory();
+
+	public override void Dispose()
+	{
+		Directory.SetCurrentDirectory(cwd);
+		base.Dispose();
+	}
+
 	static T Prop<T>(string path) where T : Component
 	{
 		return Make(path).AddComponent<T>();
@@ -157,5 +166,126 @@ public class SceneryTests : GameTest
 		Host.Step();
 		Assert.Equal(1, Shells());
 		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void S3_ToolsDoWhatTheirCodeSays()
+	{
+		// Screenshot makes "d:/Screenshots", a relative folder off Windows: keep it in dataPath.
+		Directory.CreateDirectory(dataPath);
+		Directory.SetCurrentDirectory(dataPath);
+		var kid = Prop<Animator>("/KidAnimator");
+		kid.transform.position = new Vector3(3f, 0f, 0f);
+		var ball = Prop<Animator>("/Animation Ball");
+		Make("/Animation Ball/AnimBall");
+		Prop<SkinnedMeshRenderer>("/Sampler/Mesh").bones = new[] { Make("/Sampler/Hips").transform };
+		var preprocess = Prop<Preprocess>("/Sampler");
+		preprocess.animset = new[] { new AnimSet { playerAnim = Host.NewPrefab("Swing"), ballAnim = Host.NewPrefab("SwingBall") }, new AnimSet { playerAnim = Host.NewPrefab("Catch"), ballAnim = Host.NewPrefab("CatchBall") } };
+
+		var stack = Prop<BoxCollider>("/Crate Stack");
+		stack.transform.position = new Vector3(1f, 0f, 0f);
+		stack.transform.localScale = new Vector3(2f, 2f, 2f);
+		Prop<BoxCollider>("/Crate Stack/A").transform.localPosition = new Vector3(-2f, 0f, 0f);
+		Prop<BoxCollider>("/Crate Stack/B").transform.localPosition = new Vector3(2f, 1f, 0f);
+		var fit = Prop<FitColliderToChildren>("/Crate Stack");
+		fit.xPadding = 0.5f;
+		fit.zScale = 2f;
+		var lone = Prop<BoxCollider>("/Lone Crate");
+		lone.size = new Vector3(3f, 3f, 3f);
+		Prop<FitColliderToChildren>("/Lone Crate");
+
+		var menuCamera = Make("/MenuSceneCamera").transform;
+		Make("/FirstCameraTrans");
+		var second = Make("/SecondCameraTrans").transform;
+		second.position = new Vector3(0f, 0f, 10f);
+		second.rotation = Quaternion.Euler(0f, 90f, 0f);
+		var cameras = Prop<MainMenuCamera>("/Cameras");
+
+		var right = Make("/slugger.avatar/Rig/RightHandLocator").transform;
+		var left = Make("/slugger.avatar/Rig/LeftHandLocator").transform;
+		right.position = new Vector3(0f, 1f, 0f);
+		left.position = new Vector3(0.4f, 1f, 0f);
+		Prop<SkinnedMeshRenderer>("/slugger.avatar/Body").bones = new[] { right, left };
+		var bat = Prop<MeshRenderer>("/Bat_Wooden");
+		bat.enabled = false;
+		var attach = Prop<BaseballMenuBatAttach>("/slugger.avatar");
+		attach.bat = bat.gameObject;
+		attach.menuBatAdjust = 0.1f;
+
+		string[] avatars = { "achmed", "ashley", "dante", "pablo", "ricky", "stephanie", "luanne", "sidney", "tony", "kimmy", "cabrera", "cano", "goldschmidt", "kershaw", "mccutchen", "ortiz", "trout", "wright", "molina", "darvish", "jones", "ellsbury", "gomez", "posey", "ross", "samardzija", "stanton", "utley" };
+		foreach (var avatar in avatars)
+		{
+			Make("/" + avatar + ".avatar").transform.position = Vector3.one;
+		}
+		var shooter = Prop<Screenshot>("/Screenshot");
+
+		Host.Step();
+		Near(new Vector3(0.3f, 1f, 0f), bat.transform.position);
+		Near(Vector3.left, bat.transform.forward);
+		Assert.True(bat.enabled);
+		Assert.True(Global.debug);
+		Assert.Equal("Swing", kid.currentState);
+		Assert.Equal("SwingBall", ball.currentState);
+		Near(new Vector3(1f, 0.75f, 0f), stack.bounds.center);
+		Near(new Vector3(11f, 3.5f, 4f), stack.bounds.size);
+		Near(new Vector3(3f, 3f, 3f), lone.size);
+		Assert.Equal(new[] { "achmed.avatar" }, avatars.Select(a => GameObject.Find(a + ".avatar")).Where(go => go != null).Select(go => go.name));
+		Assert.Equal(Vector3.zero, GameObject.Find("achmed.avatar").transform.position);
+
+		var spot = Make("/CamFirstBase");
+		Make("/CamFirstBase/Camera").transform.position = new Vector3(0f, 5f, -10f);
+		var zone = Prop<SphereCollider>("/CamFirstBase/Zone");
+		zone.transform.position = new Vector3(10f, 0f, 0f);
+		zone.radius = 3f;
+		var camSphere = new CamSphere("CamFirstBase");
+		spot.transform.position = Vector3.one;
+		Assert.Equal(new Vector3(0f, 5f, -10f), camSphere.Position);
+		Assert.True(camSphere.InSphere(new Vector3(11f, 1f, 1f)));
+		Assert.False(camSphere.InSphere(new Vector3(10f, 3f, 0f)));
+
+		cameras.MoveToSecondCamera = true;
+		cameras.CalculateCurrentCamera();
+		Host.Step(15);
+		Assert.True(menuCamera.position.z > 5f);
+		Host.Step(16);
+		Near(second.position, menuCamera.position);
+		Assert.Equal(90f, menuCamera.rotation.eulerAngles.y, 1);
+		cameras.MoveToSecondCamera = false;
+		cameras.ReturnToFirstCamera = true;
+		cameras.CalculateCurrentCamera();
+		left.position = new Vector3(0f, 0f, 0f);
+		Host.Step(31);
+		Near(Vector3.zero, menuCamera.position);
+		Near(new Vector3(0f, 0.4f, 0f), bat.transform.position);
+
+		Assert.True(Host.RunUntil(() => Host.Logs.Contains("Catch"), 300));
+		Assert.Equal("Swing", Host.Logs.First(l => l == "Swing" || l == "Catch"));
+		Assert.Equal("CatchBall", ball.currentState);
+		Assert.Equal(Vector3.zero, kid.transform.position);
+		Assert.True(kid.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.95f);
+
+		Assert.True(Host.RunUntil(() => !shooter.gameObject.activeSelf, 3400));
+		Assert.True(Directory.Exists(Path.Combine(dataPath, "d:/Screenshots")));
+		Assert.Equal(avatars.Select(a => "d:/Screenshots/" + a + "_thumbnail.png"), Host.Screenshots);
+		Assert.Empty(Host.Exceptions);
+
+		Global.GameType = GameType.Baseball;
+		var game = Prop<BaseballGame>("/BaseballGame");
+		Prop<DebugAI>("/Debug");
+		var sly = Host.NewPrefab("Avatars/sly.body");
+		sly.AddComponent<BaseballPlayer>();
+		var rig = new GameObject("Kid");
+		rig.transform.parent = sly.transform;
+		rig.AddComponent<Animator>().applyRootMotion = true;
+		Prop<TestSly>("/Sly").Avatar = "sly";
+		Make("/Sly").transform.position = new Vector3(4f, 0f, 4f);
+		Host.Step();
+		Assert.Equal(new[] { game.GetDebug() }, GUI.textAreas);
+		var player = GameObject.Find("Sly").GetComponentInChildren<BaseballPlayer>();
+		Assert.Equal(new Vector3(4f, 0f, 4f), player.transform.position);
+		var animator = player.GetComponentInChildren<Animator>();
+		Assert.False(animator.applyRootMotion);
+		Assert.Equal(1f, animator.parameters["Velocity"]);
+		Assert.NotNull(animator.transform.Find("Avatar Items"));
 	}
 }
