@@ -232,7 +232,10 @@ namespace UnityEngine
 
 		internal static void Log(string message)
 		{
-			Logs.Add(message);
+			lock (Logs)
+			{
+				Logs.Add(message);
+			}
 			if (Logged != null)
 			{
 				Logged(message);

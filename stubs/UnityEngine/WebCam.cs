@@ -19,6 +19,7 @@ namespace UnityEngine
 		readonly int w;
 		readonly int h;
 		Color32[] frame;
+		string framePath;
 		bool playing;
 
 		public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight)
@@ -50,7 +51,6 @@ namespace UnityEngine
 
 		public void Play()
 		{
-			frame = Picture();
 			playing = true;
 		}
 
@@ -65,21 +65,19 @@ namespace UnityEngine
 			{
 				colors = new Color32[w * h];
 			}
-			if (frame != null)
+			var path = Environment.GetEnvironmentVariable("WEBCAM_PICTURE");
+			if (frame == null || path != framePath)
 			{
-				Array.Copy(frame, colors, colors.Length);
+				framePath = path;
+				frame = Picture(path);
 			}
-			else
-			{
-				Array.Clear(colors, 0, colors.Length);
-			}
+			Array.Copy(frame, colors, colors.Length);
 			return colors;
 		}
 
-		Color32[] Picture()
+		Color32[] Picture(string path)
 		{
 			var pixels = new Color32[w * h];
-			var path = Environment.GetEnvironmentVariable("WEBCAM_PICTURE");
 			if (string.IsNullOrEmpty(path))
 			{
 				return pixels;
