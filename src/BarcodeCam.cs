@@ -339,6 +339,7 @@ public class BarcodeCam : BaseScreen
             if (item.consumables != null)
             {
                 Profile.instance.AwardConsumables(item.consumables);
+                Profile.Save();
             }
 
             if (!string.IsNullOrEmpty(item.pro))
