@@ -80,6 +80,8 @@ namespace UnityEngine
 
 		public static void Step()
 		{
+			// Destroys asked for between frames (the host's input) end with the frame they came in.
+			ProcessDestroys();
 			Frame++;
 			Time.time += FrameTime;
 			Tick("FixedUpdate");

@@ -1,0 +1,104 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FrontEndTests : MenuScene
+{
+	[Fact]
+	public void F3_HubOpensItsScreensAndComesBack()
+	{
+		StartMenu(GameType.Baseball);
+
+		var active = GameObject.Find("/UI Root").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name);
+		Assert.Equal(new[] { "Background", "Camera", "Common Menu Items", "Main Menu" }, active);
+		Assert.False(Ui("Common Menu Items/Next Background").activeSelf);
+		Assert.False(Ui("Common Menu Items/Back Container").activeSelf);
+
+		// Arcade is switched off in this version: the hub stays
+		Click("Main Menu/Menu Container/Arcade");
+		Assert.True(Ui("Main Menu").activeSelf);
+
+		Click("Main Menu/Button Container/Settings");
+		Assert.Same(Ui("Settings").GetComponent<Settings>(), BaseScreen.current);
+		Assert.False(Ui("Main Menu").activeSelf);
+		Assert.True(Ui("Common Menu Items/Back Container").activeSelf);
+		Host.PressKey(KeyCode.Escape);
+		Host.Step(2);
+		Assert.Same(Ui("Main Menu").GetComponent<MainMenu>(), BaseScreen.current);
+		Assert.False(Ui("Settings").activeSelf);
+		Assert.False(Host.QuitRequested);
+
+		Click("Main Menu/Menu Container/Quick Play");
+		Assert.True(Ui("Common Menu Items/Next Background/Next Button").GetComponent<UIButton>().isEnabled);
+		Click("Common Menu Items/Back Container/Back Button");
+		Assert.True(Ui("Main Menu").activeSelf);
+		Assert.False(Ui("Common Menu Items/Next Background").activeSelf);
+
+		Click("Main Menu/Button Container/Store");
+		Assert.True(Ui("Store").activeSelf);
+		Assert.Null(BaseScreen.current);
+
+		Assert.Equal(new[] { "Settings", "Main Menu", "Choose Team", "Main Menu", "Store" }, Fingerprint.Screens);
+		Assert.Contains(Fingerprint.Metrics, m => m.Key == "BYSBaseball_MM_QuickPlayButton_Tap");
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void F4_ChooseTeamsRefusesTheSameTeamTwice()
+	{
+		StartMenu(GameType.Baseball);
+		Click("Main Menu/Menu Container/Quick Play");
+		string home = "Choose Team/Home/Scroll View/Grid", away = "Choose Team/Away/Scroll View/Grid";
+		Assert.Equal(new[] { "otters", "badgers", "puffins" }, Ui(home).transform.Cast<Transform>().Select(t => t.name));
+		Assert.Equal(3, Ui(away).transform.childCount);
+
+		Click(home + "/puffins");
+		Click(away + "/puffins");
+		Assert.Same(Global.homeTeam, Global.awayTeam);
+		Assert.False(NGUIHost.Click(Ui("Common Menu Items/Next Background/Next Button")));
+
+		Click(away + "/otters");
+		Assert.Equal("Bay Puffins", Ui("Choose Team/Home/Name").GetComponent<UILabel>().text);
+		Assert.Equal("River Otters", Ui("Choose Team/Away/Name").GetComponent<UILabel>().text);
+		Next();
+		Assert.True(Ui("Choose Field").activeSelf);
+		Assert.Equal("puffins", Global.homeTeam.ID);
+		Assert.Equal("otters", Global.awayTeam.ID);
+		Assert.Contains(Fingerprint.Metrics, m => m.Key == "BYSBaseball_AwayTeamSelect_Choose" && m.Value.ContainsKey("otters"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void F5_ChooseFieldTintsPicksAndLeadsToGameSettings()
+	{
+		StartMenu(GameType.Baseball);
+		Click("Main Menu/Menu Container/Quick Play");
+		Next();
+		string home = Global.homeTeam.ID;
+		var fields = Ui("Choose Field/Scroll View").transform.Cast<Transform>();
+		Assert.Equal(new[] { "boardwalk", "scrapyard", "steele", "estates" }, fields.Select(t => t.name));
+		Assert.Equal("Steele Park", Ui("Choose Field/Scroll View/steele/Label").GetComponent<UILabel>().text);
+
+		GameObject steele = Ui("Choose Field/Scroll View/steele");
+		UISprite background = steele.FindChild("Background").GetComponent<UISprite>();
+		NGUIHost.Hover(steele, true);
+		Host.Step(16);
+		Assert.Equal(Global.GetColorSet(2).Hover, background.color);
+		NGUIHost.Press(steele, true);
+		Host.Step(16);
+		Assert.Equal(Global.GetColorSet(2).Pressed, background.color);
+
+		// Back by mistake: the teams stay picked
+		Click("Common Menu Items/Back Container/Back Button");
+		Assert.True(Ui("Choose Team").activeSelf);
+		Host.Step();
+		Assert.Equal(home, Global.homeTeam.ID);
+		Next();
+
+		Assert.True(NGUIHost.Click(Ui("Choose Field/Scroll View/steele")));
+		Host.Step();
+		Assert.Equal("steele", Global.selectedField);
+		Assert.True(Ui("Game Settings").activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+}
