@@ -112,13 +112,12 @@ public class RosterPosition : MonoBehaviour
 	                    }
 	                }
 	            }
-
+	        }
 
 	            // Only new picks from the roster notify TeamRoster. Swaps between positions do
 	            // not.
 	            TeamRoster.HomePicked();
 
-	        }
 	    }
 		Global.playerPositions[kid] = (int)position;
 		Global.playerByPosition[(int) position] = kid;

@@ -101,4 +101,43 @@ public class FrontEndTests : MenuScene
 		Assert.True(Ui("Game Settings").activeSelf);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void F6_RosterDraftRefusesAKidTheOtherTeamTookThenPlays()
+	{
+		ToRoster(GameType.Baseball);
+		var metric = Fingerprint.Metrics.Last(m => m.Key == "BYSBaseball_ConfirmGameSettings").Value;
+		Assert.Equal(new object[] { 9, 1, 1 }, new[] { metric["Innings"], metric["Bat"], metric["Ball"] });
+		Assert.Equal(Global.kids.Count, Ui("Choose Roster/Scroll View/Grid").transform.childCount);
+		Assert.True(Kid("stone").Locked);
+		Assert.True(Ui("Choose Roster/Scroll View/Grid/stone/Locked").activeSelf);
+		Assert.False(Kid("mccutchen").Locked);
+
+		RosterKid ava = Kid("ava");
+		Assert.True(Drop(ava, "PITCHER"));
+		CloseRosterPopups();
+		Assert.Same(ava.transform.parent, Ui("Choose Roster/Positions/PITCHER/Grid").transform);
+		Assert.Same(ava.Kid, Global.playerByPosition[(int)Global.POSITION.PITCHER]);
+		Assert.Equal((int)Global.POSITION.PITCHER, Global.playerPositions[ava.Kid]);
+		Assert.Equal(Global.POSITION.PITCHER, (Global.POSITION)Global.aiPositions[Kid("stone").Kid]);
+		Assert.Equal(UIWidget.Pivot.Bottom, Ui("Choose Roster/Positions/PITCHER/Label").GetComponent<UILabel>().pivot);
+
+		// The other team's pick cannot be dragged onto ours
+		Assert.Equal(Taken.Away, Kid("stone").Taken);
+		Assert.Equal("A", Ui("Choose Roster/Scroll View/Grid/stone/Taken/Label").GetComponent<UILabel>().text);
+		Assert.False(Drop(Kid("stone"), "CATCHER"));
+		Assert.Equal(0, Ui("Choose Roster/Positions/CATCHER/Grid").transform.childCount);
+		Assert.False(Ui("Common Menu Items/Play Background/Play Button").GetComponent<UIButton>().isEnabled);
+
+		FillRoster(BaseballPositionNames);
+		Assert.Equal(9, Global.playerPositions.Count);
+		Assert.Equal(9, Global.aiPositions.Count);
+		Assert.Empty(Global.playerPositions.Keys.Intersect(Global.aiPositions.Keys));
+		Click("Common Menu Items/Play Background/Play Button");
+		Assert.Equal("loadingBaseball", Host.LoadedLevel);
+		Profile.Load();
+		Assert.Equal(9, Profile.instance.numberOfInnings);
+		Assert.Equal(1, Profile.instance.selectedBall);
+		Assert.Empty(Host.Exceptions);
+	}
 }

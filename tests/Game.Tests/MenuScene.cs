@@ -45,7 +45,8 @@ public abstract class MenuScene : GameTest
 	}
 
 	/// <summary>
-	/// Hub, Quick Play, the teams as drawn, the first field, then the baseball game settings.
+	/// Hub, Quick Play, the teams as drawn, the first field, then (baseball) nine innings, bat 1 and
+	/// ball 1.
 	/// </summary>
 	protected void ToRoster(GameType sport)
 	{
@@ -56,6 +57,9 @@ public abstract class MenuScene : GameTest
 		Host.Step();
 		if (sport == GameType.Baseball)
 		{
+			Click("Game Settings/Innings/9");
+			Click("Game Settings/Bat/1");
+			Click("Game Settings/Ball/1");
 			Next();
 		}
 		Assert.Same(Ui("Choose Roster").GetComponent<BaseScreen>(), BaseScreen.current);
