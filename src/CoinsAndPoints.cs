@@ -55,7 +55,7 @@ public class CoinsAndPoints : MonoBehaviour
 		
 		if(this.displayActionPoints > Profile.instance.actionPoints)
 		{
-			if(this.displayActionPoints > Profile.instance.actionPoints - this.largeAdjust)
+			if(this.displayActionPoints > Profile.instance.actionPoints + this.largeAdjust)
 			{
 				this.displayActionPoints -= this.largeAdjust * GameTime.DeltaTime;
 			}

@@ -140,4 +140,57 @@ public class FrontEndTests : MenuScene
 		Assert.Equal(1, Profile.instance.selectedBall);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void F7_KidSkillsCostActionPointsUntilThePointsRunOut()
+	{
+		ToRoster(GameType.Baseball);
+		Drop(Kid("ava"), "PITCHER");
+		while (Ui("Tutorial Panel").activeSelf)
+		{
+			Click("Tutorial Panel/Background");
+		}
+		GameObject info = Ui("Choose Roster/Info Panel");
+		Assert.True(info.activeSelf);
+		Assert.Equal("Ava Brooks", info.FindChild("Background/Panel/Name").GetComponent<UILabel>().text);
+		Assert.Equal("Pitching", info.FindChild("Skill0/Name").GetComponent<UILabel>().text);
+		Assert.Equal(100, Profile.instance.actionPoints);
+		CoinsAndPoints shown = Ui("Common Menu Items/Container").GetComponent<CoinsAndPoints>();
+		Assert.True(Host.RunUntil(shown.IsUpdated, 200));
+		int start = Host.Frame;
+
+		// Pitching 40, Batting 63, Power 41, Fielding 64, Speed 42: 20 a step up to 100, 10 points each
+		string skills = "Choose Roster/Info Panel/Background/Info Background/Skill";
+		for (int skill = 0; skill < 5; skill++)
+		{
+			for (int n = 0; n < 3; n++)
+			{
+				Click(skills + skill + "/PlusMinus/Plus");
+			}
+		}
+		Skills kid = Global.playerByPosition[(int)Global.POSITION.PITCHER].skills;
+		Assert.Equal(new[] { 60, 40, 60, 40, 0 }, new[] { kid.skill0.Extra, kid.skill1.Extra, kid.skill2.Extra, kid.skill3.Extra, kid.skill4.Extra });
+		Assert.Equal(0, Profile.instance.actionPoints);
+		Assert.True(info.FindChild("Background/Info Background/DontHavePoints").activeSelf);
+		Assert.Equal("^100", info.FindChild("Background/Info Background/Current Cost/PricePoints").GetComponent<UILabel>().text);
+		Assert.True(info.FindChild("Skill0/Dots/Dot2 Background/Dot2").activeSelf);
+		Assert.False(info.FindChild("Skill0/Dots/Dot3 Background").activeSelf);
+		Assert.True(info.FindChild("Skill0/Dots/Dot3e Background/Dot3e").activeSelf);
+
+		Click(skills + "3/PlusMinus/Minus");
+		Click("Choose Roster/Info Panel/Background/Info Background/OK Button");
+		Assert.False(info.activeSelf);
+		Assert.Equal(10, Profile.instance.actionPoints);
+		Assert.Equal(20, kid.skill3.Extra);
+
+		// The shown points count down fast while far off, then slowly
+		Assert.True(Host.RunUntil(() => Ui("Common Menu Items/Container/Points").GetComponent<UILabel>().text == "^10", 200));
+		Assert.True(Host.Frame - start > 80);
+
+		FillRoster(BaseballPositionNames);
+		Click("Common Menu Items/Play Background/Play Button");
+		Profile.Load();
+		Assert.Equal(10, Profile.instance.actionPoints);
+		Assert.Empty(Host.Exceptions);
+	}
 }
