@@ -193,4 +193,27 @@ public class FrontEndTests : MenuScene
 		Assert.Equal(10, Profile.instance.actionPoints);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void F8_LoadingShowsTheFieldThenLoadsTheGameOrTheMenu()
+	{
+		ToRoster(GameType.Baseball);
+		FillRoster(BaseballPositionNames);
+		Click("Common Menu Items/Play Background/Play Button");
+		Assert.Equal("loadingBaseball", Host.LoadedLevel);
+		Host.Step();
+		GameObject loading = GameObject.Find("/Loading");
+		Assert.Equal("boardwalk.loading", loading.FindChild("Background").GetComponent<UITexture>().mainTexture.name);
+		Assert.Equal("boardwalk.logo", loading.FindChild("Field Logo").GetComponent<UITexture>().mainTexture.name);
+		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "gameplayBaseball", 10));
+
+		// Leaving a game for the menu, as its pause and end screens do, with time still stopped
+		Loading.MainMenu = true;
+		GameTime.Paused = true;
+		Application.LoadLevel("loadingBaseball");
+		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "Baseball", 12));
+		Assert.False(Loading.MainMenu);
+		Assert.False(GameTime.Paused);
+		Assert.Empty(Host.Exceptions);
+	}
 }
