@@ -216,4 +216,21 @@ public class FrontEndTests : MenuScene
 		Assert.False(GameTime.Paused);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void F15_LabelsAndSkillNamesComeFromTheTranslations()
+	{
+		ToRoster(GameType.Baseball);
+		var positions = BaseballPositionNames.Select(p => Ui("Choose Roster/Positions/" + p + "/Label").GetComponent<UILabel>().text);
+		Assert.Equal(new[] { "P", "C", "1B", "2B", "3B", "SS", "LF", "CF", "RF" }, positions);
+
+		// A skill's token gives its name; the stat row asks again with that name, an unknown token
+		Click("Choose Roster/Scroll View/Grid/ben");
+		GameObject info = Ui("Choose Roster/Info Panel");
+		var names = Enumerable.Range(0, 5).Select(i => info.FindChild("Skill" + i + "/Name").GetComponent<UILabel>().text);
+		Assert.Equal(new[] { "Pitching", "Batting", "Power", "Fielding", "Speed" }, names);
+		Assert.True(info.FindChild("Background/Info Background/Large OK Button").activeSelf);
+		Assert.Equal("Pitching", Loc.Get("Pitching"));
+		Assert.Empty(Host.Exceptions);
+	}
 }
