@@ -233,4 +233,45 @@ public class FrontEndTests : MenuScene
 		Assert.Equal("Pitching", Loc.Get("Pitching"));
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void F17_NotificationsHideInTimeAndDialogsAnswerTheirCaller()
+	{
+		StartMenu(GameType.Baseball);
+		GameObject banner = Ui("Notification");
+		UILabel label = banner.FindChild("Banner/Background/Label").GetComponent<UILabel>();
+
+		Notification.Show(Loc.Get("GUID Scanned"));
+		Assert.True(banner.activeSelf);
+		Assert.Equal("Code scanned!", label.text);
+		Assert.False(banner.FindChild("Yes").activeSelf);
+		Host.Step(85);
+		Assert.True(banner.activeSelf);
+		Host.Step(10);
+		Assert.False(banner.activeSelf);
+
+		Notification.ShowError(Loc.Get("Not Enough Coins"));
+		Assert.Equal(Global.GetColorSet(3).Normal, banner.FindChild("Banner/Background").GetComponent<UISprite>().color);
+
+		Notification.ShowDialog(Loc.Get("Exit Confirmation"));
+		Host.Step(200);
+		Assert.True(banner.FindChild("Yes").activeSelf);
+		Assert.Equal(0, Notification.DialogResult);
+		Click("Notification/No");
+		Assert.Equal(2, Notification.DialogResult);
+		Assert.False(banner.activeSelf);
+
+		// The last answer does not carry over to the next question
+		Notification.ShowDialog(Loc.Get("Confirm Purchase"));
+		Assert.Equal(0, Notification.DialogResult);
+		Click("Notification/Yes");
+		Assert.Equal(1, Notification.DialogResult);
+
+		Notification.ShowDownload(string.Format(Loc.Get("Downloading Item"), "Jo Stone"));
+		Assert.True(banner.FindChild("Banner/Background/Dark Fill").activeSelf);
+		// Nothing is downloading any more, so the bar is full and goes
+		Host.Step();
+		Assert.False(banner.activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
 }
