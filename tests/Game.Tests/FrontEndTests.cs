@@ -274,4 +274,35 @@ public class FrontEndTests : MenuScene
 		Assert.False(banner.activeSelf);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void F19_FirstPickTutorialPagesThroughOnceAndIsRemembered()
+	{
+		ToRoster(GameType.Baseball);
+		Drop(Kid("ava"), "PITCHER");
+		GameObject panel = Ui("Tutorial Panel");
+		UILabel text = panel.FindChild("Background/Info Background/TutorialLabel").GetComponent<UILabel>();
+		Assert.True(panel.activeSelf);
+		Assert.Equal(Global.TUTORIAL.FIRSTROSTER_BASEBALL, Global.currentTutorial);
+		Assert.StartsWith("Nice Pick!", text.text);
+		Assert.Equal(100, Profile.instance.actionPoints);
+		Click("Tutorial Panel/Background");
+		Assert.Contains("scan them into the game for action points", text.text);
+		Click("Tutorial Panel/Background");
+		Assert.StartsWith("Action points can be used", text.text);
+		Click("Tutorial Panel/Background");
+		Assert.False(panel.activeSelf);
+		Assert.Equal(Global.TUTORIAL.NONE, Global.currentTutorial);
+
+		// Shown once: the next pick brings neither the tutorial nor its points
+		CloseRosterPopups();
+		Assert.True(Drop(Kid("ben"), "CATCHER"));
+		Assert.False(panel.activeSelf);
+		Assert.Equal(100, Profile.instance.actionPoints);
+		Assert.Empty(Host.Exceptions);
+
+		Restart();
+		Boot(GameType.Baseball);
+		Assert.True(Profile.instance.HasTutorialShown(0));
+	}
 }
