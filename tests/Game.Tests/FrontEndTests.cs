@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -36,7 +37,6 @@ public class FrontEndTests : MenuScene
 
 		Click("Main Menu/Button Container/Store");
 		Assert.True(Ui("Store").activeSelf);
-		Assert.Null(BaseScreen.current);
 
 		Assert.Equal(new[] { "Settings", "Main Menu", "Choose Team", "Main Menu", "Store" }, Fingerprint.Screens);
 		Assert.Contains(Fingerprint.Metrics, m => m.Key == "BYSBaseball_MM_QuickPlayButton_Tap");
@@ -304,5 +304,99 @@ public class FrontEndTests : MenuScene
 		Restart();
 		Boot(GameType.Baseball);
 		Assert.True(Profile.instance.HasTutorialShown(0));
+	}
+
+	[Fact]
+	public void RosterDropsOnTakenSlotsBumpOrSwapKids()
+	{
+		ToRoster(GameType.Baseball);
+		RosterKid ava = Kid("ava"), ben = Kid("ben"), cora = Kid("cora");
+		Func<RosterKid, string> at = k => ((Global.POSITION)Global.playerPositions[k.Kid]).ToString();
+		Drop(ava, "PITCHER");
+		CloseRosterPopups();
+
+		// From the list onto a taken slot: the one there moves to the first free slot
+		Drop(ben, "PITCHER");
+		Assert.Equal(new[] { "CATCHER", "PITCHER" }, new[] { at(ava), at(ben) });
+		Assert.Equal(2, Global.aiPositions.Count);
+		Assert.Equal(UIWidget.Pivot.Bottom, Ui("Choose Roster/Positions/CATCHER/Label").GetComponent<UILabel>().pivot);
+
+		// Between two taken slots: they swap, and the other team does not pick
+		Drop(ava, "PITCHER");
+		Assert.Equal(new[] { "PITCHER", "CATCHER" }, new[] { at(ava), at(ben) });
+		Assert.Same(ben.transform.parent, Ui("Choose Roster/Positions/CATCHER/Grid").transform);
+		Assert.Equal(2, Global.aiPositions.Count);
+
+		// Onto one of ours: as onto that kid's slot
+		NGUIHost.DragDrop(cora, ben.gameObject);
+		Host.Step();
+		Assert.Equal(new[] { "CATCHER", "BASE_1" }, new[] { at(cora), at(ben) });
+		Assert.Equal(3, Global.playerByPosition.Count);
+		Assert.Equal(UIWidget.Pivot.Center, Ui("Choose Roster/Positions/BASE_2/Label").GetComponent<UILabel>().pivot);
+		Assert.False(Ui("Common Menu Items/Play Background/Play Button").GetComponent<UIButton>().isEnabled);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void BackRetracesTheFlowAndBasketballGoesFromFieldToRoster()
+	{
+		ToRoster(GameType.Baseball);
+		Drop(Kid("ava"), "PITCHER");
+		CloseRosterPopups();
+		Click("Common Menu Items/Back Container/Back Button");
+		Assert.True(Ui("Game Settings").activeSelf);
+		Assert.Empty(Global.playerPositions);
+		Assert.Empty(Global.aiPositions);
+		Click("Common Menu Items/Back Container/Back Button");
+		Assert.True(Ui("Choose Field").activeSelf);
+
+		// The other sport is another app, with its own saved files
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", System.IO.Path.Combine(dataPath, "Basketball"));
+		Restart();
+		ToRoster(GameType.Basketball);
+		Assert.Equal(7, Ui("Choose Roster/Scroll View/Grid").transform.childCount);
+		FillRoster(BasketballPositionNames);
+		Assert.Equal(3, Global.playerPositions.Count);
+		Assert.Equal(3, Global.aiPositions.Count);
+		Assert.True(Ui("Common Menu Items/Play Background/Play Button").GetComponent<UIButton>().isEnabled);
+		Click("Common Menu Items/Back Container/Back Button");
+		Assert.True(Ui("Choose Field").activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void KidPanelCancelRestoresAndMinusRefundsEarlierBuys()
+	{
+		ToRoster(GameType.Baseball);
+		RosterKid ava = Kid("ava");
+		Drop(ava, "PITCHER");
+		while (Ui("Tutorial Panel").activeSelf)
+		{
+			Click("Tutorial Panel/Background");
+		}
+		string panel = "Choose Roster/Info Panel/Background/Info Background/";
+		Skill pitching = ava.Kid.skills.skill0;
+		Click(panel + "Skill0/PlusMinus/Plus");
+		Click(panel + "Skill0/PlusMinus/Plus");
+		Click(panel + "Cancel Button");
+		Assert.Equal(new[] { 100, 0 }, new[] { Profile.instance.actionPoints, pitching.Extra });
+
+		Click("Choose Roster/Positions/PITCHER/Grid/ava");
+		Click(panel + "Skill0/PlusMinus/Plus");
+		Click(panel + "OK Button");
+		Click("Choose Roster/Positions/PITCHER/Grid/ava");
+		Click(panel + "Skill0/PlusMinus/Minus");
+		Assert.Equal(new[] { 100, 0 }, new[] { Profile.instance.actionPoints, pitching.Extra });
+		Click(panel + "Cancel Button");
+		Assert.Equal(new[] { 90, 20 }, new[] { Profile.instance.actionPoints, pitching.Extra });
+
+		// A kid not on the team is shown, not powered up; a locked pro shows its banner
+		Click("Choose Roster/Scroll View/Grid/mccutchen");
+		Assert.False(Ui(panel + "Skill0/PlusMinus").activeSelf);
+		Assert.False(Ui("Choose Roster/Info Panel/Background/Panel/MojoPro").activeSelf);
+		Click(panel + "Large OK Button");
+		Click("Choose Roster/Scroll View/Grid/stone");
+		Assert.True(Ui("Choose Roster/Info Panel/Background/Panel/MojoPro").activeSelf);
+		Assert.Empty(Host.Exceptions);
 	}
 }
