@@ -95,8 +95,7 @@ public class FrontEndTests : MenuScene
 		Assert.Equal(home, Global.homeTeam.ID);
 		Next();
 
-		Assert.True(NGUIHost.Click(Ui("Choose Field/Scroll View/steele")));
-		Host.Step();
+		Click("Choose Field/Scroll View/steele");
 		Assert.Equal("steele", Global.selectedField);
 		Assert.True(Ui("Game Settings").activeSelf);
 		Assert.Empty(Host.Exceptions);

@@ -53,8 +53,7 @@ public abstract class MenuScene : GameTest
 		StartMenu(sport);
 		Click("Main Menu/Menu Container/Quick Play");
 		Next();
-		Assert.True(NGUIHost.Click(Ui("Choose Field/Scroll View/boardwalk")));
-		Host.Step();
+		Click("Choose Field/Scroll View/boardwalk");
 		if (sport == GameType.Baseball)
 		{
 			Click("Game Settings/Innings/9");
@@ -179,7 +178,6 @@ public abstract class MenuScene : GameTest
 		GameObject tutorialPanel = At(root, "Tutorial Panel");
 		tutorialPanel.SetActive(false);
 		Tutorial tutorial = tutorialPanel.AddComponent<Tutorial>();
-		tutorial.mainMenu = mainMenu;
 		Button(root, "Tutorial Panel/Background", tutorial.onTutorialClicked);
 		Add<UILabel>(root, "Tutorial Panel/Background/Info Background/TutorialLabel");
 		Add<UISprite>(root, "Tutorial Panel/Background/Character");
