@@ -23,8 +23,7 @@ public class FrontEndTests : MenuScene
 		Assert.Same(Ui("Settings").GetComponent<Settings>(), BaseScreen.current);
 		Assert.False(Ui("Main Menu").activeSelf);
 		Assert.True(Ui("Common Menu Items/Back Container").activeSelf);
-		Host.PressKey(KeyCode.Escape);
-		Host.Step(2);
+		Back();
 		Assert.Same(Ui("Main Menu").GetComponent<MainMenu>(), BaseScreen.current);
 		Assert.False(Ui("Settings").activeSelf);
 		Assert.False(Host.QuitRequested);

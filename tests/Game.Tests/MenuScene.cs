@@ -3,8 +3,9 @@ using Xunit;
 
 /// <summary>
 /// The host's menu scenes: the objects under "/UI Root" that the screens look up (by path or by
-/// their serialized fields), the prefabs they instantiate, the additive field scene and the loading
-/// scene. Only names and components the code finds are built; buttons call what a scene wires.
+/// their serialized fields), the prefabs they instantiate, the buses the menu's mixer holds, the
+/// additive field scene with its sun and Events, and the loading scene. Only names and components
+/// the code finds are built; buttons call what a scene wires.
 /// </summary>
 public abstract class MenuScene : GameTest
 {
@@ -14,11 +15,15 @@ public abstract class MenuScene : GameTest
 	/// <summary>
 	/// Boots into the sport's menu and steps until the hub shows (its field scene is loaded).
 	/// </summary>
-	protected void StartMenu(GameType sport)
+	protected void StartMenu(GameType sport, params string[] buses)
 	{
 		string name = sport.ToString();
-		Host.RegisterScene(name, () => BuildMenu(sport));
-		Host.RegisterScene("menu_" + name.ToLowerInvariant(), () => new GameObject("Sun").AddComponent<Light>());
+		Host.RegisterScene(name, () => BuildMenu(sport, buses));
+		Host.RegisterScene("menu_" + name.ToLowerInvariant(), delegate
+		{
+			new GameObject("Sun").AddComponent<Light>();
+			new GameObject("Events").AddComponent<Events>();
+		});
 		Host.RegisterScene("loading" + name, BuildLoading);
 		RegisterPrefabs();
 		Boot(sport);
@@ -33,6 +38,11 @@ public abstract class MenuScene : GameTest
 		return GameObject.Find("/UI Root").FindChild(path);
 	}
 
+	protected static MainMenu menu
+	{
+		get { return Ui("Main Menu").GetComponent<MainMenu>(); }
+	}
+
 	protected static void Click(string path)
 	{
 		Assert.True(NGUIHost.Click(Ui(path)), "could not click " + path);
@@ -42,6 +52,15 @@ public abstract class MenuScene : GameTest
 	protected static void Next()
 	{
 		Click("Common Menu Items/Next Background/Next Button");
+	}
+
+	/// <summary>
+	/// The device's back key.
+	/// </summary>
+	protected static void Back()
+	{
+		Host.PressKey(KeyCode.Escape);
+		Host.Step(2);
 	}
 
 	/// <summary>
@@ -146,12 +165,23 @@ public abstract class MenuScene : GameTest
 		return button;
 	}
 
-	static void BuildMenu(GameType sport)
+	static GameObject Hidden(GameObject root, string path)
 	{
+		GameObject go = At(root, path);
+		go.SetActive(false);
+		return go;
+	}
+
+	static void BuildMenu(GameType sport, string[] buses)
+	{
+		foreach (string bus in buses)
+		{
+			MasterAudio.AddBus(bus);
+		}
 		GameObject root = new GameObject("UI Root");
 		root.SetActive(false);
+		root.AddComponent<UIRoot>();
 		root.AddComponent<FrontendStart>();
-		root.AddComponent<Events>();
 		At(root, "Background");
 		At(root, "Camera");
 
@@ -164,6 +194,7 @@ public abstract class MenuScene : GameTest
 		Add<TweenWidth>(root, common + "Container/User Background");
 		Add<UILabel>(root, common + "Container/Points");
 		Add<UILabel>(root, common + "Container/Coins");
+		At(root, common + "Container/ActionPointEnd");
 		Add<CoinsAndPoints>(root, common + "Container");
 
 		MainMenu mainMenu = Add<MainMenu>(root, "Main Menu");
@@ -173,11 +204,9 @@ public abstract class MenuScene : GameTest
 		Button(root, "Main Menu/Menu Container/Arcade", mainMenu.Arcade);
 		Button(root, "Main Menu/Button Container/Store", mainMenu.Store);
 		Button(root, "Main Menu/Button Container/Settings", mainMenu.Settings);
-		At(root, "Store").SetActive(false);
+		At(root, "Main Menu/Button Container/BYS Trophies");
 
-		GameObject tutorialPanel = At(root, "Tutorial Panel");
-		tutorialPanel.SetActive(false);
-		Tutorial tutorial = tutorialPanel.AddComponent<Tutorial>();
+		Tutorial tutorial = Hidden(root, "Tutorial Panel").AddComponent<Tutorial>();
 		Button(root, "Tutorial Panel/Background", tutorial.onTutorialClicked);
 		Add<UILabel>(root, "Tutorial Panel/Background/Info Background/TutorialLabel");
 		Add<UISprite>(root, "Tutorial Panel/Background/Character");
@@ -187,10 +216,12 @@ public abstract class MenuScene : GameTest
 		Add<UISlider>(root, volume + "Sound Effects Volume Slider");
 		Add<UISlider>(root, volume + "Voice Over Volume Slider");
 		Add<Settings>(root, "Settings").previousMenu = "Main Menu";
+		Hidden(root, "Credits").AddComponent<Credits>();
+		Add<UIGrid>(root, "Trophies/Scroll View/Grid");
+		Add<UIScrollView>(root, "Trophies/Scroll View");
+		Hidden(root, "Trophies").AddComponent<TrophyScreen>();
 
-		GameObject chooseTeam = At(root, "Choose Team");
-		chooseTeam.SetActive(false);
-		ChooseTeam2 teams = chooseTeam.AddComponent<ChooseTeam2>();
+		ChooseTeam2 teams = Hidden(root, "Choose Team").AddComponent<ChooseTeam2>();
 		teams.homeScrollView = Add<UIScrollView>(root, "Choose Team/Home/Scroll View");
 		teams.homeGrid = Add<UIGrid>(root, "Choose Team/Home/Scroll View/Grid");
 		Add<UICenterOnChild>(root, "Choose Team/Home/Scroll View/Grid");
@@ -200,14 +231,10 @@ public abstract class MenuScene : GameTest
 		Add<UICenterOnChild>(root, "Choose Team/Away/Scroll View/Grid");
 		teams.awayTeamName = Add<UILabel>(root, "Choose Team/Away/Name");
 
-		GameObject chooseField = At(root, "Choose Field");
-		chooseField.SetActive(false);
-		chooseField.AddComponent<ChooseField>().scrollView = Add<UIScrollView>(root, "Choose Field/Scroll View");
+		Hidden(root, "Choose Field").AddComponent<ChooseField>().scrollView = Add<UIScrollView>(root, "Choose Field/Scroll View");
 		Add<UIPanel>(root, "Choose Field/Scroll View");
 
-		GameObject gameSettings = At(root, "Game Settings");
-		gameSettings.SetActive(false);
-		GameSettings settings = gameSettings.AddComponent<GameSettings>();
+		GameSettings settings = Hidden(root, "Game Settings").AddComponent<GameSettings>();
 		foreach (string value in new[] { "3", "9" })
 		{
 			Button(root, "Game Settings/Innings/" + value, settings.InningsClicked);
@@ -220,13 +247,14 @@ public abstract class MenuScene : GameTest
 
 		BuildRoster(root, sport == GameType.Baseball ? BaseballPositionNames : BasketballPositionNames);
 		BuildNotification(root);
+		BuildStore(root);
+		BuildUnlockedCard(root);
 		root.SetActive(true);
 	}
 
 	static void BuildRoster(GameObject root, string[] positions)
 	{
-		GameObject roster = At(root, "Choose Roster");
-		roster.SetActive(false);
+		GameObject roster = Hidden(root, "Choose Roster");
 		TeamRoster teamRoster = roster.AddComponent<TeamRoster>();
 		roster.AddComponent<LocalizeLabel>();
 		teamRoster.scrollView = Add<UIScrollView>(roster, "Scroll View");
@@ -240,8 +268,7 @@ public abstract class MenuScene : GameTest
 			position.AddComponent<RosterPosition>().position = (Global.POSITION)System.Enum.Parse(typeof(Global.POSITION), name);
 		}
 
-		GameObject info = At(roster, "Info Panel");
-		info.SetActive(false);
+		GameObject info = Hidden(roster, "Info Panel");
 		KidInfoPanel panel = info.AddComponent<KidInfoPanel>();
 		string bg = "Background/Info Background/";
 		foreach (string label in new[] { bg + "Current Cost/PricePoints", bg + "Kid Info/Kid Text", bg + "Kid Info/Kid Name", "Background/Panel/Name" })
@@ -274,8 +301,7 @@ public abstract class MenuScene : GameTest
 
 	static void BuildNotification(GameObject root)
 	{
-		GameObject banner = At(root, "Notification");
-		banner.SetActive(false);
+		GameObject banner = Hidden(root, "Notification");
 		Notification notification = banner.AddComponent<Notification>();
 		Add<UILabel>(banner, "Banner/Background/Label");
 		Add<UIProgressBar>(banner, "Banner/Background/Dark Fill");
@@ -283,6 +309,42 @@ public abstract class MenuScene : GameTest
 		Add<UseColorSet>(banner, "Banner/Background");
 		Button(banner, "Yes", notification.YesButton);
 		Button(banner, "No", notification.NoButton);
+	}
+
+	static void BuildStore(GameObject root)
+	{
+		StoreCategory categories = Hidden(root, "Store").AddComponent<StoreCategory>();
+		Button(root, "Store/Coins", categories.OnCoinsClicked);
+		Button(root, "Store/Powerups", categories.OnPowerupsClicked);
+		Button(root, "Store/Pros", categories.OnProsClicked);
+
+		Store store = Hidden(root, "Store Category").AddComponent<Store>();
+		store.grid = Add<UIGrid>(root, "Store Category/Scroll View/Grid");
+		Add<UIScrollView>(root, "Store Category/Scroll View");
+		Add<UILabel>(root, "Store Category/Container/Title");
+		At(root, "Store Category/No Items");
+	}
+
+	/// <summary>
+	/// The card screen under "/UI Root" and the 3D card it shows, a scene object of its own.
+	/// </summary>
+	static void BuildUnlockedCard(GameObject root)
+	{
+		UnlockedScreen unlocked = Hidden(root, "Unlocked Item").AddComponent<UnlockedScreen>();
+		Add<ParticleSystem>(root, "Unlocked Item/ActionPoint");
+		Button(root, "Unlocked Item/OK", unlocked.OkClicked);
+		unlocked.flashGameObject = Add<UISprite>(root, "Unlocked Item/Flash").gameObject;
+
+		unlocked.d3 = new GameObject("Unlocked 3D");
+		unlocked.d3.SetActive(false);
+		At(unlocked.d3, "ActionPointStart");
+		Add<MeshRenderer>(unlocked.d3, "Card/Card Back");
+		Add<MeshRenderer>(unlocked.d3, "Card/Card Front");
+		Add<TextMesh>(unlocked.d3, "Card/Card Front/Card Points");
+		foreach (string stars in new[] { "Red", "Green", "Blue", "Yellow", "Purple" })
+		{
+			Add<ParticleSystem>(unlocked.d3, "Card/Card Front/" + stars + " Stars");
+		}
 	}
 
 	static void BuildLoading()
@@ -316,5 +378,26 @@ public abstract class MenuScene : GameTest
 		kid.AddComponent<UIButton>();
 		kid.AddComponent<UseColorSet>();
 		kid.AddComponent<RosterKid>();
+
+		GameObject item = Host.NewPrefab("Menus/Store Item");
+		foreach (string label in new[] { "Title", "Description", "Price Background/Price", "Requires" })
+		{
+			Add<UILabel>(item, label);
+		}
+		Add<UseColorSet>(item, "Price Background");
+		Add<UITexture>(item, "Thumbnail");
+		At(item, "Thumbnail/New Banner");
+		At(item, "Thumbnail/Locked Banner").SetActive(false);
+		item.AddComponent<StoreItem>();
+
+		GameObject trophy = Host.NewPrefab("Menus/Trophy Item");
+		foreach (string label in new[] { "Title", "Description", "Awarded", "Progress/Label" })
+		{
+			Add<UILabel>(trophy, label);
+		}
+		Add<UITexture>(trophy, "Thumbnail");
+		Add<UIProgressBar>(trophy, "Progress/Bar");
+		Add<UISprite>(trophy, "Progress/Bar");
+		trophy.AddComponent<TrophyItem>();
 	}
 }

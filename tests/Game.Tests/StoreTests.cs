@@ -11,7 +11,7 @@ using K4os.Compression.LZ4;
 using UnityEngine;
 using Xunit;
 
-public partial class StoreTests : GameTest
+public class StoreTests : MenuScene
 {
 	const string ServerIndex = @"<Dlc><Packs>
 <Pack Id=""rookies"" Version=""2"" Path=""{PackId}"" Url=""{Platform}/{PackId}.unity3d.lz4""><Items><Item Id=""zed"" Filter=""Kids"" /><Item Id=""yuki"" Filter=""Kids"" /></Items></Pack>
@@ -57,23 +57,21 @@ public partial class StoreTests : GameTest
 	[Fact]
 	public void F9_Store()
 	{
-		Host.RegisterScene("Baseball", BuildMenuScene);
-		Boot(GameType.Baseball);
-		Host.Step(2);
-		Click("/UI Root/Main Menu/Button Container/Store Button");
+		StartMenu(GameType.Baseball);
+		Click("Main Menu/Button Container/Store");
 
-		Click("/UI Root/Store/Coins");
+		Click("Store/Coins");
 		Assert.True(categories.gameObject.activeSelf);
 		Assert.False(store.gameObject.activeSelf);
 
-		Click("/UI Root/Store/Powerups");
+		Click("Store/Powerups");
 		Assert.Equal(18, store.grid.transform.childCount);
 		Item("powerhit1").OnClicked();
 		Assert.Equal("You do not have enough coins.", Banner);
 		Back();
 
 		Fingerprint.PassNextParentGate();
-		Click("/UI Root/Store/Coins");
+		Click("Store/Coins");
 		Assert.Equal(new[] { "coins500", "coins1500" }, Listed());
 		Buy("coins500");
 		Assert.Equal("Buy 500 Coins for $0.99?", lastDialog);
@@ -87,7 +85,7 @@ public partial class StoreTests : GameTest
 		Assert.Equal(1500, Profile.instance.coins);
 		Back();
 
-		Click("/UI Root/Store/Powerups");
+		Click("Store/Powerups");
 		Buy("powerhit1");
 		Assert.Equal("You got Metal Bat!", Banner);
 		Assert.Equal(1400, Profile.instance.coins);
@@ -95,7 +93,7 @@ public partial class StoreTests : GameTest
 		Assert.Equal("You have 3", Item("powerhit1").gameObject.FindChild("Requires").GetComponent<UILabel>().text);
 		Back();
 
-		Click("/UI Root/Store/Pros");
+		Click("Store/Pros");
 		Assert.Equal(new[] { "trout" }, Listed());
 		Buy("trout");
 		Assert.Equal("Downloading Sam Rivers...", Banner);
@@ -114,12 +112,10 @@ public partial class StoreTests : GameTest
 	[Fact]
 	public void F11_UnlockedCard()
 	{
-		Host.RegisterScene("Baseball", BuildMenuScene);
-		Boot(GameType.Baseball);
-		Host.Step(2);
+		StartMenu(GameType.Baseball);
 		Profile.instance.coins = 1000;
-		Click("/UI Root/Main Menu/Button Container/Store Button");
-		Click("/UI Root/Store/Pros");
+		Click("Main Menu/Button Container/Store");
+		Click("Store/Pros");
 		Buy("trout");
 		Assert.True(Host.RunUntil(() => unlocked.gameObject.activeSelf, 30));
 		Assert.Equal("Unlock_Card_trout", Card("Card Front"));
@@ -127,7 +123,7 @@ public partial class StoreTests : GameTest
 		Host.Step(40);
 		Assert.InRange(unlocked.d3.FindChild("Card").transform.localPosition.z, 1200f, 1400f);
 		Assert.True(unlocked.flashGameObject.activeSelf);
-		Click("/UI Root/Unlocked Item/OK");
+		Click("Unlocked Item/OK");
 		Assert.True(store.gameObject.activeSelf);
 		Assert.Equal("Pros", Store.Category);
 		Assert.Empty(Listed());
@@ -143,7 +139,7 @@ public partial class StoreTests : GameTest
 		Assert.Equal("Unlock_Card_ActionPoints", Card("Card Front"));
 		Assert.Equal("250", unlocked.d3.FindChild("Card/Card Front/Card Points").GetComponent<TextMesh>().text);
 		Host.Step();
-		Click("/UI Root/Unlocked Item/OK");
+		Click("Unlocked Item/OK");
 		Assert.True(menu.gameObject.activeSelf);
 		Assert.Equal("Points added", Banner);
 		Assert.Empty(Host.Exceptions);
@@ -169,9 +165,7 @@ public partial class StoreTests : GameTest
 	[Fact]
 	public void StoreFiltersLocksAndCachesThumbnails()
 	{
-		Host.RegisterScene("Baseball", BuildMenuScene);
-		Boot(GameType.Baseball);
-		Host.Step(2);
+		StartMenu(GameType.Baseball);
 		using (var server = new PackServer())
 		{
 			server.files["/index.xml"] = Encoding.UTF8.GetBytes(StoreIndex);
@@ -180,9 +174,9 @@ public partial class StoreTests : GameTest
 			Run(menu, Dlc.LoadIndexFromServer(menu));
 			Profile.instance.pros["owned"] = 1;
 			Profile.instance.coins = 50;
-			Click("/UI Root/Main Menu/Button Container/Store Button");
+			Click("Main Menu/Button Container/Store");
 
-			Click("/UI Root/Store/Powerups");
+			Click("Store/Powerups");
 			Assert.Equal(new[] { "bat", "glove" }, Listed());
 			Assert.True(Item("glove").gameObject.FindChild("Thumbnail/Locked Banner").activeSelf);
 			Assert.Equal("Needs bat", Item("glove").gameObject.FindChild("Requires").GetComponent<UILabel>().text);
@@ -194,11 +188,11 @@ public partial class StoreTests : GameTest
 			Assert.False(File.Exists(Path.Combine(dataPath, "glove.png")));
 			Back();
 
-			Click("/UI Root/Store/Pros");
+			Click("Store/Pros");
 			Assert.Equal(new[] { "rookie" }, Listed());
 			Back();
 
-			Click("/UI Root/Store/Powerups");
+			Click("Store/Powerups");
 			Assert.NotNull(Item("bat").gameObject.FindChild("Thumbnail").GetComponent<UITexture>().mainTexture);
 			Host.Step(3);
 			Assert.Equal(1, server.requests.Count(r => r == "/images/bat.png"));
@@ -211,23 +205,21 @@ public partial class StoreTests : GameTest
 	[Fact]
 	public void PurchaseWaitsForTheAnswerAndChecksCoinsAgain()
 	{
-		Host.RegisterScene("Baseball", BuildMenuScene);
-		Boot(GameType.Baseball);
-		Host.Step(2);
+		StartMenu(GameType.Baseball);
 		Profile.instance.coins = 150;
-		Click("/UI Root/Main Menu/Button Container/Store Button");
-		Click("/UI Root/Store/Powerups");
+		Click("Main Menu/Button Container/Store");
+		Click("Store/Powerups");
 
 		Item("bunt1").OnClicked();
 		Host.Step(5);
 		Assert.Equal(150, Profile.instance.coins);
-		Click("/UI Root/Notification/No");
+		Click("Notification/No");
 		Assert.Contains("Purchase of Gumdrop Bunt cancelled.", Host.Logs);
 
 		Item("bunt1").OnClicked();
 		Profile.instance.coins = 50;
 		Host.Step();
-		Click("/UI Root/Notification/Yes");
+		Click("Notification/Yes");
 		Assert.Equal("You do not have enough coins.", Banner);
 		Assert.Equal(50, Profile.instance.coins);
 		Assert.Equal(0, Profile.instance.GetPowerupQuantity("bunt1"));
@@ -268,6 +260,26 @@ public partial class StoreTests : GameTest
 
 	string lastDialog;
 
+	static StoreCategory categories
+	{
+		get { return Ui("Store").GetComponent<StoreCategory>(); }
+	}
+
+	static Store store
+	{
+		get { return Ui("Store Category").GetComponent<Store>(); }
+	}
+
+	static UnlockedScreen unlocked
+	{
+		get { return Ui("Unlocked Item").GetComponent<UnlockedScreen>(); }
+	}
+
+	static Notification notification
+	{
+		get { return Ui("Notification").GetComponent<Notification>(); }
+	}
+
 	string Banner
 	{
 		get { return notification.gameObject.FindChild("Banner/Background/Label").GetComponent<UILabel>().text; }
@@ -288,13 +300,7 @@ public partial class StoreTests : GameTest
 		Item(id).OnClicked();
 		lastDialog = Banner;
 		Host.Step();
-		Click("/UI Root/Notification/Yes");
-	}
-
-	static void Back()
-	{
-		Host.PressKey(KeyCode.Escape);
-		Host.Step(2);
+		Click("Notification/Yes");
 	}
 
 	static void Run(MonoBehaviour monitor, System.Collections.IEnumerator routine)

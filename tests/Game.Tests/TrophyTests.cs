@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class TrophyTests : MenuScreenTest
+public class TrophyTests : MenuScene
 {
 	static UILabel Label(Transform row, string path)
 	{
@@ -12,7 +12,7 @@ public class TrophyTests : MenuScreenTest
 	[Fact]
 	public void F14_WinsAwardTrophiesListedWithProgressThenShownOnTheMenu()
 	{
-		BootToMenu(GameType.Baseball);
+		StartMenu(GameType.Baseball);
 		Profile.instance.baseballWins = 4;
 		Trophies.Award(BaseballTrophy.WonAGame);
 		Trophies.Award(BaseballTrophy.HomeRun);
