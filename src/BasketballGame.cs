@@ -297,6 +297,9 @@ public class BasketballGame : Singleton<BasketballGame>
 		AITeam.StartQuarter();
 
 		Basketball.ball.StartDropIn();
+
+		// The human starts in control of the centre player, who jumps for the ball.
+		HumanTeam.SelectPlayer(1);
 	}
 
 	public void DropInCaughtBy(BasketballTeam team)

@@ -1,0 +1,30 @@
+using UnityEngine;
+using Xunit;
+
+public class BasketballMatchTests : BasketballScene
+{
+	static readonly string[] shooters = { "chloe", "bruno", "felix" };
+	static readonly string[] weak = { "amara", "dario", "eva" };
+
+	[Fact]
+	public void K1_TwoTeamsOfThreeAndTheTipOffIsCaught()
+	{
+		StartMatch(shooters, weak);
+
+		// The ball that fell while the teams walked on was not caught before the drop-in.
+		Assert.Null(Basketball.ball.IsLocked());
+		Assert.Equal(3, game.HumanTeam.GetPlayerCount());
+		Assert.Equal(3, game.AITeam.GetPlayerCount());
+		Assert.Equal("bruno", game.HumanTeam.GetPlayer(1).kid.ID);
+		Assert.Equal("dario", game.AITeam.GetPlayer(1).kid.ID);
+		Assert.Equal(Global.homeTeam.ID, game.HumanTeam.id);
+
+		Assert.True(Play(() => Basketball.ball.IsLocked() != null, 300), "the drop-in was not caught");
+		var jumper = Basketball.ball.IsLocked();
+		Assert.True(jumper == game.HumanTeam.GetPlayer(1) || jumper == game.AITeam.GetPlayer(1));
+		Assert.True(Global.CloseEnoughXZ(jumper.GetPosition(), Vector3.zero, 0.5f));
+		Assert.Equal(TEAM_STATE.BALL_IN_PLAY, game.HumanTeam.GetState());
+		Assert.Equal(TEAM_STATE.BALL_IN_PLAY, game.AITeam.GetState());
+		Assert.Equal(PLAYER_STATE.LEAD_PLAYER, jumper.GetState());
+	}
+}
