@@ -177,9 +177,10 @@ public class BasketballGame : Singleton<BasketballGame>
 		if (touchKilled || UICamera.isOverUI)
 			return;
 
+		// A drag looks through the players' tap targets at the court.
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 		RaycastHit hit;
-		if (!Physics.Raycast(ray.origin, ray.direction, out hit, 1000f, (int)Layer.Default))
+		if (!Physics.Raycast(ray.origin, ray.direction, out hit, 1000f, (int)(dragging ? Layer.Default : Layer.Default | Layer.Players)))
 			return;
 
 		Vector3 ground = hit.point;

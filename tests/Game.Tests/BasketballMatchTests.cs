@@ -27,4 +27,28 @@ public class BasketballMatchTests : BasketballScene
 		Assert.Equal(TEAM_STATE.BALL_IN_PLAY, game.AITeam.GetState());
 		Assert.Equal(PLAYER_STATE.LEAD_PLAYER, jumper.GetState());
 	}
+
+	[Fact]
+	public void K2_TheDraggedPlayerMovesAndATappedTeammateCatchesThePass()
+	{
+		StartMatch(shooters, weak);
+		Assert.True(Play(() => game.HumanHasBall(), 300));
+		var holder = Basketball.ball.IsLocked();
+
+		var target = new Vector3(4.5f, 0, -0.5f);
+		DragTo(target);
+		Assert.True(Global.CloseEnoughXZ(holder.GetPosition(), target, 0.3f), "the player did not move");
+		Assert.Equal(holder, Basketball.ball.IsLocked());
+
+		// Tapping the player who has the ball only selects him again.
+		Tap(holder);
+		Assert.Equal(holder, Basketball.ball.IsLocked());
+
+		var receiver = OpenTeammate(holder);
+		Tap(receiver);
+		Assert.NotEqual(holder, Basketball.ball.IsLocked());
+		Assert.True(Play(() => Basketball.ball.IsLocked() != null, 120), "the pass was not caught");
+		Assert.Equal(receiver, Basketball.ball.IsLocked());
+		Assert.Equal(receiver, game.HumanTeam.SelectedPlayer);
+	}
 }

@@ -133,7 +133,9 @@ public abstract class BasketballScene : GameTest
 		Box(Child(null, "ClickGround", 0, -0.5f, 0), new Vector3(30, 1, 20));
 		for (int i = 1; i <= 3; i++)
 		{
-			Box(Child(null, "CollisionObject" + i, 0, 0, 0), new Vector3(0.8f, 1.8f, 0.8f), true).center = new Vector3(0, 0.9f, 0);
+			var target = Child(null, "CollisionObject" + i, 0, 0, 0);
+			target.layer = 9;
+			Box(target, new Vector3(0.8f, 1.8f, 0.8f), true).center = new Vector3(0, 0.9f, 0);
 		}
 		var space = Child(null, "Open Space Markers", 0, 0, 0);
 		foreach (var z in new[] { -1, 1 })
@@ -263,9 +265,29 @@ public abstract class BasketballScene : GameTest
 		Play(1);
 	}
 
-	protected Vector3 Hoop(BasketballTeam team)
+	/// <summary>
+	/// The teammate whose passing lane is farthest from any opponent.
+	/// </summary>
+	protected BasketballPlayer OpenTeammate(BasketballPlayer holder)
 	{
-		return team.GetHoop();
+		BasketballPlayer open = null;
+		float best = -1;
+		for (int i = 0; i < 3; i++)
+		{
+			var mate = holder.GetTeam().GetPlayer(i);
+			float clear = float.MaxValue;
+			for (int j = 0; mate != holder && j < 3; j++)
+			{
+				var opponent = game.OtherTeam(holder.GetTeam()).GetPlayer(j).GetPosition();
+				clear = System.Math.Min(clear, game.ClosestDistanceToLine(opponent, holder.GetPosition(), mate.GetPosition()));
+			}
+			if (mate != holder && clear > best)
+			{
+				best = clear;
+				open = mate;
+			}
+		}
+		return open;
 	}
 
 	protected bool HumanHasBallInPlay()
