@@ -16,7 +16,7 @@ public class BasketballGame : Singleton<BasketballGame>
 	}
 
 	const float threePointDistance = 4.5f;
-	const float rimRadius = 0.25f;
+	const float rimRadius = 0.3f;
 
 	// Hidden while the quarter-time screen shows; BasketballQuarterTime brings them back.
 	static string[] hudPanels = { "Hud", "Always Visible", "Away Team", "Home Team", "Game Panel", "Powerups" };
@@ -55,6 +55,8 @@ public class BasketballGame : Singleton<BasketballGame>
 	BasketballTeam scoringTeam;
 	BasketballPlayer playerWithBall;
 	bool scoringBall;
+	Vector3 lastBallPosition;
+	float lastBallTime;
 	float quarterClock;
 	float shotClock;
 	float stopCatchTimer;
@@ -286,6 +288,8 @@ public class BasketballGame : Singleton<BasketballGame>
 	{
 		SetPiece = SET_PIECE.NONE;
 		possession = null;
+		HumanTeam.ResetBackcourt();
+		AITeam.ResetBackcourt();
 		touchTeam = null;
 		LastThrowTeam = null;
 		scoringBall = false;
@@ -422,11 +426,12 @@ public class BasketballGame : Singleton<BasketballGame>
 		HumanTeam.HasBall(team == HumanTeam);
 		AITeam.HasBall(team == AITeam);
 
-		// A change of possession restarts the shot clock and the backcourt check.
+		// A change of possession restarts the shot clock and both teams' backcourt checks.
 		if (team != null && team != possession)
 		{
+			HumanTeam.ResetBackcourt();
+			AITeam.ResetBackcourt();
 			possession = team;
-			team.ResetBackcourt();
 			ResetShotClock();
 		}
 	}
@@ -498,21 +503,27 @@ public class BasketballGame : Singleton<BasketballGame>
 	}
 
 	/// <summary>
-	/// Called while the ball falls: through a hoop it scores for the team attacking that hoop.
+	/// Called each frame while the ball falls: falling through a hoop scores for the team
+	/// attacking that hoop.
 	/// </summary>
 	public void CheckForScore(Vector3 ballPosition)
 	{
-		if (!scoringBall)
+		Vector3 last = lastBallPosition;
+		bool falling = Time.time - lastBallTime < Time.deltaTime * 1.5f;
+		lastBallPosition = ballPosition;
+		lastBallTime = Time.time;
+		if (!scoringBall || !falling)
 			return;
 
 		BasketballTeam[] teams = { HumanTeam, AITeam };
 		foreach (BasketballTeam team in teams)
 		{
 			Vector3 hoop = team.GetHoop();
-			if (ballPosition.y < hoop.y && ballPosition.y > hoop.y - 0.5f && Global.CloseEnoughXZ(ballPosition, hoop, rimRadius))
+			if (last.y >= hoop.y && ballPosition.y < hoop.y)
 			{
-				Score(team);
-				return;
+				Vector3 through = Vector3.Lerp(last, ballPosition, (last.y - hoop.y) / (last.y - ballPosition.y));
+				if (Global.CloseEnoughXZ(through, hoop, rimRadius))
+					Score(team);
 			}
 		}
 	}

@@ -3,7 +3,7 @@ using Xunit;
 
 public class BasketballMatchTests : BasketballScene
 {
-	static readonly string[] shooters = { "chloe", "bruno", "felix" };
+	static readonly string[] shooters = { "chloe", "felix", "curry" };
 	static readonly string[] weak = { "amara", "dario", "eva" };
 
 	[Fact]
@@ -15,7 +15,7 @@ public class BasketballMatchTests : BasketballScene
 		Assert.Null(Basketball.ball.IsLocked());
 		Assert.Equal(3, game.HumanTeam.GetPlayerCount());
 		Assert.Equal(3, game.AITeam.GetPlayerCount());
-		Assert.Equal("bruno", game.HumanTeam.GetPlayer(1).kid.ID);
+		Assert.Equal("felix", game.HumanTeam.GetPlayer(1).kid.ID);
 		Assert.Equal("dario", game.AITeam.GetPlayer(1).kid.ID);
 		Assert.Equal(Global.homeTeam.ID, game.HumanTeam.id);
 
@@ -50,5 +50,54 @@ public class BasketballMatchTests : BasketballScene
 		Assert.True(Play(() => Basketball.ball.IsLocked() != null, 120), "the pass was not caught");
 		Assert.Equal(receiver, Basketball.ball.IsLocked());
 		Assert.Equal(receiver, game.HumanTeam.SelectedPlayer);
+	}
+
+	[Fact]
+	public void K3_ShotsScoreTwoOrThreeByPositionAndAHeldTapDunks()
+	{
+		StartMatch(shooters, weak);
+		Assert.True(Play(() => game.HumanHasBall(), 300));
+		var shooter = Basketball.ball.IsLocked();
+		DragTo(new Vector3(4.5f, 0, 0.5f));
+
+		// The hoop the other team attacks is not this player's to shoot at.
+		Touch(game.AITeam.GetHoop());
+		Play(15);
+		Assert.Equal(shooter, Basketball.ball.IsLocked());
+		Assert.False(shooter.Shooting);
+
+		Assert.Equal(2, ScoreFrom(new Vector3(4.5f, 0, 0.5f), 1));
+		Assert.Contains(shooter, shotEvents);
+		Assert.Equal(3, ScoreFrom(new Vector3(2, 0, 1.5f), 1));
+
+		// Held on the hoop near it, the tap becomes a dunk.
+		Assert.Equal(2, ScoreFrom(new Vector3(5.5f, 0, 0), 15));
+		Assert.True(game.TakingADunk);
+	}
+
+	/// <summary>
+	/// Shoots from the spot, pressing the hoop for the given frames, until a shot scores (a
+	/// defender may block one); returns the points.
+	/// </summary>
+	int ScoreFrom(Vector3 spot, int press)
+	{
+		for (int i = 0; i < 5; i++)
+		{
+			Assert.True(Play(HumanHasBallInPlay, 3000), "the ball did not come back");
+			DragTo(spot);
+			int before = game.HumanTeam.score;
+			Touch(game.HumanTeam.GetHoop(), press);
+			Play(() => Basketball.ball.IsLocked() == null, 300);
+			if (press > 1)
+			{
+				Assert.True(game.Dunking());
+			}
+			Play(() => game.HumanTeam.score != before || Basketball.ball.IsLocked() != null, 600);
+			if (game.HumanTeam.score != before)
+			{
+				return game.HumanTeam.score - before;
+			}
+		}
+		return 0;
 	}
 }

@@ -25,7 +25,7 @@ public abstract class BasketballScene : GameTest
 		// The sound manager the menus leave running.
 		Assert.NotNull(GlobalSingleton<Quadarel.AudioManager>.Instance);
 		Host.Step();
-		foreach (var body in new[] { "ashley.body", "dante.body", "ricky.body" })
+		foreach (var body in new[] { "ashley.body", "dante.body", "ricky.body", "achmed.body" })
 		{
 			Rig(body);
 		}
@@ -48,9 +48,8 @@ public abstract class BasketballScene : GameTest
 	{
 		foreach (var id in ids)
 		{
-			var item = Global.kids.Find(k => k.Name == id);
 			var kid = new Kid();
-			kid.Deserialize(item.Pack, item.Name);
+			kid.Deserialize(Global.kids[0].Pack, id);
 			positions[kid] = positions.Count;
 		}
 	}
@@ -145,9 +144,9 @@ public abstract class BasketballScene : GameTest
 			Child(space, "Space", 5.5f, 0, 1.5f * z);
 		}
 		var zones = Child(null, "Zone Defence", 0, 0, 0);
-		Child(zones, "Zone0", -4.5f, 0, -2).transform.localScale = new Vector3(4, 1, 3);
-		Child(zones, "Zone1", -6, 0, 0).transform.localScale = new Vector3(3, 1, 3);
-		Child(zones, "Zone2", -4.5f, 0, 2).transform.localScale = new Vector3(4, 1, 3);
+		Child(zones, "Zone0", -5.5f, 0, -1.8f).transform.localScale = new Vector3(3, 1, 2.5f);
+		Child(zones, "Zone1", -6.5f, 0, 0).transform.localScale = new Vector3(2, 1, 2);
+		Child(zones, "Zone2", -5.5f, 0, 1.8f).transform.localScale = new Vector3(3, 1, 2.5f);
 		Child(null, "Dunk Trail", 0, 0, 0);
 		var camera = Child(null, "Main Camera", 0, 20, 0);
 		camera.tag = "MainCamera";
@@ -289,6 +288,7 @@ public abstract class BasketballScene : GameTest
 		}
 		return open;
 	}
+
 
 	protected bool HumanHasBallInPlay()
 	{
