@@ -75,6 +75,39 @@ public class BasketballMatchTests : BasketballScene
 		Assert.True(game.TakingADunk);
 	}
 
+	[Fact]
+	public void K4_TheAiGuardsThenBringsTheBallUpAndShoots()
+	{
+		StartMatch(shooters, weak);
+		Assert.True(Play(() => game.HumanHasBall(), 300));
+		var holder = Basketball.ball.IsLocked();
+		DragTo(new Vector3(3, 0, -1));
+		Play(30);
+		float guard = float.MaxValue;
+		for (int i = 0; i < 3; i++)
+		{
+			guard = System.Math.Min(guard, (game.AITeam.GetPlayer(i).GetPosition() - holder.GetPosition()).magnitude);
+		}
+		Assert.True(guard < 2.5f, "nobody guards the player with the ball");
+
+		Assert.Equal(2, ScoreFrom(new Vector3(4.5f, 0, 0.5f), 1));
+		float deepest = 0;
+		Assert.True(Play(() =>
+		{
+			var aiHolder = Basketball.ball.IsLocked();
+			if (aiHolder && aiHolder.GetTeam() == game.AITeam)
+			{
+				deepest = System.Math.Max(deepest, aiHolder.GetPosition().x);
+			}
+			return shotEvents.Exists(p => p.GetTeam() == game.AITeam);
+		}, 1500), "the AI did not shoot");
+
+		// Inbounded from under the hoop it defends, the ball is shot in its front court.
+		Assert.True(deepest > 6);
+		Assert.True(shotEvents.FindLast(p => p.GetTeam() == game.AITeam).GetPosition().x < 0);
+		Assert.True(Play(() => Basketball.ball.IsLocked() == null, 30), "the shot was not released");
+	}
+
 	/// <summary>
 	/// Shoots from the spot, pressing the hoop for the given frames, until a shot scores (a
 	/// defender may block one); returns the points.
