@@ -586,9 +586,9 @@ public class BasketballTeam : STeam {
 
 	public Vector3 GetReboundHoop(Vector3 pos)
 	{
-        // The rebound hoop is picked by which half of the court the position is in: negative x
+        // The rebound hoop is picked by which half of the court the position is in: positive x
         // uses the right hoop.
-        if (pos.x < 0.0f)
+        if (pos.x > 0.0f)
             return Singleton<BasketballGame>.Instance.GetPosition(Global.POSITION.HOOP_RIGHT);
 
         return Singleton<BasketballGame>.Instance.GetPosition(Global.POSITION.HOOP_LEFT);
