@@ -43,15 +43,19 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (var go in objects.ToArray())
+			// Objects that an OnDisable or OnDestroy creates while the scene goes are destroyed too.
+			for (int pass = 0; pass < 3 && objects.Count > 0; pass++)
 			{
-				if (go.transform.parent == null)
+				foreach (var go in objects.ToArray())
 				{
-					Object.Destroy(go);
+					if (go.transform.parent == null)
+					{
+						Object.Destroy(go);
+					}
 				}
+				pendingLevel = null;
+				ProcessDestroys();
 			}
-			pendingLevel = null;
-			ProcessDestroys();
 			objects.Clear();
 			behaviours.Clear();
 			coroutines.Clear();

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's physics (colliders, rigidbodies, raycasts, trigger and collision messages): plain overlap tests, no collision response.
+// Stand-in for UnityEngine's physics (colliders, rigidbodies, raycasts, trigger and collision messages): plain overlap tests; a rigidbody stops moving into what it hits, no bounce.
 using System;
 using System.Collections.Generic;
 
@@ -357,7 +357,39 @@ namespace UnityEngine
 			{
 				Notify(a, "OnCollisionEnter", new Collision(b, a));
 				Notify(b, "OnCollisionEnter", new Collision(a, b));
+				Stop(a, b);
+				Stop(b, a);
 			}
+		}
+
+		// A rigidbody that touches a collider without one stops moving into it, across the face of
+		// least overlap; it does not bounce.
+		static void Stop(Collider moving, Collider surface)
+		{
+			var body = moving.attachedRigidbody;
+			if (body == null || body.isKinematic || surface.attachedRigidbody != null)
+			{
+				return;
+			}
+			Bounds a = moving.bounds, b = surface.bounds;
+			var overlap = new Vector3(Math.Min(a.max.x, b.max.x) - Math.Max(a.min.x, b.min.x),
+				Math.Min(a.max.y, b.max.y) - Math.Max(a.min.y, b.min.y),
+				Math.Min(a.max.z, b.max.z) - Math.Max(a.min.z, b.min.z));
+			var side = a.center - b.center;
+			var v = body.velocity;
+			if (overlap.x <= overlap.y && overlap.x <= overlap.z)
+			{
+				v.x = v.x * side.x < 0f ? 0f : v.x;
+			}
+			else if (overlap.y <= overlap.z)
+			{
+				v.y = v.y * side.y < 0f ? 0f : v.y;
+			}
+			else
+			{
+				v.z = v.z * side.z < 0f ? 0f : v.z;
+			}
+			body.velocity = v;
 		}
 
 		static void Notify(Collider self, string message, object arg)
