@@ -108,6 +108,29 @@ public class BasketballMatchTests : BasketballScene
 		Assert.True(Play(() => Basketball.ball.IsLocked() == null, 30), "the shot was not released");
 	}
 
+	[Fact]
+	public void K5_AMissedShotIsRebounded()
+	{
+		StartMatch(weak, shooters);
+		for (int i = 0; i < 10; i++)
+		{
+			Assert.True(Play(HumanHasBallInPlay, 3000), "the ball did not come back");
+			var shooter = Basketball.ball.IsLocked();
+			DragTo(new Vector3(1.5f, 0, -1));
+			int before = game.HumanTeam.score;
+			Touch(game.HumanTeam.GetHoop());
+			Assert.True(Play(() => Basketball.ball.IsLocked() == null, 60), "no shot");
+			Assert.True(Play(() => game.HumanTeam.score != before || Basketball.ball.IsLocked() != null, 600));
+			if (game.HumanTeam.score == before)
+			{
+				Assert.Contains(shooter, shotEvents);
+				Assert.False(game.IsSetPieceActive);
+				return;
+			}
+		}
+		Assert.Fail("no missed shot");
+	}
+
 	/// <summary>
 	/// Shoots from the spot, pressing the hoop for the given frames, until a shot scores (a
 	/// defender may block one); returns the points.

@@ -118,6 +118,7 @@ public abstract class BasketballScene : GameTest
 			var hoop = Child(null, side < 0 ? "HOOP_LEFT" : "HOOP_RIGHT", 7.5f * side, 2.6f, 0);
 			Box(Child(hoop, "basketballHoop_1", 0, 0, 0), new Vector3(0.5f, 0.05f, 0.5f)).gameObject.AddComponent<BasketballHoopCollide>();
 			Box(Child(hoop, "basketballBackboard_1", 0.35f * side, 0.45f, 0), new Vector3(0.1f, 1.1f, 1.8f)).gameObject.AddComponent<BasketballHoopCollide>();
+			Box(Child(hoop, "Hoop Stand", 0.65f * side, -0.9f, 0), new Vector3(0.3f, 3.4f, 1.2f));
 			var baseline = Child(null, "Out Of Bounds", 9 * side, 2, 0);
 			var sideline = Child(null, "Out Of Bounds", 0, 2, 5 * side);
 			Box(baseline, new Vector3(1, 6, 11), true);
