@@ -131,6 +131,43 @@ public class BasketballMatchTests : BasketballScene
 		Assert.Fail("no missed shot");
 	}
 
+	[Fact]
+	public void K6_OutOfBoundsAndBackcourtGiveTheOtherTeamAnInbound()
+	{
+		StartMatch(shooters, weak);
+		Assert.True(Play(() => game.HumanHasBall(), 300));
+		var holder = Basketball.ball.IsLocked();
+
+		// Carried over the sideline the ball is not called; passed back in over it, it is out.
+		DragTo(new Vector3(-2, 0, 6));
+		Assert.False(game.OutOfBounds);
+		Tap(OpenTeammate(holder));
+		Assert.True(Play(() => game.OutOfBounds, 60), "no out of bounds");
+		Assert.Equal(SET_PIECE.THROW_IN, game.SetPiece);
+		Assert.True(Play(() => !game.IsSetPieceActive && Basketball.ball.IsLocked() != null, 600), "no throw-in");
+		Assert.Equal(game.AITeam, Basketball.ball.IsLocked().GetTeam());
+		Assert.False(game.OutOfBounds);
+
+		// Back over half court after crossing it: the other team inbounds from the sideline there.
+		Assert.True(Play(HumanHasBallInPlay, 3000), "the ball did not come back");
+		holder = Basketball.ball.IsLocked();
+		DragTo(new Vector3(-3, 0, 0));
+		DragTo(new Vector3(1.5f, 0, 0));
+		Assert.Equal(holder, Basketball.ball.IsLocked());
+		DragTo(new Vector3(-1.5f, 0, 0));
+		Assert.Equal(SET_PIECE.INBOUND_SIDELINE, game.SetPiece);
+		var label = GameObject.Find("/UI Root/Announcements/Container/Panel/Background/Label");
+		Assert.Equal("Backcourt Violation!", label.GetComponent<UILabel>().text);
+		BasketballPlayer thrower = null;
+		Assert.True(Play(() =>
+		{
+			thrower = game.IsSetPieceActive ? Basketball.ball.LastPlayerWithBall : thrower;
+			return !game.IsSetPieceActive && Basketball.ball.IsLocked() != null;
+		}, 900), "no inbound");
+		Assert.Equal(game.AITeam, thrower.GetTeam());
+		Assert.True(Global.CloseEnoughXZ(thrower.GetPosition(), new Vector3(0, 0, 4.7f), 0.5f));
+	}
+
 	/// <summary>
 	/// Shoots from the spot, pressing the hoop for the given frames, until a shot scores (a
 	/// defender may block one); returns the points.
