@@ -168,6 +168,46 @@ public class BasketballMatchTests : BasketballScene
 		Assert.True(Global.CloseEnoughXZ(thrower.GetPosition(), new Vector3(0, 0, 4.7f), 0.5f));
 	}
 
+	[Fact]
+	public void K8_QuartersEndOnTheQuarterTimeScreenAndTheLastNamesTheWinner()
+	{
+		// Short quarters, as a game setting would make them.
+		Basketball.QuarterLength = 5;
+		StartMatch(shooters, weak);
+		Assert.Equal(2, ScoreFrom(new Vector3(4.5f, 0, 0.5f), 1));
+		var heading = quarterTime.FindChild("Background/MenuHeading/Background/Name").GetComponent<UILabel>();
+		for (int quarter = 0; quarter < 4; quarter++)
+		{
+			Assert.True(Play(() => quarterTime.activeSelf, 900), "the quarter did not end");
+			Assert.True(GameTime.Paused);
+			Assert.Equal(quarter, game.Quarter);
+			Assert.Equal(game.AITeam.score.ToString(), quarterTime.FindChild("Background/AwayTeam/AwayScore/Score/Score").GetComponent<UILabel>().text);
+			Assert.Equal(game.HumanTeam.score.ToString(), quarterTime.FindChild("Background/HomeTeam/HomeScore/Score/Score").GetComponent<UILabel>().text);
+			if (quarter == 3)
+			{
+				break;
+			}
+			Assert.Equal(game.QuarterText[quarter], heading.text);
+
+			// A click in the first three seconds is ignored.
+			NGUIHost.Click(quarterTime);
+			Assert.True(quarterTime.activeSelf);
+			Play(95);
+			NGUIHost.Click(quarterTime);
+			Assert.False(quarterTime.activeSelf);
+			Assert.False(GameTime.Paused);
+			Assert.Equal(quarter + 1, game.Quarter);
+		}
+
+		int human = game.HumanTeam.score, ai = game.AITeam.score;
+		Assert.Equal(human > ai ? "Gulls Win!" : human < ai ? "Meteors Win!" : "Drawn Game!", heading.text);
+		Assert.Equal(human > ai ? 1 : 0, Profile.instance.basketballWins);
+		Play(95);
+		NGUIHost.Click(quarterTime);
+		Host.Step(2);
+		Assert.Equal("loadingBasketball", Host.LoadedLevel);
+	}
+
 	/// <summary>
 	/// Shoots from the spot, pressing the hoop for the given frames, until a shot scores (a
 	/// defender may block one); returns the points.
