@@ -252,7 +252,8 @@ public class BasketballGame : Singleton<BasketballGame>
 			return;
 		}
 
-		if (possession != null && Global.CountDown(ref shotClock))
+		// A shot in the air runs no shot clock: touching the rim starts a new one.
+		if (possession != null && !ShotTaken && Global.CountDown(ref shotClock))
 		{
 			Debug.Log("Shot clock violation by " + possession.id);
 			Singleton<Events>.Instance.TriggerEvent(possession.IsHuman ? EVENT.BASKET_SHOTCLOCK : EVENT.BASKET_SHOTCLOCK_AI);

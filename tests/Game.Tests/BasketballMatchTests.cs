@@ -208,6 +208,45 @@ public class BasketballMatchTests : BasketballScene
 		Assert.Equal("loadingBasketball", Host.LoadedLevel);
 	}
 
+	[Fact]
+	public void ShotClockRulesAndPointsByPosition()
+	{
+		StartMatch(shooters, weak);
+		var hoop = game.HumanTeam.GetHoop();
+		game.CalcScorePoints(hoop, hoop + new Vector3(-4.4f, -2.6f, 0));
+		Assert.Equal(2, game.NextPoints);
+		game.CalcScorePoints(hoop, hoop + new Vector3(-3, 0, 3.4f));
+		Assert.Equal(3, game.NextPoints);
+
+		// Holding the ball for the whole shot clock gives it to the other team.
+		Assert.True(Play(() => game.HumanHasBall(), 300));
+		int start = Host.Frame;
+		Assert.True(Play(() => game.IsSetPieceActive, 900));
+		Assert.InRange((Host.Frame - start) * Host.FrameTime, 23.5f, 24.5f);
+		Assert.Equal(SET_PIECE.INBOUND_SIDELINE, game.SetPiece);
+		Play(2);
+		var label = GameObject.Find("/UI Root/Announcements/Container/Panel/Background/Label");
+		Assert.Equal("Shot Clock Violation!", label.GetComponent<UILabel>().text);
+
+		// A shot let go before the clock runs out is no violation, though it lands after.
+		for (int i = 0; i < 5; i++)
+		{
+			Assert.True(Play(HumanHasBallInPlay, 3000), "the ball did not come back");
+			start = Host.Frame;
+			DragTo(new Vector3(0.5f, 0, -1));
+			Play(() => (Host.Frame - start) * Host.FrameTime > 23, 900);
+			int before = game.HumanTeam.score;
+			Touch(game.HumanTeam.GetHoop());
+			Play(() => game.HumanTeam.score != before || game.IsSetPieceActive || !game.HumanHasBall() && Basketball.ball.IsLocked() != null, 300);
+			if (game.HumanTeam.score != before)
+			{
+				Assert.True((Host.Frame - start) * Host.FrameTime > Basketball.ShotClockTime);
+				return;
+			}
+		}
+		Assert.Fail("no basket");
+	}
+
 	/// <summary>
 	/// Shoots from the spot, pressing the hoop for the given frames, until a shot scores (a
 	/// defender may block one); returns the points.
