@@ -12,7 +12,7 @@ public class BasketballMatchTests : BasketballScene
 		StartMatch(shooters, weak);
 
 		// The ball that fell while the teams walked on was not caught before the drop-in.
-		Assert.Null(Basketball.ball.IsLocked());
+		Assert.False(caughtBeforeDropIn);
 		Assert.Equal(3, game.HumanTeam.GetPlayerCount());
 		Assert.Equal(3, game.AITeam.GetPlayerCount());
 		Assert.Equal("felix", game.HumanTeam.GetPlayer(1).kid.ID);
@@ -120,6 +120,10 @@ public class BasketballMatchTests : BasketballScene
 			int before = game.HumanTeam.score;
 			Touch(game.HumanTeam.GetHoop());
 			Assert.True(Play(() => Basketball.ball.IsLocked() == null, 60), "no shot");
+
+			// The shooter cannot go for his own rebound.
+			Touch(game.HumanTeam.GetHoop() + new Vector3(0.35f, 0.5f, 0));
+			Assert.DoesNotContain("REBOUND", shooter.GetStateString());
 			Assert.True(Play(() => game.HumanTeam.score != before || Basketball.ball.IsLocked() != null, 600));
 			if (game.HumanTeam.score == before)
 			{

@@ -12,6 +12,7 @@ public abstract class BasketballScene : GameTest
 {
 	protected BasketballGame game;
 	protected GameObject quarterTime;
+	protected bool caughtBeforeDropIn;
 	protected readonly List<BasketballPlayer> shotEvents = new List<BasketballPlayer>();
 	readonly Dictionary<Animator, int> shooting = new Dictionary<Animator, int>();
 
@@ -34,7 +35,11 @@ public abstract class BasketballScene : GameTest
 		Roster(Global.playerPositions, human);
 		Roster(Global.aiPositions, ai);
 		BuildScene();
-		Assert.True(Play(() => game.AITeam != null && !game.IsSetPieceActive, 600), "the drop-in did not start");
+		Assert.True(Play(() =>
+		{
+			caughtBeforeDropIn |= Basketball.ball.IsLocked() != null;
+			return game.AITeam != null && !game.IsSetPieceActive;
+		}, 600), "the drop-in did not start");
 	}
 
 	static Team LoadTeam(int i)
