@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -294,7 +293,6 @@ public abstract class BasketballScene : GameTest
 		}
 		return open;
 	}
-
 
 	protected bool HumanHasBallInPlay()
 	{
