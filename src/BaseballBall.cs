@@ -1340,7 +1340,7 @@ public class BaseballBall : Ball
 		}
 		if (lastLockedToPlayer != null)
 		{
-			p.HasBall(false);
+			lastLockedToPlayer.HasBall(false);
 		}
 		if (lockedToPlayer != p)
 		{

@@ -4424,9 +4424,7 @@ public class BaseballPlayer : Player
 	// add an error
 	public void	AddError()
 	{
-		// AddError increments inningsPitched, not an error counter, and marks the current play as
-		// having an error.
-		today.inningsPitched++;
+		today.errors++;
 		Singleton<BaseballGame>.Instance.errorThisPlay = true;
 	}
 	
