@@ -1,0 +1,34 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BaseballMatchTests : BaseballTest
+{
+	[Fact]
+	public void B1_SetsUpAMatch()
+	{
+		StartMatch(null);
+
+		Assert.Contains("BaseballUI", Host.LevelsLoaded);
+		Assert.NotNull(GameObject.Find("Level/steele(Clone)/Positions"));
+		Assert.Same(game.ball, Baseball.ball);
+		Assert.True(game.HumanTeam.IsHuman && game.AITeam.IsAI);
+		Assert.Same(game.AITeam, game.OffensiveTeam);
+		Assert.Equal(9, game.HumanTeam.GetPlayerCount());
+		Assert.Equal(9, game.AITeam.GetPlayerCount());
+		Assert.Equal(9, Global.playerPositions.Count);
+
+		BaseballPlayer batter = game.OffensiveTeam.GetBatter();
+		Assert.True(Host.RunUntil(() => batter.GetState() == PLAYER_STATE.BATTER_IDLE_READY, 600));
+		Assert.Equal(Global.POSITION.BATTER, batter.GetID());
+		Vector3 plate = game.GetPosition(batter.IsLeftHandedBat() ? Global.POSITION.BATTER_LH : Global.POSITION.BATTER_RH);
+		Assert.True(Global.CloseEnoughXZ(batter.transform.position, plate, 0.2f));
+		foreach (var position in new[] { Global.POSITION.PITCHER, Global.POSITION.CATCHER, Global.POSITION.CENTER_FIELD })
+		{
+			BaseballPlayer fielder = game.DefensiveTeam.GetPlayer(position);
+			Assert.True(Global.CloseEnoughXZ(fielder.transform.position, game.GetPosition(position), 0.2f), position.ToString());
+		}
+		Assert.Same(game.DefensiveTeam.GetPlayer(Global.POSITION.PITCHER), Baseball.ball.IsLocked());
+		Assert.Empty(Host.Exceptions);
+	}
+}
