@@ -273,7 +273,7 @@ public class BaseballGame : Singleton<BaseballGame>
 			break;
 
 		case STATE.PITCH_OVER:
-			if (OffensiveTeam.FinishedRound() && DefensiveTeam.FinishedRound())
+			if (OffensiveTeam.IsReadyState())
 			{
 				if (batterDone)
 				{
@@ -330,8 +330,10 @@ public class BaseballGame : Singleton<BaseballGame>
 		HomeRunMode = false;
 		AutomaticDoubleMode = false;
 		OffensiveTeam.BatterStrike(false);
-		if (OffensiveTeam.GetState() != TEAM_STATE.BATTER_READY)
+		if (!batterDone)
 		{
+			// The batter steps in again and chooses his swing for the next pitch.
+			OffensiveTeam.GetBatter().SetState(PLAYER_STATE.READY);
 			OffensiveTeam.SetState(TEAM_STATE.WAIT_BATTER_UP);
 		}
 		DefensiveTeam.PitcherPrepToThrow();
@@ -358,18 +360,15 @@ public class BaseballGame : Singleton<BaseballGame>
 	}
 
 	/// <summary>
-	/// A human pitcher aims by touching the strike zone; the pitch goes on that touch.
+	/// A human pitcher aims by touching the screen over the strike zone's plane; the pitch goes on
+	/// that touch.
 	/// </summary>
 	void StrikeZoneTap()
 	{
 		TouchItem touch = TouchGet();
-		if (touch == null || UICamera.isOverUI)
+		if (touch != null && !UICamera.isOverUI)
 		{
-			return;
-		}
-		if (Cast(mainCamera.ScreenPointToRay(TouchToScreen(touch.endPos)), 1 << strikeZone.layer))
-		{
-			Baseball.ball.SetPitchTarget(hitPoint);
+			Baseball.ball.SetPitchTarget(ScreenToWorldPoint(TouchToScreen(touch.endPos)));
 			DefensiveTeam.SetState(TEAM_STATE.STRIKEZONE_TAPPED);
 		}
 	}
@@ -488,12 +487,12 @@ public class BaseballGame : Singleton<BaseballGame>
 			multiplier = lineDriveMultiplier;
 		}
 		hitDelta = Quaternion.Euler(0f, Random.Range(-45f, 45f), 0f) * (Quaternion.Euler(angle, 0f, 0f) * Vector3.back);
-		hitPower = (1f + 2.5f * kid.Power * (1f - Baseball.randomAIPower + Random.Range(0f, Baseball.randomAIPower))) * multiplier;
+		hitPower = (1f + kid.Power * (1f - Baseball.randomAIPower + Random.Range(0f, Baseball.randomAIPower))) * multiplier;
 	}
 
 	/// <summary>
 	/// The pitch reached the catcher unhit: a swing or a pitch through the zone is a strike,
-	/// anything else a ball. The pitcher takes the ball back for the next pitch.
+	/// anything else a ball. The ball stays there until the next pitch gives it to the pitcher.
 	/// </summary>
 	public void InBallZone()
 	{
@@ -510,8 +509,8 @@ public class BaseballGame : Singleton<BaseballGame>
 		{
 			Ball();
 		}
-		OffensiveTeam.SetState(TEAM_STATE.READY);
-		DefensiveTeam.SetState(TEAM_STATE.READY);
+		Baseball.ball.Reset();
+		Baseball.ball.SetPosition(Baseball.ball.Position);
 		state = STATE.PITCH_OVER;
 	}
 

@@ -31,4 +31,31 @@ public class BaseballMatchTests : BaseballTest
 		Assert.Same(game.DefensiveTeam.GetPlayer(Global.POSITION.PITCHER), Baseball.ball.IsLocked());
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void B2_PitchesMakeTheCount()
+	{
+		StartMatch();
+		Vector3 wide = V(1.5f, 0.8f, 0), middle = V(0, 0.8f, 0);
+		BaseballPlayer first = game.OffensiveTeam.GetBatter();
+
+		Play(() => game.GetBalls == 1, wide);
+		Assert.Equal(0, game.GetStrikes);
+		Play(() => Announced == "Ball!", wide);
+		Play(() => game.OffensiveTeam.GetBatter() != first, wide);
+		Assert.Equal(PLAYER_STATE.AT_FIRST, first.GetState());
+		Assert.Equal(0, game.GetBalls);
+
+		Play(() => game.InningHalf == 1 && game.OffensiveTeam.GetBatter() != null, middle);
+		Assert.True(game.IsHumanBatting());
+		BaseballPlayer batter = game.OffensiveTeam.GetBatter();
+		for (int strike = 1; strike <= 3; strike++)
+		{
+			Swing(14f, 0.3f);
+			Play(() => game.GetStrikes == strike || game.GetOuts == 1, middle);
+		}
+		Assert.Equal(1, game.GetOuts);
+		Assert.Equal(Global.POSITION.DUGOUT, batter.GetID());
+		Assert.Empty(Host.Exceptions);
+	}
 }

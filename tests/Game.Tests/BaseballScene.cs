@@ -79,7 +79,7 @@ public abstract class BaseballTest : GameTest
 		{
 			var hand = new GameObject(side < 0 ? "LeftHandLocator" : "RightHandLocator");
 			hand.transform.parent = rig.transform;
-			hand.transform.localPosition = V(0.25f * side, 1f, 0.2f);
+			hand.transform.localPosition = V(0.25f * side, 0.7f, 0.2f);
 			bones[(side + 1) / 2] = hand.transform;
 		}
 		rig.AddComponent<SkinnedMeshRenderer>().bones = bones;
@@ -249,7 +249,7 @@ public abstract class BaseballTest : GameTest
 		ball.hitIndicatorFake0 = Object("Fake Indicator 0");
 		ball.hitIndicatorFake1 = Object("Fake Indicator 1");
 
-		var strikeZone = Box<StrikeZoneTrigger>(null, "Strike Zone", 12, V(0, 0.75f, 0), V(0.6f, 0.7f, 1f));
+		var strikeZone = Box<StrikeZoneTrigger>(null, "Strike Zone", 12, V(0, 0.8f, 0), V(0.6f, 0.6f, 1f));
 		strikeZone.AddComponent<MeshRenderer>();
 		ball.strikeZoneCenter = strikeZone;
 		mainCamera = Cam("Main Camera", V(0, 1.7f, 4), V(0, 0.8f, -6));
@@ -274,5 +274,70 @@ public abstract class BaseballTest : GameTest
 		game.winGameParticles.AddComponent<ParticleSystem>();
 
 		Assert.True(Host.RunUntil(() => game.Initialised && game.OffensiveTeam.GetBatter() != null, 900), "the match was not set up");
+	}
+
+	protected BaseballPlayer Pitcher
+	{
+		get { return game.DefensiveTeam.GetPlayer(Global.POSITION.PITCHER); }
+	}
+
+	protected bool PitchInFlight
+	{
+		get { return game.DefensiveTeam.GetState() == TEAM_STATE.BALL_PITCHED && Baseball.ball.IsLocked() == null && Baseball.ball.Position.z > -11f; }
+	}
+
+	protected static string Announced
+	{
+		get { return Make("/UI Root/Announcements/Container/Panel/Background/Label").GetComponent<UILabel>().text; }
+	}
+
+	/// <summary>
+	/// The host's part until done: the human's choice in the play menu (the fastball when pitching,
+	/// a swing of the given button when batting), a touch at aim while the human pitcher aims,
+	/// PitchThrown when the pitcher's throw is on, and a click that closes the innings screen.
+	/// </summary>
+	protected void Play(System.Func<bool> done, Vector3 aim, string swing = "Top", int frames = 12000)
+	{
+		for (int i = 0; i < frames && !done(); i++)
+		{
+			var batter = game.OffensiveTeam.GetBatter();
+			if (game.IsHumanPitching() && game.DefensiveTeam.GetState() == TEAM_STATE.PITCHER_WIND_UP && game.OffensiveTeam.GetState() == TEAM_STATE.BATTER_READY)
+			{
+				NGUIHost.Click(Make("/UI Root/Select Play/Right/Bottom Panel/Button"));
+			}
+			if (game.IsHumanBatting() && batter != null && batter.GetState() == PLAYER_STATE.BATTER_PREP_SWING)
+			{
+				NGUIHost.Click(Make("/UI Root/Select Play/Right/" + swing + " Panel/Button"));
+			}
+			Host.SetMouse(game.DefensiveTeam.GetState() == TEAM_STATE.WAIT_STRIKEZONE_TAP, mainCamera.WorldToScreenPoint(aim));
+			var pitch = Pitcher.GetComponentInChildren<Animator>().parameters;
+			if (game.DefensiveTeam.GetState() == TEAM_STATE.BALL_PITCHED && Baseball.ball.IsLocked() == Pitcher && pitch.ContainsKey("pitch") && (bool)pitch["pitch"])
+			{
+				Host.SendMessage(Pitcher.GetComponentInChildren<AnimTriggers>().gameObject, "PitchThrown");
+			}
+			NGUIHost.Click(Make("/UI Root/Innings"));
+			Host.Step();
+		}
+		Assert.True(done(), "the match did not get there");
+	}
+
+	/// <summary>
+	/// The human batter's swipe, down the screen through the hit indicator over three frames,
+	/// started when the pitch is lead metres short of it; reach is the part of the screen's height
+	/// swept, so the swipe's speed.
+	/// </summary>
+	protected void Swing(float lead, float reach)
+	{
+		Play(() => PitchInFlight, Vector3.zero);
+		Host.Step();
+		Vector3 target = Baseball.ball.GetSwipeTarget();
+		Assert.True(Host.RunUntil(() => Baseball.ball.Position.z >= target.z - lead, 300));
+		Vector3 at = mainCamera.WorldToScreenPoint(target);
+		for (int i = 0; i <= 3; i++)
+		{
+			Host.SetMouse(true, at + V(0, Screen.height * reach * (0.5f - i / 3f), 0));
+			Host.Step();
+		}
+		Host.SetMouse(false, at);
 	}
 }
