@@ -397,8 +397,8 @@ public class BaseballGame : Singleton<BaseballGame>
 	}
 
 	/// <summary>
-	/// The human swing meets the ball when the ball reaches the point it was swiped at, if the
-	/// swipe began between minSwipeTime and maxSwipeTime before.
+	/// The human swing meets the ball when the ball comes within half a metre of the point it was
+	/// swiped at, if the swipe began between minSwipeTime and maxSwipeTime before.
 	/// </summary>
 	void UpdateSwing()
 	{
@@ -407,7 +407,7 @@ public class BaseballGame : Singleton<BaseballGame>
 			return;
 		}
 		swipeTime += GameTime.DeltaTime;
-		if (Baseball.ball.Position.z >= Baseball.ball.GetSwipeTarget().z - 0.1f)
+		if (Baseball.ball.Position.z >= Baseball.ball.GetSwipeTarget().z - 0.6f)
 		{
 			swinging = false;
 			if (ValidSwipe && swipeTime >= Baseball.minSwipeTime && swipeTime <= Baseball.maxSwipeTime)

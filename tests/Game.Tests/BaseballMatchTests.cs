@@ -58,4 +58,40 @@ public class BaseballMatchTests : BaseballTest
 		Assert.Equal(Global.POSITION.DUGOUT, batter.GetID());
 		Assert.Empty(Host.Exceptions);
 	}
+
+	static float Angle(Vector3 v)
+	{
+		return (float)(System.Math.Asin(v.y / v.magnitude) * 180.0 / System.Math.PI);
+	}
+
+	[Fact]
+	public void B3_BatsWithTheSwipe()
+	{
+		StartMatch();
+		Vector3 middle = V(0, 0.8f, 0);
+		Play(() => game.InningHalf == 1 && game.OffensiveTeam.GetBatter() != null, middle);
+		Assert.True(Enumerable.Range(0, 9).Sum(i => game.AITeam.GetPlayer(i).today.atBats) > 0);
+
+		Swing(1f, 0.3f);
+		Play(() => game.GetStrikes == 1, middle);
+		Assert.True(game.SwingAtBall && !Baseball.ball.GetBallHitStatus());
+
+		BaseballPlayer batter = game.OffensiveTeam.GetBatter();
+		Swing(7f, 0.3f);
+		Play(() => Baseball.ball.GetBallHitStatus(), middle);
+		Vector3 power = Baseball.ball.Velocity;
+		Assert.Equal(Baseball.HIT.POWER, game.HitType);
+		Assert.InRange(Angle(power), game.powerAngle - 1f, game.powerAngle + 1f);
+		Assert.True(power.z < 0f);
+		Play(() => batter.GetState() == PLAYER_STATE.WAIT_RUN_TO_FIRST, middle);
+
+		Swing(7f, 0.6f, "Middle");
+		Play(() => Baseball.ball.GetBallHitStatus(), middle);
+		Vector3 drive = Baseball.ball.Velocity;
+		Assert.Equal(Baseball.HIT.LINE_DRIVE, game.HitType);
+		Assert.InRange(Angle(drive), game.lineDriveAngle - 1f, game.lineDriveAngle + 1f);
+		Assert.True(drive.magnitude > power.magnitude * 1.5f);
+		Assert.True(game.IsHumanBatting());
+		Assert.Empty(Host.Exceptions);
+	}
 }

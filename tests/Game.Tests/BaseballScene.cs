@@ -79,7 +79,7 @@ public abstract class BaseballTest : GameTest
 		{
 			var hand = new GameObject(side < 0 ? "LeftHandLocator" : "RightHandLocator");
 			hand.transform.parent = rig.transform;
-			hand.transform.localPosition = V(0.25f * side, 0.7f, 0.2f);
+			hand.transform.localPosition = V(0.25f * side, 0.9f, 0.2f);
 			bones[(side + 1) / 2] = hand.transform;
 		}
 		rig.AddComponent<SkinnedMeshRenderer>().bones = bones;
@@ -322,13 +322,13 @@ public abstract class BaseballTest : GameTest
 	}
 
 	/// <summary>
-	/// The human batter's swipe, down the screen through the hit indicator over three frames,
-	/// started when the pitch is lead metres short of it; reach is the part of the screen's height
-	/// swept, so the swipe's speed.
+	/// The human batter's swipe (after choosing the swing button), down the screen through the hit
+	/// indicator over three frames, started when the pitch is lead metres short of it; reach is the
+	/// part of the screen's height swept, so the swipe's speed.
 	/// </summary>
-	protected void Swing(float lead, float reach)
+	protected void Swing(float lead, float reach, string swing = "Top")
 	{
-		Play(() => PitchInFlight, Vector3.zero);
+		Play(() => PitchInFlight, Vector3.zero, swing);
 		Host.Step();
 		Vector3 target = Baseball.ball.GetSwipeTarget();
 		Assert.True(Host.RunUntil(() => Baseball.ball.Position.z >= target.z - lead, 300));
