@@ -980,11 +980,11 @@ public class BaseballGame : Singleton<BaseballGame>
 	}
 
 	/// <summary>
-	/// Runners must tag up while a fly ball is in the air.
+	/// Runners must tag up while a catchable fly ball is in the air (not one over the fence).
 	/// </summary>
 	public bool TagUp()
 	{
-		return Baseball.ball.IsFlyBall();
+		return Baseball.ball.IsFlyBall() && !HomeRunMode;
 	}
 
 	public bool Urgent()

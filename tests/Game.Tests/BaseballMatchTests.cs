@@ -85,13 +85,44 @@ public class BaseballMatchTests : BaseballTest
 		Assert.True(power.z < 0f);
 		Play(() => batter.GetState() == PLAYER_STATE.WAIT_RUN_TO_FIRST, middle);
 
-		Swing(7f, 0.6f, "Middle");
+		Swing(7f, 0.6f, 0f, "Middle");
 		Play(() => Baseball.ball.GetBallHitStatus(), middle);
 		Vector3 drive = Baseball.ball.Velocity;
 		Assert.Equal(Baseball.HIT.LINE_DRIVE, game.HitType);
 		Assert.InRange(Angle(drive), game.lineDriveAngle - 1f, game.lineDriveAngle + 1f);
 		Assert.True(drive.magnitude > power.magnitude * 1.5f);
 		Assert.True(game.IsHumanBatting());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void B4_BallInPlayFoulHomeRunAndDouble()
+	{
+		StartMatch();
+		Vector3 middle = V(0, 0.8f, 0);
+		Play(() => game.InningHalf == 1 && game.OffensiveTeam.GetBatter() != null, middle);
+
+		BaseballPlayer batter = game.OffensiveTeam.GetBatter();
+		Swing(7f, 0f, 0.5f, "Middle");
+		Play(() => game.IsFoul(), middle);
+		Assert.True(Baseball.ball.GetBallHitStatus() && Baseball.ball.IsMoving());
+		Play(() => game.GetStrikes == 1, middle);
+		Assert.Equal(Global.POSITION.BATTER, batter.GetID());
+
+		Swing(7f, 1f);
+		Play(() => game.HomeRunMode, middle);
+		Assert.True(Baseball.ball.Position.y > 2f && Baseball.ball.Position.z < -45f);
+		Play(() => game.HumanTeam.Score == 1, middle);
+		Assert.Equal(1, game.HumanTeam.scores[0]);
+		Assert.Equal(Global.POSITION.DUGOUT, batter.GetID());
+
+		Play(() => game.OffensiveTeam.GetBatter() != batter, middle);
+		batter = game.OffensiveTeam.GetBatter();
+		Swing(7f, 0.3f, 0.2f, "Middle");
+		Play(() => Announced == "Ground Rule Double!", middle);
+		Assert.Equal(PLAYER_STATE.AT_SECOND, batter.GetState());
+		Assert.True(Global.CloseEnoughXZ(game.GetPosition(Global.POSITION.BASE_2_RUNNER), batter.transform.position, 0.01f));
+		Assert.False(game.HomeRunMode);
 		Assert.Empty(Host.Exceptions);
 	}
 }

@@ -60,10 +60,10 @@ public abstract class BaseballTest : GameTest
 			m.transform.position = mark.Item2;
 		}
 		Box<BoxCollider>(field.transform, "Ground", 0, V(0, -0.5f, -40), V(300, 1, 300));
-		Box<FoulTrigger>(field.transform, "Foul Left", 13, V(25, 2, 0), V(30, 4, 20));
-		Box<FoulTrigger>(field.transform, "Foul Right", 13, V(-25, 2, 0), V(30, 4, 20));
-		Box<HomeRunTrigger>(field.transform, "Home Run", 13, V(0, 21, -75), V(200, 38, 60));
-		Box<OutOfBoundsTrigger>(field.transform, "Stands", 13, V(0, 0.5f, -75), V(200, 3, 60));
+		Box<FoulTrigger>(field.transform, "Foul Left", 13, V(80, 2, 0), V(140, 4, 20));
+		Box<FoulTrigger>(field.transform, "Foul Right", 13, V(-80, 2, 0), V(140, 4, 20));
+		Box<HomeRunTrigger>(field.transform, "Home Run", 13, V(0, 21.5f, -75), V(200, 39, 60));
+		Box<OutOfBoundsTrigger>(field.transform, "Stands", 13, V(0, 0.25f, -75), V(200, 2.5f, 60));
 		return field;
 	}
 
@@ -322,11 +322,11 @@ public abstract class BaseballTest : GameTest
 	}
 
 	/// <summary>
-	/// The human batter's swipe (after choosing the swing button), down the screen through the hit
-	/// indicator over three frames, started when the pitch is lead metres short of it; reach is the
-	/// part of the screen's height swept, so the swipe's speed.
+	/// The human batter's swipe (after choosing the swing button) through the hit indicator over
+	/// three frames, started when the pitch is lead metres short of it; down and right are the parts
+	/// of the screen's height and width it crosses, so its speed and direction.
 	/// </summary>
-	protected void Swing(float lead, float reach, string swing = "Top")
+	protected void Swing(float lead, float down, float right = 0f, string swing = "Top")
 	{
 		Play(() => PitchInFlight, Vector3.zero, swing);
 		Host.Step();
@@ -335,7 +335,7 @@ public abstract class BaseballTest : GameTest
 		Vector3 at = mainCamera.WorldToScreenPoint(target);
 		for (int i = 0; i <= 3; i++)
 		{
-			Host.SetMouse(true, at + V(0, Screen.height * reach * (0.5f - i / 3f), 0));
+			Host.SetMouse(true, at + V(Screen.width * right, -Screen.height * down, 0) * (i / 3f - 0.5f));
 			Host.Step();
 		}
 		Host.SetMouse(false, at);
