@@ -125,4 +125,36 @@ public class BaseballMatchTests : BaseballTest
 		Assert.False(game.HomeRunMode);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void B5_FieldsCatchesAndThrowsOut()
+	{
+		StartMatch();
+		Vector3 middle = V(0, 0.8f, 0);
+		BaseballPlayer thrower = null;
+		Play(() => game.HumanFielding && Baseball.ball.IsLocked() != null && Baseball.ball.IsLocked() != Pitcher, middle);
+		thrower = Baseball.ball.IsLocked();
+		Assert.True(NGUIHost.Click(Make("/UI Root/Hud/Base 1")));
+		Play(() => game.GetThrowToFirst() > 0f || Baseball.ball.IsLocked() != thrower, middle);
+		Assert.True(game.GetThrowToFirst() > 0f);
+		Play(() => game.InningHalf == 1 && game.OffensiveTeam.GetBatter() != null, middle);
+
+		BaseballPlayer batter = game.OffensiveTeam.GetBatter();
+		Swing(7f, 0.2f);
+		Play(() => Baseball.ball.GetBallHitStatus(), middle);
+		Play(() => Baseball.ball.IsLocked() != null, middle);
+		Assert.Equal(0, Baseball.ball.BounceCount);
+		Assert.NotEqual(Global.POSITION.CATCHER, Baseball.ball.IsLocked().GetID());
+		Assert.Equal(1, game.GetOuts);
+		Assert.Equal(Global.POSITION.DUGOUT, batter.GetID());
+
+		Play(() => game.OffensiveTeam.GetBatter() != batter, middle);
+		batter = game.OffensiveTeam.GetBatter();
+		Swing(7f, 0.15f, 0f, "Middle");
+		Play(() => game.GetOuts == 2, middle);
+		Assert.True(Baseball.ball.HasBounced());
+		Assert.Equal(Global.POSITION.BASE_1, Baseball.ball.IsLocked().GetID());
+		Assert.Equal(Global.POSITION.DUGOUT, batter.GetID());
+		Assert.Empty(Host.Exceptions);
+	}
 }

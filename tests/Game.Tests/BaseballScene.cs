@@ -50,8 +50,8 @@ public abstract class BaseballTest : GameTest
 			Tuple.Create(Global.POSITION.BASE_2, V(-6, 0, -19)), Tuple.Create(Global.POSITION.BASE_2_PLATE, V(0.5f, 0, -22.6f)),
 			Tuple.Create(Global.POSITION.BASE_2_RUNNER, V(0, 0, -22.6f)), Tuple.Create(Global.POSITION.SHORT_STOP, V(6, 0, -19)),
 			Tuple.Create(Global.POSITION.BASE_3, V(11.3f, 0, -11.8f)), Tuple.Create(Global.POSITION.BASE_3_RUNNER, V(11.3f, 0, -11.3f)),
-			Tuple.Create(Global.POSITION.LEFT_FIELD, V(15, 0, -32)), Tuple.Create(Global.POSITION.CENTER_FIELD, V(0, 0, -38)),
-			Tuple.Create(Global.POSITION.RIGHT_FIELD, V(-15, 0, -32)), Tuple.Create(Global.POSITION.DUGOUT, V(10, 0, 2)),
+			Tuple.Create(Global.POSITION.LEFT_FIELD, V(12, 0, -28)), Tuple.Create(Global.POSITION.CENTER_FIELD, V(0, 0, -32)),
+			Tuple.Create(Global.POSITION.RIGHT_FIELD, V(-12, 0, -28)), Tuple.Create(Global.POSITION.DUGOUT, V(10, 0, 2)),
 		};
 		foreach (var mark in marks)
 		{
