@@ -807,10 +807,15 @@ public class BaseballGame : Singleton<BaseballGame>
 		}
 	}
 
+	/// <summary>
+	/// The pick-off throw is a live ball for the fielders, so the pitcher no longer holds it for
+	/// the wind-up.
+	/// </summary>
 	void StartPickOff(Global.POSITION target)
 	{
 		PickOff = true;
 		DefensiveTeam.PickOff(target);
+		DefensiveTeam.SetState(TEAM_STATE.BALL_IN_PLAY);
 		OffensiveTeam.StartPickOff();
 	}
 

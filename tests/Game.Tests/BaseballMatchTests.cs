@@ -157,4 +157,36 @@ public class BaseballMatchTests : BaseballTest
 		Assert.Equal(Global.POSITION.DUGOUT, batter.GetID());
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void B6_RunsTheBases()
+	{
+		StartMatch();
+		Vector3 wide = V(1.5f, 0.8f, 0), middle = V(0, 0.8f, 0);
+		BaseballPlayer runner = game.OffensiveTeam.GetBatter();
+		Play(() => game.OffensiveTeam.GetBatter() != runner, wide);
+		Assert.True(Host.RunUntil(() => runner.GetState() == PLAYER_STATE.STEAL_SECOND && game.DefensiveTeam.IsPickOfValid(), 600));
+		Assert.True(NGUIHost.Click(Make("/UI Root/Hud/Base 1")));
+		Assert.True(game.PickOff);
+		Assert.Equal(PLAYER_STATE.THROW_TO_FIRST, Pitcher.GetState());
+		Play(() => Baseball.ball.IsLocked() == game.DefensiveTeam.GetPlayer(Global.POSITION.BASE_1), wide);
+		Play(() => !game.PickOff, wide);
+		Assert.Equal(0, game.GetOuts);
+		Assert.Equal(Global.POSITION.RUNNER, runner.GetID());
+
+		Play(() => game.AITeam.Score > 0, middle);
+		Assert.Equal(1, game.AITeam.scores[0]);
+		Assert.Equal(1, Enumerable.Range(0, 9).Sum(i => game.AITeam.GetPlayer(i).today.runs));
+		Play(() => game.InningHalf == 1 && game.OffensiveTeam.GetBatter() != null, middle);
+
+		runner = game.OffensiveTeam.GetBatter();
+		Swing(7f, 0.2f, 0.2f, "Top");
+		Play(() => runner.GetState() == PLAYER_STATE.AT_FIRST || runner.GetState() == PLAYER_STATE.AT_SECOND || runner.GetID() == Global.POSITION.DUGOUT, middle);
+		bool first = runner.GetState() == PLAYER_STATE.AT_FIRST;
+		Assert.True(first || runner.GetState() == PLAYER_STATE.AT_SECOND);
+		Play(() => game.DefensiveTeam.GetState() == TEAM_STATE.PITCHER_WIND_UP && game.OffensiveTeam.GetBatter() != runner, middle);
+		Assert.True(NGUIHost.Click(Make(first ? "/UI Root/Hud/Base 2" : "/UI Root/Hud/Base 3")));
+		Assert.True(Host.RunUntil(() => runner.GetState() == (first ? PLAYER_STATE.STEAL_SECOND : PLAYER_STATE.STEAL_THIRD), 60));
+		Assert.Empty(Host.Exceptions);
+	}
 }
