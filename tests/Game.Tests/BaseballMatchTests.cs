@@ -189,4 +189,47 @@ public class BaseballMatchTests : BaseballTest
 		Assert.True(Host.RunUntil(() => runner.GetState() == (first ? PLAYER_STATE.STEAL_SECOND : PLAYER_STATE.STEAL_THIRD), 60));
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void B7_InningsAndResult()
+	{
+		Baseball.lastInnings = 1;
+		StartMatch();
+		Vector3 middle = V(0, 0.8f, 0);
+		GameObject innings = Make("/UI Root/Innings");
+		Play(() => innings.activeSelf, middle);
+		Assert.Equal(1, game.InningHalf);
+		Assert.Same(game.HumanTeam, game.OffensiveTeam);
+		Assert.True(GameTime.Paused);
+		string table = "Background/Teams Container/Table/";
+		Assert.Equal(game.AITeam.scores[0].ToString(), innings.FindChild(table + "Away Inning Score Cell 0/Score/Score").GetComponent<UILabel>().text);
+		Assert.Equal("-", innings.FindChild(table + "Home Inning Score Cell 0/Score/Score").GetComponent<UILabel>().text);
+		Assert.Equal(Enumerable.Range(0, 9).Sum(i => game.AITeam.GetPlayer(i).today.baseHits).ToString(), innings.FindChild(table + "Away Inning Score Cell H/Score/Score").GetComponent<UILabel>().text);
+		Host.SendMessage(Pitcher.GetComponentInChildren<AnimTriggers>().gameObject, "PitchThrown");
+		Assert.True(NGUIHost.Click(innings));
+		Assert.False(innings.activeSelf || GameTime.Paused);
+
+		while (game.WinningTeam == BaseballGame.WINNING_TEAM.WINNING_NONE)
+		{
+			BaseballPlayer batter = game.OffensiveTeam.GetBatter();
+			if (game.IsHumanBatting() && batter != null)
+			{
+				Swing(7f, 1f);
+			}
+			Play(() => innings.activeSelf || game.OffensiveTeam.GetBatter() != batter, middle);
+		}
+		bool home = game.HumanTeam.Score > game.AITeam.Score;
+		Assert.Equal(home ? BaseballGame.WINNING_TEAM.WINNING_HOME : BaseballGame.WINNING_TEAM.WINNING_AWAY, game.WinningTeam);
+		Assert.NotEqual(game.HumanTeam.Score, game.AITeam.Score);
+		Assert.True(innings.activeSelf && innings.FindChild("Background/End Innings").activeSelf);
+		Assert.False(innings.FindChild("Background/Due Up").activeSelf);
+		Assert.Equal(game.HumanTeam.Score.ToString(), innings.FindChild("Background/End Innings/Home/Score").GetComponent<UILabel>().text);
+		Assert.Equal(game.AITeam.Score.ToString(), innings.FindChild("Background/End Innings/Away/Score").GetComponent<UILabel>().text);
+		Assert.Equal(home ? 1 : 0, Profile.instance.baseballWins);
+		Assert.True(NGUIHost.Click(innings));
+		Host.Step();
+		Assert.True(Loading.MainMenu);
+		Assert.Equal("loadingBaseball", Host.LoadedLevel);
+		Assert.Empty(Host.Exceptions);
+	}
 }
