@@ -232,4 +232,76 @@ public class BaseballMatchTests : BaseballTest
 		Assert.Equal("loadingBaseball", Host.LoadedLevel);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	void ThreeOuts()
+	{
+		GameObject innings = Make("/UI Root/Innings");
+		for (int i = 0; i < 3; i++)
+		{
+			game.IncreaseOuts();
+		}
+		Host.Step();
+		Assert.True(innings.activeSelf);
+		Assert.Equal(0, game.GetOuts);
+		NGUIHost.Click(innings);
+	}
+
+	[Fact]
+	public void Rules_ExtraInningAndWalkOff()
+	{
+		Baseball.lastInnings = 1;
+		StartMatch();
+		ThreeOuts();
+		Assert.Equal(1, game.InningHalf);
+		Assert.Same(game.HumanTeam, game.OffensiveTeam);
+		Assert.Equal(-1, game.CheckWinRun());
+		ThreeOuts();
+		Assert.Equal(1, game.Inning);
+		Assert.Equal(0, game.InningHalf);
+		Assert.Same(game.AITeam, game.OffensiveTeam);
+		game.AITeam.scores[1] = 1;
+		ThreeOuts();
+		Assert.Equal(BaseballGame.WINNING_TEAM.WINNING_NONE, game.WinningTeam);
+		game.HumanTeam.scores[1] = 1;
+		Assert.Equal(-1, game.CheckWinRun());
+		game.HumanTeam.scores[1] = 2;
+		Assert.Equal(0, game.CheckWinRun());
+		Assert.Equal(BaseballGame.WINNING_TEAM.WINNING_HOME, game.WinningTeam);
+		game.IncreaseOuts();
+		game.IncreaseOuts();
+		game.IncreaseOuts();
+		Host.Step();
+		Assert.Equal(1, game.InningHalf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void Rules_EventsOutOfTurnAndWinAfterTheTopHalf()
+	{
+		Baseball.lastInnings = 2;
+		StartMatch();
+		game.InBallZone();
+		game.BallEnterStrikeZone();
+		game.BatAnimTriggerEnter();
+		game.FoulTrigger();
+		game.HomeRunTrigger();
+		game.OutOfBoundsTrigger();
+		game.PitchThrown();
+		Host.Step();
+		Assert.Equal(0, game.GetBalls + game.GetStrikes);
+		Assert.False(game.IsFoul() || game.HomeRunMode || game.AutomaticDoubleMode || Baseball.ball.GetBallHitStatus());
+		Assert.Equal(Vector3.zero, game.GetPosition(Global.POSITION.TEAM1_1));
+		Assert.Contains(Host.Logs, l => l.Contains("No field position TEAM1_1"));
+
+		ThreeOuts();
+		game.HumanTeam.scores[0] = 1;
+		Assert.Equal(-1, game.CheckWinRun());
+		ThreeOuts();
+		Assert.Equal(BaseballGame.WINNING_TEAM.WINNING_NONE, game.WinningTeam);
+		ThreeOuts();
+		Assert.Equal(BaseballGame.WINNING_TEAM.WINNING_HOME, game.WinningTeam);
+		Assert.Equal(1, game.Inning);
+		Assert.Equal(1, game.InningHalf);
+		Assert.Empty(Host.Exceptions);
+	}
 }
