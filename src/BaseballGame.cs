@@ -851,7 +851,7 @@ public class BaseballGame : Singleton<BaseballGame>
 		}
 		else if (DefensiveTeam.IsHuman)
 		{
-			if (!PickOff && DefensiveTeam.IsPickOfValid())
+			if (!PickOff && target != Global.POSITION.PITCHER && DefensiveTeam.IsPickOfValid())
 			{
 				StartPickOff(target);
 			}

@@ -253,7 +253,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView { get; set; } = 60f;
+		internal float fieldOfView = 60f;
 
 		float HalfHeight()
 		{
