@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's rendering components (renderers, materials, shaders, particles, lights, text meshes, cameras): state kept, nothing drawn.
+// Stand-in for UnityEngine's rendering components (renderers, materials, shaders, particles, lights, text meshes): state kept, nothing drawn.
 using System;
 using System.Collections.Generic;
 
@@ -249,32 +249,5 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text { get; set; }
-	}
-
-	public class Camera : Behaviour
-	{
-		internal float fieldOfView = 60f;
-
-		float HalfHeight()
-		{
-			return (float)Math.Tan(fieldOfView * 0.5f * Math.PI / 180.0);
-		}
-
-		public Ray ScreenPointToRay(Vector3 position)
-		{
-			float aspect = (float)Screen.width / Screen.height;
-			float x = (position.x / Screen.width * 2f - 1f) * HalfHeight() * aspect;
-			float y = (position.y / Screen.height * 2f - 1f) * HalfHeight();
-			return new Ray(transform.position, transform.rotation * new Vector3(x, y, 1f));
-		}
-
-		internal Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			var p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			float aspect = (float)Screen.width / Screen.height;
-			float x = (p.x / (p.z * HalfHeight() * aspect) + 1f) * 0.5f * Screen.width;
-			float y = (p.y / (p.z * HalfHeight()) + 1f) * 0.5f * Screen.height;
-			return new Vector3(x, y, p.z);
-		}
 	}
 }
