@@ -88,7 +88,7 @@ public class BasketballPowerUpController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sets the countdown for timed power-ups; DUNK_720 sets no timer, so it stays current until
+	/// Sets the countdown for timed power-ups; DUNK_720 clears the timer, so it stays current until
 	/// another selection replaces it.
 	/// </summary>
 	bool ActivatePowerUp(BASK_POWERUPS pu, GameObject go, float time)
@@ -109,6 +109,7 @@ public class BasketballPowerUpController : MonoBehaviour
 			if (Singleton<BasketballGame>.Instance.ActivateDunk720() == false)
 				return false;
 			Singleton<BasketballGame>.Instance.audioSupport.ActivateDunk720(go.GetComponent<BasketballPowerUp>());
+			powerupTimer = 0;
 			break;
 		case BASK_POWERUPS.BUTTER_BALL:
 			Singleton<BasketballGame>.Instance.audioSupport.ActivateButterBall(go.GetComponent<BasketballPowerUp>());

@@ -198,4 +198,24 @@ public class BasketballPowerUpTests : BasketballScene
 		Assert.Equal(new[] { 0, 0, 0 }, Profile.instance.offense);
 		Assert.Equal(new[] { 1, 0, 0 }, Profile.instance.defense);
 	}
+
+	/// <summary>
+	/// A power-up's timer ends that power-up only: a 720 dunk taken as the fire ball runs out stays
+	/// current until the dunker lands.
+	/// </summary>
+	[Fact]
+	public void TheDunkTakenAsAnotherPowerUpRunsOutLastsUntilItLands()
+	{
+		StartMatch(weak, shooters);
+		Profile.instance.offense = new[] { 0, 0, 1 };
+		BuildPowerups();
+		Assert.True(Play(HumanHasBallInPlay, 3000));
+		DragTo(new Vector3(5.5f, 0, 0));
+		var holder = Basketball.ball.IsLocked();
+		game.SelectPowerUp(BASK_POWERUPS.FIRE_BALL, 0.5f);
+		Assert.True(Use(3));
+		Assert.True(Play(() => holder.GetState() == PLAYER_STATE.WAIT_FOR_LANDING || game.GetCurrentPowerUp() != BASK_POWERUPS.DUNK_720, 300));
+		Assert.Equal(BASK_POWERUPS.DUNK_720, game.GetCurrentPowerUp());
+		Assert.True(Play(() => game.GetCurrentPowerUp() == BASK_POWERUPS.NONE, 60));
+	}
 }
