@@ -3,7 +3,7 @@ using Quadarel;
 using UnityEngine;
 using Xunit;
 
-public class SoundTests : GameTest
+public class SoundTests : BaseballTest
 {
 	static AudioManager StartAudio(params string[] voGroups)
 	{
@@ -126,6 +126,44 @@ public class SoundTests : GameTest
 		Assert.False(sources[0].isPlaying);
 		Assert.Equal(Time.time + 0.5f, delayed.GetComponentInChildren<AudioSource>().startTime, 3);
 		Assert.True(Host.RunUntil(() => sources.Skip(3).Any(s => s.isPlaying), 300));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void MatchEventsPlayTheirSoundsAndCheersAndShowTheirAnnouncementsInTurn()
+	{
+		StartMatch();
+		var audio = GlobalSingleton<AudioManager>.Instance;
+		Assert.True(Host.RunUntil(() => !audio.StitchedAudioPlaying, 900));
+		var shown = Make("/UI Root/Announcements");
+		Assert.False(shown.activeSelf);
+		var events = Singleton<Events>.Instance;
+		events.TriggerEvent(EVENT.STRIKE_ONE);
+		events.TriggerEvent(EVENT.OUT);
+		Assert.True(MasterAudio.IsPlaying("VO_Umpire_Strike") && MasterAudio.IsPlaying("VO_Umpire_Out"));
+		Assert.True(MasterAudio.IsPlaying("Announce_Positive") && MasterAudio.IsPlaying("Announce_VeryPositive") && MasterAudio.IsPlaying("Cheer_Short"));
+		var fielders = Enumerable.Range(0, 9).Select(i => "VO_Cheer_" + game.DefensiveTeam.GetPlayer(i).kid.ID).ToList();
+		var cheers = MasterAudio.playing.Where(v => v.soundGroup.StartsWith("VO_Cheer_")).ToList();
+		Assert.Equal(3, cheers.Count);
+		Assert.All(cheers, v => Assert.Contains(v.soundGroup, fielders));
+		Assert.All(cheers, v => Assert.Equal(0.5f, v.volume));
+		Assert.Equal(0.45f, cheers[2].delay, 3);
+
+		Host.Step();
+		Assert.True(shown.activeSelf);
+		Assert.Equal("Strike!", Announced);
+		Host.Step(55);
+		Assert.True(shown.activeSelf);
+		Host.Step(6);
+		Assert.False(shown.activeSelf);
+		Assert.True(Host.RunUntil(() => shown.activeSelf, 20));
+		Assert.Equal("Out!", Announced);
+
+		events.TriggerEvent(EVENT.SCORE_RUN);
+		Assert.True(MasterAudio.IsPlaying("Baseball_ScoreRun"));
+		cheers = MasterAudio.playing.Where(v => v.soundGroup.StartsWith("VO_Cheer_") && v.volume == 0.25f).ToList();
+		Assert.Equal(3, cheers.Count);
+		Assert.Equal(0.3f, cheers[2].delay, 3);
 		Assert.Empty(Host.Exceptions);
 	}
 
