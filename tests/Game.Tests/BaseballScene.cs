@@ -14,6 +14,11 @@ public abstract class BaseballTest : GameTest
 	protected BaseballHud hud;
 	protected Camera mainCamera;
 
+	/// <summary>
+	/// More of the "BaseballUI" level that a test's job needs, built with it.
+	/// </summary>
+	protected Action moreUI;
+
 	protected static Vector3 V(float x, float y, float z)
 	{
 		return new Vector3(x, y, z);
@@ -184,6 +189,10 @@ public abstract class BaseballTest : GameTest
 		Ui<UITexture>("/UI Root/Innings/Background/End Innings/Away Logo");
 		Ui<UITexture>("/UI Root/Innings/Background/End Innings/Home Logo");
 		innings.AddComponent<BaseballInningsScreen>();
+		if (moreUI != null)
+		{
+			moreUI();
+		}
 	}
 
 	/// <summary>

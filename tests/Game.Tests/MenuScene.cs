@@ -134,7 +134,7 @@ public abstract class MenuScene : GameTest
 		}
 	}
 
-	static GameObject At(GameObject root, string path)
+	internal static GameObject At(GameObject root, string path)
 	{
 		Transform t = root.transform;
 		foreach (string part in path.Split('/'))
@@ -150,12 +150,12 @@ public abstract class MenuScene : GameTest
 		return t.gameObject;
 	}
 
-	static T Add<T>(GameObject root, string path) where T : Component
+	internal static T Add<T>(GameObject root, string path) where T : Component
 	{
 		return At(root, path).AddComponent<T>();
 	}
 
-	static UIButton Button(GameObject root, string path, EventDelegate.Callback call)
+	internal static UIButton Button(GameObject root, string path, EventDelegate.Callback call)
 	{
 		UIButton button = Add<UIButton>(root, path);
 		if (call != null)
@@ -165,7 +165,7 @@ public abstract class MenuScene : GameTest
 		return button;
 	}
 
-	static GameObject Hidden(GameObject root, string path)
+	internal static GameObject Hidden(GameObject root, string path)
 	{
 		GameObject go = At(root, path);
 		go.SetActive(false);
@@ -299,7 +299,7 @@ public abstract class MenuScene : GameTest
 		}
 	}
 
-	static void BuildNotification(GameObject root)
+	internal static void BuildNotification(GameObject root)
 	{
 		GameObject banner = Hidden(root, "Notification");
 		Notification notification = banner.AddComponent<Notification>();
@@ -347,7 +347,7 @@ public abstract class MenuScene : GameTest
 		}
 	}
 
-	static void BuildLoading()
+	internal static void BuildLoading()
 	{
 		GameObject loading = new GameObject("Loading");
 		Add<UITexture>(loading, "Background");

@@ -1,0 +1,109 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The host's part of pausing a match: the pause screen under the match's "/UI Root" with its
+/// buttons, the settings it opens (back through the panel's own button), the dialog banner, a pause
+/// button on the HUD, and the loading scene that leads back to the menu.
+/// </summary>
+static class PauseScene
+{
+	internal static void Build(GameType sport, EventDelegate.Callback pauseClicked)
+	{
+		GameObject root = GameObject.Find("/UI Root");
+		MenuScene.Button(root, "Hud/Pause", pauseClicked);
+		PauseMenu pause = MenuScene.Hidden(root, "Pause Menu").AddComponent<PauseMenu>();
+		MenuScene.Button(root, "Pause Menu/Resume", pause.OnResumeGameClick);
+		MenuScene.Button(root, "Pause Menu/Settings", pause.OnSettingsClick);
+		MenuScene.Button(root, "Pause Menu/Main Menu", pause.OnMainMenuClick);
+		Settings settings = MenuScene.Hidden(root, "Settings").AddComponent<Settings>();
+		settings.previousMenu = "Pause Menu";
+		foreach (string slider in new[] { "Music", "Sound Effects", "Voice Over" })
+		{
+			MenuScene.Add<UISlider>(root, "Settings/Background/White/Volume Background/" + slider + " Volume Slider");
+		}
+		MenuScene.Button(root, "Settings/Back", settings.OnBackClick);
+		MenuScene.BuildNotification(root);
+		Host.RegisterScene("loading" + sport, MenuScene.BuildLoading);
+	}
+
+	internal static GameObject Ui(string path)
+	{
+		return GameObject.Find("/UI Root").FindChild(path);
+	}
+
+	internal static void Click(string path)
+	{
+		Assert.True(NGUIHost.Click(Ui(path)), "could not click " + path);
+		Host.Step();
+	}
+
+	/// <summary>
+	/// From the pause screen: Main Menu, No stays paused; Main Menu, Yes loads the loading level
+	/// with Loading.MainMenu set, which then loads the sport's menu.
+	/// </summary>
+	internal static void LeaveForTheMenu(GameType sport, System.Func<float> timeMultiplier)
+	{
+		GameObject pause = Ui("Pause Menu");
+		string level = Host.LoadedLevel;
+		Click("Pause Menu/Main Menu");
+		Host.Step(30);
+		Assert.True(Ui("Notification/Yes").activeSelf);
+		Click("Notification/No");
+		Host.Step(30);
+		Assert.True(pause.activeSelf && GameTime.Paused);
+		Assert.Equal(0f, timeMultiplier());
+		Assert.Equal(level, Host.LoadedLevel);
+
+		Click("Pause Menu/Main Menu");
+		Click("Notification/Yes");
+		Assert.Equal("loading" + sport, Host.LoadedLevel);
+		Assert.True(Loading.MainMenu);
+		Assert.True(Host.RunUntil(() => Host.LoadedLevel == sport.ToString(), 12), "the menu was not loaded");
+		Assert.False(Loading.MainMenu || GameTime.Paused);
+		Assert.Empty(Host.Exceptions);
+	}
+}
+
+public class BaseballPauseTests : BaseballTest
+{
+	[Fact]
+	public void F13_PauseButtonStopsTheMatchSettingsKeepItStoppedResumeAndMainMenu()
+	{
+		StartMatch();
+		PauseScene.Build(GameType.Baseball, hud.OnPauseButtonClicked);
+		GameObject pause = PauseScene.Ui("Pause Menu");
+		PauseScene.Click("Hud/Pause");
+		Assert.True(pause.activeSelf && !hud.gameObject.activeSelf);
+		Assert.True(GameTime.Paused);
+		Assert.Equal(0f, game.TimeMultiplier);
+
+		// Settings and back keep the game stopped, and the speed from before the pause comes back
+		PauseScene.Click("Pause Menu/Settings");
+		PauseScene.Click("Settings/Back");
+		Assert.True(pause.activeSelf && GameTime.Paused);
+		PauseScene.Click("Pause Menu/Resume");
+		Assert.True(hud.gameObject.activeSelf && !pause.activeSelf && !GameTime.Paused);
+		Assert.Equal(1f, game.TimeMultiplier);
+
+		PauseScene.Click("Hud/Pause");
+		PauseScene.LeaveForTheMenu(GameType.Baseball, () => game.TimeMultiplier);
+	}
+}
+
+public class BasketballPauseTests : BasketballScene
+{
+	[Fact]
+	public void F13_EscapeStopsTheMatchAndMainMenuLeavesForTheMenu()
+	{
+		StartMatch(new[] { "chloe", "felix", "curry" }, new[] { "amara", "dario", "eva" });
+		BasketballHud hud = PauseScene.Ui("Hud").GetComponent<BasketballHud>();
+		PauseScene.Build(GameType.Basketball, hud.OnPauseButtonClicked);
+		Host.PressKey(KeyCode.Escape);
+		Host.Step();
+		Assert.True(PauseScene.Ui("Pause Menu").activeSelf && !hud.gameObject.activeSelf);
+		Assert.True(GameTime.Paused);
+		Assert.Equal(0f, game.TimeMultiplier);
+		PauseScene.LeaveForTheMenu(GameType.Basketball, () => game.TimeMultiplier);
+	}
+}
