@@ -89,6 +89,50 @@ public class BaseballPauseTests : BaseballTest
 		PauseScene.Click("Hud/Pause");
 		PauseScene.LeaveForTheMenu(GameType.Baseball, () => game.TimeMultiplier);
 	}
+
+	[Fact]
+	public void F19_PitchingTutorialHoldsTheMatchPagesThroughAndResumes()
+	{
+		moreUI = delegate
+		{
+			GameObject root = GameObject.Find("/UI Root");
+			Tutorial tutorial = MenuScene.Hidden(root, "Tutorial").AddComponent<Tutorial>();
+			MenuScene.Button(root, "Tutorial/Background", tutorial.onTutorialClicked);
+			MenuScene.Add<UILabel>(root, "Tutorial/Background/Info Background/TutorialLabel");
+			MenuScene.Add<UISprite>(root, "Tutorial/Background/Character");
+		};
+		StartMatch();
+		PauseScene.Build(GameType.Baseball, hud.OnPauseButtonClicked);
+		GameObject panel = PauseScene.Ui("Tutorial");
+		UILabel text = panel.FindChild("Background/Info Background/TutorialLabel").GetComponent<UILabel>();
+		Assert.True(Host.RunUntil(() => panel.activeSelf, 600), "the pitching tutorial did not open");
+		Assert.Equal(Global.TUTORIAL.PITCHING, Global.currentTutorial);
+		Assert.StartsWith("Select your pitch type", text.text);
+		Assert.True(GameTime.Paused);
+		Assert.Equal(0f, game.TimeMultiplier);
+
+		// The pause button does nothing while the tutorial holds the game
+		PauseScene.Click("Hud/Pause");
+		Assert.False(PauseScene.Ui("Pause Menu").activeSelf);
+
+		PauseScene.Click("Tutorial/Background");
+		Assert.StartsWith("If you have a power-up", text.text);
+		PauseScene.Click("Tutorial/Background");
+		Assert.StartsWith("When you're ready", text.text);
+		PauseScene.Click("Tutorial/Background");
+		Assert.False(panel.activeSelf || GameTime.Paused);
+		Assert.Equal(1f, game.TimeMultiplier);
+		Assert.Equal(Global.TUTORIAL.NONE, Global.currentTutorial);
+
+		// Shown once: the next to hold the match is the fielding one, when the hit ball lands
+		Play(() => panel.activeSelf, V(0, 0.8f, 0));
+		Assert.Equal(Global.TUTORIAL.FIELDING, Global.currentTutorial);
+		Assert.StartsWith("Tap on the ball", text.text);
+		Assert.True(GameTime.Paused && Baseball.ball.HasBounced());
+		Profile.Load();
+		Assert.True(Profile.instance.HasTutorialShown((int)Global.TUTORIAL.PITCHING));
+		Assert.Empty(Host.Exceptions);
+	}
 }
 
 public class BasketballPauseTests : BasketballScene
