@@ -48,6 +48,7 @@ public class BasketballGame : Singleton<BasketballGame>
 
 	BasketballPowerUpController powerUpController;
 	Camera gameCamera;
+	GameObject tutorialObject;
 	Dictionary<Global.POSITION, Transform> markers = new Dictionary<Global.POSITION, Transform>();
 
 	BasketballTeam possession;
@@ -104,6 +105,7 @@ public class BasketballGame : Singleton<BasketballGame>
 		dunkTrail = GameObject.Find("Dunk Trail");
 		dunkTrail.SetActive(false);
 		gameCamera = Camera.main;
+		tutorialObject = gameObject.FindChild("/UI Root/Tutorial");
 
 		HumanTeam = CreateTeam(true, Global.homeTeam);
 		AITeam = CreateTeam(false, Global.awayTeam);
@@ -143,6 +145,17 @@ public class BasketballGame : Singleton<BasketballGame>
 
 		HumanTeam.Update();
 		AITeam.Update();
+
+		// After the teams' update, so a shot begun this frame already counts as Shooting.
+		BasketballPlayer holder = Basketball.ball.IsLocked();
+		int tutorial = holder && holder.GetTeam() == HumanTeam ? 2 : 3;
+		if (holder && !holder.Shooting && !IsSetPieceActive && !Profile.instance.HasTutorialShown(tutorial))
+		{
+			Global.currentTutorial = tutorial == 2 ? Global.TUTORIAL.BASK_OFFENSE : Global.TUTORIAL.BASK_DEFENSE;
+			Profile.instance.SetTutorialShown(tutorial);
+			if (tutorialObject != null)
+				tutorialObject.SetActive(true);
+		}
 
 		if (SetPiece == SET_PIECE.STARTUP && HumanTeam.GetState() == TEAM_STATE.READY_TO_PLAY && AITeam.GetState() == TEAM_STATE.READY_TO_PLAY)
 		{

@@ -16,6 +16,11 @@ public abstract class BasketballScene : GameTest
 	readonly Dictionary<Animator, int> shooting = new Dictionary<Animator, int>();
 
 	/// <summary>
+	/// More of the gameplay scene's UI that a test's job needs, built with it.
+	/// </summary>
+	protected System.Action moreUI;
+
+	/// <summary>
 	/// Boots, picks the teams and rosters as the menus would, builds the gameplay scene and runs
 	/// until the ball is dropped in.
 	/// </summary>
@@ -189,6 +194,10 @@ public abstract class BasketballScene : GameTest
 			Make("/UI Root/Quarter Time/Background/" + team + "Team/" + team + "Score/Score/Score").AddComponent<UILabel>();
 		}
 		Make("/UI Root/Quarter Time/Background/MenuHeading/Background/Name").AddComponent<UILabel>();
+		if (moreUI != null)
+		{
+			moreUI();
+		}
 
 		new GameObject("Events").AddComponent<Events>();
 		var director = new GameObject("Basketball Game");

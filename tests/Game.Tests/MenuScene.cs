@@ -17,6 +17,17 @@ public abstract class MenuScene : GameTest
 	/// </summary>
 	protected void StartMenu(GameType sport, params string[] buses)
 	{
+		RegisterMenu(sport, buses);
+		Boot(sport);
+		Assert.True(Host.RunUntil(() => Ui("Main Menu/Logo").activeSelf, 30), "the hub did not show");
+	}
+
+	/// <summary>
+	/// The sport's menu level, its field scene, the loading level and the menus' prefabs, for
+	/// when the game loads them.
+	/// </summary>
+	internal static void RegisterMenu(GameType sport, params string[] buses)
+	{
 		string name = sport.ToString();
 		Host.RegisterScene(name, () => BuildMenu(sport, buses));
 		Host.RegisterScene("menu_" + name.ToLowerInvariant(), delegate
@@ -26,8 +37,6 @@ public abstract class MenuScene : GameTest
 		});
 		Host.RegisterScene("loading" + name, BuildLoading);
 		RegisterPrefabs();
-		Boot(sport);
-		Assert.True(Host.RunUntil(() => Ui("Main Menu/Logo").activeSelf, 30), "the hub did not show");
 	}
 
 	/// <summary>

@@ -27,6 +27,18 @@ static class PauseScene
 		Host.RegisterScene("loading" + sport, MenuScene.BuildLoading);
 	}
 
+	/// <summary>
+	/// The match's tutorial panel: its text, its character and the click that pages through.
+	/// </summary>
+	internal static void BuildTutorial()
+	{
+		GameObject root = GameObject.Find("/UI Root");
+		Tutorial tutorial = MenuScene.Hidden(root, "Tutorial").AddComponent<Tutorial>();
+		MenuScene.Button(root, "Tutorial/Background", tutorial.onTutorialClicked);
+		MenuScene.Add<UILabel>(root, "Tutorial/Background/Info Background/TutorialLabel");
+		MenuScene.Add<UISprite>(root, "Tutorial/Background/Character");
+	}
+
 	internal static GameObject Ui(string path)
 	{
 		return GameObject.Find("/UI Root").FindChild(path);
@@ -93,14 +105,7 @@ public class BaseballPauseTests : BaseballTest
 	[Fact]
 	public void F19_PitchingTutorialHoldsTheMatchPagesThroughAndResumes()
 	{
-		moreUI = delegate
-		{
-			GameObject root = GameObject.Find("/UI Root");
-			Tutorial tutorial = MenuScene.Hidden(root, "Tutorial").AddComponent<Tutorial>();
-			MenuScene.Button(root, "Tutorial/Background", tutorial.onTutorialClicked);
-			MenuScene.Add<UILabel>(root, "Tutorial/Background/Info Background/TutorialLabel");
-			MenuScene.Add<UISprite>(root, "Tutorial/Background/Character");
-		};
+		moreUI = PauseScene.BuildTutorial;
 		StartMatch();
 		PauseScene.Build(GameType.Baseball, hud.OnPauseButtonClicked);
 		GameObject panel = PauseScene.Ui("Tutorial");
@@ -149,5 +154,52 @@ public class BasketballPauseTests : BasketballScene
 		Assert.True(GameTime.Paused);
 		Assert.Equal(0f, game.TimeMultiplier);
 		PauseScene.LeaveForTheMenu(GameType.Basketball, () => game.TimeMultiplier);
+	}
+
+	[Fact]
+	public void F19_OffenceAndDefenceTutorialsHoldTheMatchThenThePowerUpOneOpensOnTheMenu()
+	{
+		moreUI = PauseScene.BuildTutorial;
+		StartMatch(new[] { "chloe", "felix", "curry" }, new[] { "amara", "dario", "eva" });
+		PauseScene.Build(GameType.Basketball, PauseScene.Ui("Hud").GetComponent<BasketballHud>().OnPauseButtonClicked);
+		GameObject panel = PauseScene.Ui("Tutorial");
+		UILabel text = panel.FindChild("Background/Info Background/TutorialLabel").GetComponent<UILabel>();
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.True(Play(() => panel.activeSelf, 1500), "no tutorial opened");
+			BasketballPlayer holder = Basketball.ball.IsLocked();
+			bool offence = holder.GetTeam() == game.HumanTeam;
+			Assert.Equal(offence ? Global.TUTORIAL.BASK_OFFENSE : Global.TUTORIAL.BASK_DEFENSE, Global.currentTutorial);
+			Assert.StartsWith(offence ? "When you're on offense" : "When you're on defense", text.text);
+			Assert.True(GameTime.Paused && !game.IsSetPieceActive && !holder.Shooting);
+			Assert.Equal(0f, game.TimeMultiplier);
+
+			// Escape opens no pause menu over it
+			Host.PressKey(KeyCode.Escape);
+			Host.Step();
+			Assert.False(PauseScene.Ui("Pause Menu").activeSelf);
+			for (int page = 0; page < 5; page++)
+			{
+				PauseScene.Click("Tutorial/Background");
+			}
+			Assert.StartsWith("Power-ups can be added", text.text);
+			PauseScene.Click("Tutorial/Background");
+			Assert.False(panel.activeSelf || GameTime.Paused);
+			Assert.Equal(1f, game.TimeMultiplier);
+		}
+		Profile.Load();
+		Assert.True(Profile.instance.HasTutorialShown(2) && Profile.instance.HasTutorialShown(3));
+
+		// Both seen, the menu shows the power-up tutorial
+		MenuScene.RegisterMenu(GameType.Basketball);
+		Host.PressKey(KeyCode.Escape);
+		Host.Step();
+		PauseScene.LeaveForTheMenu(GameType.Basketball, () => game.TimeMultiplier);
+		panel = PauseScene.Ui("Tutorial Panel");
+		Assert.True(Host.RunUntil(() => panel.activeSelf, 30), "the power-up tutorial did not open");
+		Assert.Equal(Global.TUTORIAL.FIRSTPOWERUP, Global.currentTutorial);
+		Assert.StartsWith("You can buy coins", panel.FindChild("Background/Info Background/TutorialLabel").GetComponent<UILabel>().text);
+		Assert.True(Profile.instance.HasTutorialShown(1));
+		Assert.Empty(Host.Exceptions);
 	}
 }
