@@ -3,10 +3,10 @@ using UnityEngine;
 
 public class SplineController : MonoBehaviour
 {
-	public GameObject SplineRoot;
-	public float Duration = 10f;
-	public bool Loop;
-	public bool FaceAlongPath;
+	internal GameObject SplineRoot;
+	internal float Duration = 10f;
+	internal bool Loop;
+	internal bool FaceAlongPath;
 
 	Transform[] nodes;
 	float time;

@@ -163,7 +163,7 @@ namespace UnityEngine
 			get { return activeSelfState; }
 		}
 
-		public bool activeInHierarchy
+		internal bool activeInHierarchy
 		{
 			get
 			{

@@ -56,7 +56,7 @@ namespace UnityEngine
 		}
 
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
+		internal bool isTrigger { get; set; }
 
 		public Bounds bounds
 		{
