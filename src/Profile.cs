@@ -260,7 +260,7 @@ class Profile
 
     internal int GetPowerupQuantity(PowerupType type, Tier tier)
     {
-        return 999999;
+        return GetPowerupQuantity(type.ToString().ToLower() + ((int)tier + 1));
     }
 
     /// <summary>

@@ -143,6 +143,9 @@ public abstract class BaseballTest : GameTest
 			Ui<UILabel>(p + "/Button/Icon Background/Label");
 		}
 		var selectPlay = options.AddComponent<BaseballSelectPlay>();
+		button("/UI Root/Select Play/Right/Bottom Panel/Powerup Panel 1/Button", selectPlay.OnPowerup1Clicked);
+		button("/UI Root/Select Play/Right/Bottom Panel/Powerup Panel 2/Button", selectPlay.OnPowerup2Clicked);
+		button("/UI Root/Select Play/Right/Bottom Panel/Powerup Panel 3/Button", selectPlay.OnPowerup3Clicked);
 		button("/UI Root/Select Play/Right/Top Panel/Button", selectPlay.OnTopClicked);
 		Make("/UI Root/Select Play/Right/Top Panel/Button").GetComponent<UIButton>().onClick.Add(new EventDelegate(hud.OnFlyClicked));
 		button("/UI Root/Select Play/Right/Middle Panel/Button", selectPlay.OnMiddleClicked);
