@@ -333,7 +333,7 @@ public class BaseballGame : Singleton<BaseballGame>
 		if (!batterDone)
 		{
 			// The batter steps in again and chooses his swing for the next pitch.
-			OffensiveTeam.GetBatter().SetState(PLAYER_STATE.READY);
+			OffensiveTeam.GetBatter().SetState(Global.arcade ? PLAYER_STATE.ARCADE_BATTER : PLAYER_STATE.READY);
 			OffensiveTeam.SetState(TEAM_STATE.WAIT_BATTER_UP);
 		}
 		DefensiveTeam.PitcherPrepToThrow();

@@ -74,4 +74,52 @@ public class BaseballExtrasTests : BaseballTest
 		Assert.Equal("1", Label(1));
 		Assert.Empty(Host.Exceptions);
 	}
+
+	/// <summary>
+	/// An arcade prop as the arcade field holds it: tagged, with a collider, a renderer and the
+	/// particle child it plays when broken.
+	/// </summary>
+	static GameObject Prop(string name, Vector3 at, Vector3 size, bool particle = true)
+	{
+		var go = new GameObject(name);
+		go.tag = "Arcade";
+		go.transform.position = at;
+		go.AddComponent<BoxCollider>().size = size;
+		go.AddComponent<MeshRenderer>();
+		var child = new GameObject("destroyedParticle");
+		child.transform.parent = go.transform;
+		if (particle)
+		{
+			child.AddComponent<ParticleSystem>();
+		}
+		go.AddComponent<ArcadeProps>().DoBobbingMovement = false;
+		return go;
+	}
+
+	[Fact]
+	public void B9_ArcadePropsOnTheBallsPathBreakAndScore()
+	{
+		Global.arcade = true;
+		StartMatch();
+		// The second prop's particle child lacks its system: it breaks without one.
+		GameObject first = Prop("Arcade_100", V(-0.6f, 8.3f, -14.2f), V(1.5f, 1.5f, 0.3f));
+		GameObject second = Prop("Arcade_500", V(1.4f, 8f, -14.2f), V(1f, 2f, 2f), false);
+		GameObject options = Make("/UI Root/Select Play");
+		BaseballPlayer batter = game.OffensiveTeam.GetBatter();
+		Assert.True(Host.RunUntil(() => options.activeSelf && batter.GetState() == PLAYER_STATE.ARCADE_BATTER_IDLE_READY, 600));
+		Assert.Equal(2, game.ArcadePropsList.Count);
+		Assert.True(NGUIHost.Click(Make(Menu + "Top Panel/Button")));
+		Swing(7f, 0.3f);
+
+		Assert.True(Host.RunUntil(() => !second.renderer.enabled, 300));
+		foreach (GameObject prop in new[] { first, second })
+		{
+			Assert.False(prop.renderer.enabled || prop.collider.enabled);
+		}
+		Assert.True(first.FindChild("destroyedParticle").GetComponent<ParticleSystem>().isPlaying);
+		Assert.Contains("Arcade_Hit_Medium", MasterAudio.played);
+		Assert.Contains("Arcade_Hit_Hard", MasterAudio.played);
+		Assert.Contains("Arcade score 600", Host.Logs);
+		Assert.Empty(Host.Exceptions);
+	}
 }
