@@ -154,7 +154,7 @@ public class BaseballSelectPlay : MonoBehaviour
 		{
 			t += GameTime.DeltaTime / duration;
 			
-			if(t > 1.0f)
+			if(t >= 1.0f)
 			{
 				t = 1.0f;
 

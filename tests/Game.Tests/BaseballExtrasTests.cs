@@ -122,4 +122,65 @@ public class BaseballExtrasTests : BaseballTest
 		Assert.Contains("Arcade score 600", Host.Logs);
 		Assert.Empty(Host.Exceptions);
 	}
+
+	static float[] Heights()
+	{
+		return new[] { "Top Panel", "Middle Panel", "Bottom Panel" }.Select(p => Make(Menu + p).transform.localPosition.y).ToArray();
+	}
+
+	/// <summary>
+	/// The menu slides in when it opens; its first-time tutorial starts when it is in. Returns once
+	/// the tutorial has been clicked through, with the menu still open.
+	/// </summary>
+	void OpensWithTutorial(Global.TUTORIAL tutorial, Vector3 aim)
+	{
+		GameObject options = Make("/UI Root/Select Play"), panel = Make("/UI Root/Tutorial");
+		Play(() => options.activeSelf, aim);
+		Assert.True(Host.RunUntil(() => panel.activeSelf, 20));
+		Assert.Equal(new[] { 443f, 254f, 58f }, Heights());
+		Assert.Equal(tutorial, Global.currentTutorial);
+		Assert.True(GameTime.Paused && Profile.instance.HasTutorialShown((int)tutorial));
+		Play(() => !panel.activeSelf, aim);
+		Assert.False(GameTime.Paused);
+	}
+
+	/// <summary>
+	/// A chosen option stays, the other two slide down and hide.
+	/// </summary>
+	void Chooses(string option)
+	{
+		Assert.True(NGUIHost.Click(Make(Menu + option + " Panel/Button")));
+		Host.Step(16);
+		Assert.Equal(new[] { 58f, 58f, 58f }, Heights());
+		Assert.Equal(new[] { option == "Top", option == "Middle", option == "Bottom" },
+			new[] { Make(Menu + "Top Panel").activeSelf, Make(Menu + "Middle Panel").activeSelf, Make(Menu + "Bottom Panel/Button").activeSelf });
+	}
+
+	[Fact]
+	public void B10_SelectPlayMenuOpensClosesAndTeachesOnce()
+	{
+		tutorialPanel = true;
+		StartMatch();
+		Vector3 middle = V(0, 0.8f, 0);
+		GameObject options = Make("/UI Root/Select Play");
+		OpensWithTutorial(Global.TUTORIAL.PITCHING, middle);
+		Chooses("Bottom");
+		Play(() => !options.activeSelf, middle);
+		Assert.Equal(new[] { -158f, -158f, -158f }, Heights());
+		OpensWithTutorial(Global.TUTORIAL.PICKOFF, middle);
+
+		Play(() => game.InningHalf == 1 && game.OffensiveTeam.GetBatter() != null, middle);
+		OpensWithTutorial(Global.TUTORIAL.BATTING, middle);
+		Chooses("Top");
+		Play(() => !options.activeSelf, middle);
+		OpensWithTutorial(Global.TUTORIAL.BASERUNNING, middle);
+		Chooses("Middle");
+		// A second tap on the chosen option closes the menu; the pitch then finds it closed.
+		Assert.True(NGUIHost.Click(Make(Menu + "Middle Panel/Button")));
+		Host.Step(16);
+		Assert.False(options.activeSelf);
+		Play(() => Baseball.ball.IsLocked() == null, middle);
+		Assert.Equal(Baseball.HIT.LINE_DRIVE, game.HitType);
+		Assert.Empty(Host.Exceptions);
+	}
 }

@@ -13,6 +13,8 @@ public abstract class BaseballTest : GameTest
 	protected BaseballGame game;
 	protected BaseballHud hud;
 	protected Camera mainCamera;
+	// The "BaseballUI" level then holds the tutorial panel too.
+	protected bool tutorialPanel;
 
 	protected static Vector3 V(float x, float y, float z)
 	{
@@ -187,6 +189,12 @@ public abstract class BaseballTest : GameTest
 		Ui<UITexture>("/UI Root/Innings/Background/End Innings/Away Logo");
 		Ui<UITexture>("/UI Root/Innings/Background/End Innings/Home Logo");
 		innings.AddComponent<BaseballInningsScreen>();
+
+		if (tutorialPanel)
+		{
+			Make("/UI Root/Tutorial").SetActive(false);
+			button("/UI Root/Tutorial/Background", Make("/UI Root/Tutorial").AddComponent<Tutorial>().onTutorialClicked);
+		}
 	}
 
 	/// <summary>
@@ -297,12 +305,20 @@ public abstract class BaseballTest : GameTest
 	/// <summary>
 	/// The host's part until done: the human's choice in the play menu (the fastball when pitching,
 	/// a swing of the given button when batting), a touch at aim while the human pitcher aims,
-	/// PitchThrown when the pitcher's throw is on, and a click that closes the innings screen.
+	/// PitchThrown when the pitcher's throw is on, and a click that closes the innings screen; while
+	/// a tutorial is up, only the click on it.
 	/// </summary>
 	protected void Play(System.Func<bool> done, Vector3 aim, string swing = "Top", int frames = 12000)
 	{
 		for (int i = 0; i < frames && !done(); i++)
 		{
+			GameObject tutorial = GameObject.Find("/UI Root/Tutorial/Background");
+			if (tutorial != null)
+			{
+				NGUIHost.Click(tutorial);
+				Host.Step();
+				continue;
+			}
 			var batter = game.OffensiveTeam.GetBatter();
 			if (game.IsHumanPitching() && game.DefensiveTeam.GetState() == TEAM_STATE.PITCHER_WIND_UP && game.OffensiveTeam.GetState() == TEAM_STATE.BATTER_READY)
 			{
