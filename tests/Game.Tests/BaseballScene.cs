@@ -13,6 +13,7 @@ public abstract class BaseballTest : GameTest
 	protected BaseballGame game;
 	protected BaseballHud hud;
 	protected Camera mainCamera;
+	// The "BaseballUI" level then holds the tutorial panel too.
 
 	/// <summary>
 	/// More of the "BaseballUI" level that a test's job needs, built with it.
@@ -148,6 +149,9 @@ public abstract class BaseballTest : GameTest
 			Ui<UILabel>(p + "/Button/Icon Background/Label");
 		}
 		var selectPlay = options.AddComponent<BaseballSelectPlay>();
+		button("/UI Root/Select Play/Right/Bottom Panel/Powerup Panel 1/Button", selectPlay.OnPowerup1Clicked);
+		button("/UI Root/Select Play/Right/Bottom Panel/Powerup Panel 2/Button", selectPlay.OnPowerup2Clicked);
+		button("/UI Root/Select Play/Right/Bottom Panel/Powerup Panel 3/Button", selectPlay.OnPowerup3Clicked);
 		button("/UI Root/Select Play/Right/Top Panel/Button", selectPlay.OnTopClicked);
 		Make("/UI Root/Select Play/Right/Top Panel/Button").GetComponent<UIButton>().onClick.Add(new EventDelegate(hud.OnFlyClicked));
 		button("/UI Root/Select Play/Right/Middle Panel/Button", selectPlay.OnMiddleClicked);
@@ -303,12 +307,20 @@ public abstract class BaseballTest : GameTest
 	/// <summary>
 	/// The host's part until done: the human's choice in the play menu (the fastball when pitching,
 	/// a swing of the given button when batting), a touch at aim while the human pitcher aims,
-	/// PitchThrown when the pitcher's throw is on, and a click that closes the innings screen.
+	/// PitchThrown when the pitcher's throw is on, and a click that closes the innings screen; while
+	/// a tutorial is up, only the click on it.
 	/// </summary>
 	protected void Play(System.Func<bool> done, Vector3 aim, string swing = "Top", int frames = 12000)
 	{
 		for (int i = 0; i < frames && !done(); i++)
 		{
+			GameObject tutorial = GameObject.Find("/UI Root/Tutorial/Background");
+			if (tutorial != null)
+			{
+				NGUIHost.Click(tutorial);
+				Host.Step();
+				continue;
+			}
 			var batter = game.OffensiveTeam.GetBatter();
 			if (game.IsHumanPitching() && game.DefensiveTeam.GetState() == TEAM_STATE.PITCHER_WIND_UP && game.OffensiveTeam.GetState() == TEAM_STATE.BATTER_READY)
 			{
