@@ -43,19 +43,19 @@ public class BaseballGame : Singleton<BaseballGame>
 	};
 
 	// scene references
-	public BaseballBall ball;
-	public BallSpline[] pitchSplines;	// indexed by PITCH
-	public BallSpline[] fakeSplines;	// the two decoys of the split pitch
-	public Camera mainCamera;
-	public Camera playCamera;
-	public Camera featureCamera;
-	public Camera skyCamera;
-	public GameObject strikeZone;
-	public GameObject ballZone;
-	public GameObject hitIndicator;
-	public GameObject pitchLocator;
-	public GameObject swipeTrail;
-	public GameObject bat;
+	internal BaseballBall ball;
+	internal BallSpline[] pitchSplines;	// indexed by PITCH
+	internal BallSpline[] fakeSplines;	// the two decoys of the split pitch
+	internal Camera mainCamera;
+	internal Camera playCamera;
+	internal Camera featureCamera;
+	internal Camera skyCamera;
+	internal GameObject strikeZone;
+	internal GameObject ballZone;
+	internal GameObject hitIndicator;
+	internal GameObject pitchLocator;
+	internal GameObject swipeTrail;
+	internal GameObject bat;
 	public GameObject homeRunParticles;
 	public GameObject winGameParticles;
 
