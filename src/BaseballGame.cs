@@ -697,16 +697,21 @@ public class BaseballGame : Singleton<BaseballGame>
 	/// </summary>
 	public int CheckWinRun()
 	{
-		if (InningHalf == 1 && Inning >= Baseball.lastInnings - 1 && WinningTeam == WINNING_TEAM.WINNING_NONE)
+		if (WinningTeam == WINNING_TEAM.WINNING_NONE && HomeLeadsInLastBottom())
 		{
-			if (HumanTeam.Score > AITeam.Score)
-			{
-				WinningTeam = WINNING_TEAM.WINNING_HOME;
-				state = STATE.GAME_OVER;
-				return 0;
-			}
+			WinningTeam = WINNING_TEAM.WINNING_HOME;
+			state = STATE.GAME_OVER;
+			return 0;
 		}
 		return -1;
+	}
+
+	/// <summary>
+	/// The home side bats last, so a lead in the bottom half of the last inning (or later) wins.
+	/// </summary>
+	bool HomeLeadsInLastBottom()
+	{
+		return InningHalf == 1 && Inning >= Baseball.lastInnings - 1 && HumanTeam.Score > AITeam.Score;
 	}
 
 	/// <summary>
@@ -727,7 +732,7 @@ public class BaseballGame : Singleton<BaseballGame>
 			InningHalf = 0;
 			Inning++;
 		}
-		if (InningHalf == 1 && Inning >= Baseball.lastInnings - 1 && HumanTeam.Score > AITeam.Score)
+		if (HomeLeadsInLastBottom())
 		{
 			WinningTeam = WINNING_TEAM.WINNING_HOME;
 		}
