@@ -193,7 +193,7 @@ public class BasketballGame : Singleton<BasketballGame>
 			return;
 
 		// A drag looks through the players' tap targets at the court.
-		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+		Ray ray = gameCamera.ScreenPointToRay(Input.mousePosition);
 		RaycastHit hit;
 		if (!Physics.Raycast(ray.origin, ray.direction, out hit, 1000f, (int)(dragging ? Layer.Default : Layer.Default | Layer.Players)))
 			return;
