@@ -199,38 +199,19 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			if (name.StartsWith("/"))
-			{
-				var parts = name.Substring(1).Split(new[] { '/' }, 2);
-				foreach (var go in Host.SceneObjects())
-				{
-					if (go.transform.parent == null && go.name == parts[0] && go.activeInHierarchy)
-					{
-						if (parts.Length == 1)
-						{
-							return go;
-						}
-						var t = go.transform.Find(parts[1]);
-						if (t != null && t.gameObject.activeInHierarchy)
-						{
-							return t.gameObject;
-						}
-					}
-				}
-				return null;
-			}
-			var segments = name.Split(new[] { '/' }, 2);
+			bool rooted = name.StartsWith("/");
+			var parts = (rooted ? name.Substring(1) : name).Split(new[] { '/' }, 2);
 			foreach (var go in Host.SceneObjects())
 			{
-				if (go.name != segments[0] || !go.activeInHierarchy)
+				if ((rooted && go.transform.parent != null) || go.name != parts[0] || !go.activeInHierarchy)
 				{
 					continue;
 				}
-				if (segments.Length == 1)
+				if (parts.Length == 1)
 				{
 					return go;
 				}
-				var t = go.transform.Find(segments[1]);
+				var t = go.transform.Find(parts[1]);
 				if (t != null && t.gameObject.activeInHierarchy)
 				{
 					return t.gameObject;
