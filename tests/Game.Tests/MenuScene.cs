@@ -42,7 +42,7 @@ public abstract class MenuScene : GameTest
 	/// <summary>
 	/// Finds an object under "/UI Root", active or not.
 	/// </summary>
-	protected static GameObject Ui(string path)
+	internal static GameObject Ui(string path)
 	{
 		return GameObject.Find("/UI Root").FindChild(path);
 	}
@@ -52,7 +52,7 @@ public abstract class MenuScene : GameTest
 		get { return Ui("Main Menu").GetComponent<MainMenu>(); }
 	}
 
-	protected static void Click(string path)
+	internal static void Click(string path)
 	{
 		Assert.True(NGUIHost.Click(Ui(path)), "could not click " + path);
 		Host.Step();

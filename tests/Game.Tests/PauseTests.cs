@@ -39,36 +39,25 @@ static class PauseScene
 		MenuScene.Add<UISprite>(root, "Tutorial/Background/Character");
 	}
 
-	internal static GameObject Ui(string path)
-	{
-		return GameObject.Find("/UI Root").FindChild(path);
-	}
-
-	internal static void Click(string path)
-	{
-		Assert.True(NGUIHost.Click(Ui(path)), "could not click " + path);
-		Host.Step();
-	}
-
 	/// <summary>
 	/// From the pause screen: Main Menu, No stays paused; Main Menu, Yes loads the loading level
 	/// with Loading.MainMenu set, which then loads the sport's menu.
 	/// </summary>
 	internal static void LeaveForTheMenu(GameType sport, System.Func<float> timeMultiplier)
 	{
-		GameObject pause = Ui("Pause Menu");
+		GameObject pause = MenuScene.Ui("Pause Menu");
 		string level = Host.LoadedLevel;
-		Click("Pause Menu/Main Menu");
+		MenuScene.Click("Pause Menu/Main Menu");
 		Host.Step(30);
-		Assert.True(Ui("Notification/Yes").activeSelf);
-		Click("Notification/No");
+		Assert.True(MenuScene.Ui("Notification/Yes").activeSelf);
+		MenuScene.Click("Notification/No");
 		Host.Step(30);
 		Assert.True(pause.activeSelf && GameTime.Paused);
 		Assert.Equal(0f, timeMultiplier());
 		Assert.Equal(level, Host.LoadedLevel);
 
-		Click("Pause Menu/Main Menu");
-		Click("Notification/Yes");
+		MenuScene.Click("Pause Menu/Main Menu");
+		MenuScene.Click("Notification/Yes");
 		Assert.Equal("loading" + sport, Host.LoadedLevel);
 		Assert.True(Loading.MainMenu);
 		Assert.True(Host.RunUntil(() => Host.LoadedLevel == sport.ToString(), 12), "the menu was not loaded");
@@ -84,21 +73,21 @@ public class BaseballPauseTests : BaseballTest
 	{
 		StartMatch();
 		PauseScene.Build(GameType.Baseball, hud.OnPauseButtonClicked);
-		GameObject pause = PauseScene.Ui("Pause Menu");
-		PauseScene.Click("Hud/Pause");
+		GameObject pause = MenuScene.Ui("Pause Menu");
+		MenuScene.Click("Hud/Pause");
 		Assert.True(pause.activeSelf && !hud.gameObject.activeSelf);
 		Assert.True(GameTime.Paused);
 		Assert.Equal(0f, game.TimeMultiplier);
 
 		// Settings and back keep the game stopped, and the speed from before the pause comes back
-		PauseScene.Click("Pause Menu/Settings");
-		PauseScene.Click("Settings/Back");
+		MenuScene.Click("Pause Menu/Settings");
+		MenuScene.Click("Settings/Back");
 		Assert.True(pause.activeSelf && GameTime.Paused);
-		PauseScene.Click("Pause Menu/Resume");
+		MenuScene.Click("Pause Menu/Resume");
 		Assert.True(hud.gameObject.activeSelf && !pause.activeSelf && !GameTime.Paused);
 		Assert.Equal(1f, game.TimeMultiplier);
 
-		PauseScene.Click("Hud/Pause");
+		MenuScene.Click("Hud/Pause");
 		PauseScene.LeaveForTheMenu(GameType.Baseball, () => game.TimeMultiplier);
 	}
 
@@ -108,7 +97,7 @@ public class BaseballPauseTests : BaseballTest
 		moreUI = PauseScene.BuildTutorial;
 		StartMatch();
 		PauseScene.Build(GameType.Baseball, hud.OnPauseButtonClicked);
-		GameObject panel = PauseScene.Ui("Tutorial");
+		GameObject panel = MenuScene.Ui("Tutorial");
 		UILabel text = panel.FindChild("Background/Info Background/TutorialLabel").GetComponent<UILabel>();
 		Assert.True(Host.RunUntil(() => panel.activeSelf, 600), "the pitching tutorial did not open");
 		Assert.Equal(Global.TUTORIAL.PITCHING, Global.currentTutorial);
@@ -117,14 +106,14 @@ public class BaseballPauseTests : BaseballTest
 		Assert.Equal(0f, game.TimeMultiplier);
 
 		// The pause button does nothing while the tutorial holds the game
-		PauseScene.Click("Hud/Pause");
-		Assert.False(PauseScene.Ui("Pause Menu").activeSelf);
+		MenuScene.Click("Hud/Pause");
+		Assert.False(MenuScene.Ui("Pause Menu").activeSelf);
 
-		PauseScene.Click("Tutorial/Background");
+		MenuScene.Click("Tutorial/Background");
 		Assert.StartsWith("If you have a power-up", text.text);
-		PauseScene.Click("Tutorial/Background");
+		MenuScene.Click("Tutorial/Background");
 		Assert.StartsWith("When you're ready", text.text);
-		PauseScene.Click("Tutorial/Background");
+		MenuScene.Click("Tutorial/Background");
 		Assert.False(panel.activeSelf || GameTime.Paused);
 		Assert.Equal(1f, game.TimeMultiplier);
 		Assert.Equal(Global.TUTORIAL.NONE, Global.currentTutorial);
@@ -146,11 +135,11 @@ public class BasketballPauseTests : BasketballScene
 	public void F13_EscapeStopsTheMatchAndMainMenuLeavesForTheMenu()
 	{
 		StartMatch(new[] { "chloe", "felix", "curry" }, new[] { "amara", "dario", "eva" });
-		BasketballHud hud = PauseScene.Ui("Hud").GetComponent<BasketballHud>();
+		BasketballHud hud = MenuScene.Ui("Hud").GetComponent<BasketballHud>();
 		PauseScene.Build(GameType.Basketball, hud.OnPauseButtonClicked);
 		Host.PressKey(KeyCode.Escape);
 		Host.Step();
-		Assert.True(PauseScene.Ui("Pause Menu").activeSelf && !hud.gameObject.activeSelf);
+		Assert.True(MenuScene.Ui("Pause Menu").activeSelf && !hud.gameObject.activeSelf);
 		Assert.True(GameTime.Paused);
 		Assert.Equal(0f, game.TimeMultiplier);
 		PauseScene.LeaveForTheMenu(GameType.Basketball, () => game.TimeMultiplier);
@@ -161,8 +150,8 @@ public class BasketballPauseTests : BasketballScene
 	{
 		moreUI = PauseScene.BuildTutorial;
 		StartMatch(new[] { "chloe", "felix", "curry" }, new[] { "amara", "dario", "eva" });
-		PauseScene.Build(GameType.Basketball, PauseScene.Ui("Hud").GetComponent<BasketballHud>().OnPauseButtonClicked);
-		GameObject panel = PauseScene.Ui("Tutorial");
+		PauseScene.Build(GameType.Basketball, MenuScene.Ui("Hud").GetComponent<BasketballHud>().OnPauseButtonClicked);
+		GameObject panel = MenuScene.Ui("Tutorial");
 		UILabel text = panel.FindChild("Background/Info Background/TutorialLabel").GetComponent<UILabel>();
 		for (int i = 0; i < 2; i++)
 		{
@@ -177,13 +166,13 @@ public class BasketballPauseTests : BasketballScene
 			// Escape opens no pause menu over it
 			Host.PressKey(KeyCode.Escape);
 			Host.Step();
-			Assert.False(PauseScene.Ui("Pause Menu").activeSelf);
+			Assert.False(MenuScene.Ui("Pause Menu").activeSelf);
 			for (int page = 0; page < 5; page++)
 			{
-				PauseScene.Click("Tutorial/Background");
+				MenuScene.Click("Tutorial/Background");
 			}
 			Assert.StartsWith("Power-ups can be added", text.text);
-			PauseScene.Click("Tutorial/Background");
+			MenuScene.Click("Tutorial/Background");
 			Assert.False(panel.activeSelf || GameTime.Paused);
 			Assert.Equal(1f, game.TimeMultiplier);
 		}
@@ -195,7 +184,7 @@ public class BasketballPauseTests : BasketballScene
 		Host.PressKey(KeyCode.Escape);
 		Host.Step();
 		PauseScene.LeaveForTheMenu(GameType.Basketball, () => game.TimeMultiplier);
-		panel = PauseScene.Ui("Tutorial Panel");
+		panel = MenuScene.Ui("Tutorial Panel");
 		Assert.True(Host.RunUntil(() => panel.activeSelf, 30), "the power-up tutorial did not open");
 		Assert.Equal(Global.TUTORIAL.FIRSTPOWERUP, Global.currentTutorial);
 		Assert.StartsWith("You can buy coins", panel.FindChild("Background/Info Background/TutorialLabel").GetComponent<UILabel>().text);
