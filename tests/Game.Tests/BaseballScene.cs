@@ -13,7 +13,6 @@ public abstract class BaseballTest : GameTest
 	protected BaseballGame game;
 	protected BaseballHud hud;
 	protected Camera mainCamera;
-	// The "BaseballUI" level then holds the tutorial panel too.
 
 	/// <summary>
 	/// More of the "BaseballUI" level that a test's job needs, built with it.
