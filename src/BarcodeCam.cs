@@ -378,7 +378,7 @@ public class BarcodeCam : BaseScreen
                     {
                         Debug.Log("Adding to kids list: " + item.pro);
                         FPHelper.Metric("BYS" + Global.GameType + "_PowerUpScan_Awarded", item.pro);
-                        root.StartCoroutine(Dlc.DownloadPack(dlc.Pack));
+                        yield return root.StartCoroutine(Dlc.DownloadPack(dlc.Pack));
                     }
 
                     int pro;

@@ -183,6 +183,10 @@ public class MasterAudio : MonoBehaviour
 
 	static PlaySoundResult Play(string sType, Transform sourceTrans, bool follows, Vector3 position, float volumePercentage, float delaySoundTime)
 	{
+		if (string.IsNullOrEmpty(sType))
+		{
+			return null;
+		}
 		string busName;
 		groupBuses.TryGetValue(sType, out busName);
 		float length;

@@ -337,7 +337,7 @@ public abstract class MenuScene : GameTest
 	/// <summary>
 	/// The card screen under "/UI Root" and the 3D card it shows, a scene object of its own.
 	/// </summary>
-	static void BuildUnlockedCard(GameObject root)
+	internal static void BuildUnlockedCard(GameObject root)
 	{
 		UnlockedScreen unlocked = Hidden(root, "Unlocked Item").AddComponent<UnlockedScreen>();
 		Add<ParticleSystem>(root, "Unlocked Item/ActionPoint");

@@ -35,8 +35,10 @@ public class ScanCodeTests : GameTest
 		Fingerprint.RedeemNextGUID();
 		Scan("guid-1", Says("Code scanned!"));
 		Scan(Trout1, Closed);
-		Assert.True(Make("/UI Root/Unlocked Item").activeSelf);
-		Assert.True(Host.RunUntil(() => Global.kids.Exists(k => k.Pack.Id == "trout"), 100));
+		UnlockedScreen unlocked = Make("/UI Root/Unlocked Item").GetComponent<UnlockedScreen>();
+		Assert.True(unlocked.gameObject.activeSelf);
+		Assert.Contains(Global.kids, k => k.Pack.Id == "trout");
+		Assert.Equal("Unlock_Card_trout", unlocked.d3.FindChild("Card/Card Front").GetComponent<MeshRenderer>().material.textures["_MainTex"].name);
 		Assert.Contains("trout1", FPHelper.OwnedItems);
 
 		menu.ShowUI("Scan Code");
@@ -68,17 +70,22 @@ public class ScanCodeTests : GameTest
 		Fingerprint.RedeemNextGUID();
 		Scan("guid-1", Says("Code scanned!"));
 		Scan("BYS0002", Closed);
-		Assert.Equal("400", UnlockedScreen.cardPoints);
+		Assert.Equal("400", Points());
 
-		menu.ShowUI("Scan Code");
+		Make("/UI Root/Unlocked Item").GetComponent<UnlockedScreen>().ShowUI("Scan Code");
 		Scan("BYS0002", Says("You already scanned this level code."));
 		Scan("BYS0001", Closed);
-		Assert.Equal("500", UnlockedScreen.cardPoints);
+		Assert.Equal("500", Points());
 
 		Profile.Load();
 		Assert.Equal(points + 900, Profile.instance.actionPoints);
 		Assert.Equal(6, Profile.instance.powerHit[1]);
 		Assert.Empty(Host.Exceptions);
+	}
+
+	static string Points()
+	{
+		return Make("/Unlocked 3D/Card/Card Front/Card Points").GetComponent<TextMesh>().text;
 	}
 
 	Func<bool> Says(string text)
@@ -94,14 +101,19 @@ public class ScanCodeTests : GameTest
 	void Open()
 	{
 		Boot(GameType.Baseball);
-		Make("/UI Root").AddComponent<UIRoot>();
+		GameObject root = Make("/UI Root");
+		root.AddComponent<UIRoot>();
 		banner = Make("/UI Root/Notification/Banner/Background/Label").AddComponent<UILabel>();
 		Make("/UI Root/Notification/Banner/Background").AddComponent<UseColorSet>();
 		Make("/UI Root/Notification/Banner/Background/Dark Fill").AddComponent<UIProgressBar>();
 		Make("/UI Root/Notification/Yes");
 		Make("/UI Root/Notification/No");
 		Make("/UI Root/Notification").AddComponent<Notification>();
-		Make("/UI Root/Unlocked Item").SetActive(false);
+		Make("/UI Root/Common Menu Items/Container/ActionPointEnd");
+		Make("/UI Root/Common Menu Items/Container/Points").AddComponent<UILabel>();
+		Make("/UI Root/Common Menu Items/Container/Coins").AddComponent<UILabel>();
+		Make("/UI Root/Common Menu Items/Container").AddComponent<CoinsAndPoints>();
+		MenuScene.BuildUnlockedCard(root);
 		found = Make("/UI Root/Scan Code/Found").AddComponent<UILabel>();
 		Make("/UI Root/Scan Code/Flash");
 		Make("/UI Root/Scan Code/Texture").AddComponent<UITexture>();
