@@ -105,6 +105,7 @@ public class BaseballGame : Singleton<BaseballGame>
 	private float humanFieldingTimer;
 	private float timeMultiplierTimer;
 	private float[] throwTimers = new float[5];
+	private EventDelegate[] optionCalls = new EventDelegate[3];
 
 	public BaseballTeam HumanTeam { get; private set; }
 	public BaseballTeam AITeam { get; private set; }
@@ -162,6 +163,7 @@ public class BaseballGame : Singleton<BaseballGame>
 		}
 
 		Baseball.ball = ball;
+		Baseball.lastInnings = Profile.instance.numberOfInnings;
 		touchInput = gameObject.AddComponent<TouchInput>();
 		audioSupport = gameObject.AddComponent<BaseballAudioSupport>();
 		announcements = new Announcements(gameObject);
@@ -653,12 +655,18 @@ public class BaseballGame : Singleton<BaseballGame>
 
 	/// <summary>
 	/// A fair ball that bounces out of the park is an automatic double: the batter goes to second
-	/// and every runner two bases on, from where they stood when the at-bat began.
+	/// and every runner two bases on, from where they stood when the at-bat began. One that leaves
+	/// it on the fly is a home run.
 	/// </summary>
 	public void OutOfBoundsTrigger()
 	{
-		if (state != STATE.BALL_IN_PLAY || HomeRunMode || AutomaticDoubleMode || foul || !Baseball.ball.HasBounced())
+		if (state != STATE.BALL_IN_PLAY || HomeRunMode || AutomaticDoubleMode || foul)
 		{
+			return;
+		}
+		if (!Baseball.ball.HasBounced())
+		{
+			HomeRunTrigger();
 			return;
 		}
 		AutomaticDoubleMode = true;
@@ -1241,10 +1249,45 @@ public class BaseballGame : Singleton<BaseballGame>
 		if (show)
 		{
 			options.SetActive(true);
+			SetOptionCalls();
 		}
 		else if (options.activeSelf)
 		{
 			options.GetComponent<BaseballSelectPlay>().Dismiss();
+		}
+	}
+
+	/// <summary>
+	/// The options are power hit, line drive and bunt while the human bats, and curve, slider and
+	/// fastball while he pitches: each tap goes on to the HUD's handler for the mode.
+	/// </summary>
+	void SetOptionCalls()
+	{
+		BaseballHud buttons = hud.GetComponent<BaseballHud>();
+		EventDelegate.Callback[] calls = IsHumanBatting() ?
+			new EventDelegate.Callback[] { buttons.OnFlyClicked, buttons.OnDriveClicked, buttons.OnBuntClicked } :
+			new EventDelegate.Callback[] { buttons.OnCurveClicked, buttons.OnSliderClicked, buttons.OnFastBallClicked };
+		string side = options.GetComponent<BaseballSelectPlay>().handed == Handed.Right ? "Right/" : "Left/";
+		string[] panels = { "Top", "Middle", "Bottom" };
+		for (int i = 0; i < panels.Length; i++)
+		{
+			List<EventDelegate> onClick = options.FindChild(side + panels[i] + " Panel/Button").GetComponent<UIButton>().onClick;
+			onClick.Remove(optionCalls[i]);
+			optionCalls[i] = new EventDelegate(calls[i]);
+			onClick.Add(optionCalls[i]);
+		}
+	}
+
+	public void ShowRunner(BaseballPlayer runner)
+	{
+		foreach (BaseballRunnerHud marker in hud.GetComponentsInChildrenRecursive<BaseballRunnerHud>())
+		{
+			if (marker.player == null)
+			{
+				marker.player = runner;
+				marker.gameObject.SetActive(true);
+				return;
+			}
 		}
 	}
 

@@ -704,6 +704,7 @@ public class BaseballTeam : STeam
         if (batter != -1 && roster [batter].GetID() != Global.POSITION.DUGOUT)
         {
             roster [batter].SetID(Global.POSITION.RUNNER);
+            Singleton<BaseballGame>.Instance.ShowRunner(roster [batter]);
         }
 
         batter++;

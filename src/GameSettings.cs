@@ -14,6 +14,13 @@ public class GameSettings : BaseScreen
 			HidePlayButton();
 			ShowBackButton(new EventDelegate(BackClicked));
 			HidePointsContainer();
+
+			if (!Profile.instance.HasTutorialShown((int)Global.TUTORIAL.FIRSTGAMESETTINGS))
+			{
+				Profile.instance.SetTutorialShown((int)Global.TUTORIAL.FIRSTGAMESETTINGS);
+				Global.currentTutorial = Global.TUTORIAL.FIRSTGAMESETTINGS;
+				gameObject.FindChild("/UI Root/Tutorial Panel").SetActive(true);
+			}
 		}
 	}
 

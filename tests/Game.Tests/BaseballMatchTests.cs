@@ -39,6 +39,9 @@ public class BaseballMatchTests : BaseballTest
 		Vector3 wide = V(1.5f, 0.8f, 0), middle = V(0, 0.8f, 0);
 		BaseballPlayer first = game.OffensiveTeam.GetBatter();
 
+		Play(() => game.DefensiveTeam.GetState() == TEAM_STATE.PITCHER_WIND_UP && game.OffensiveTeam.GetState() == TEAM_STATE.BATTER_READY, wide);
+		Assert.True(NGUIHost.Click(Make("/UI Root/Select Play/Right/Top Panel/Button")));
+		Assert.Contains(Fingerprint.Metrics, m => m.Key == "Player_GamePlay_ChoosePitch" && m.Value.ContainsKey("Curve"));
 		Play(() => game.GetBalls == 1, wide);
 		Assert.Equal(0, game.GetStrikes);
 		Play(() => Announced == "Ball!", wide);
@@ -92,6 +95,8 @@ public class BaseballMatchTests : BaseballTest
 		Assert.InRange(Angle(drive), game.lineDriveAngle - 1f, game.lineDriveAngle + 1f);
 		Assert.True(drive.magnitude > power.magnitude * 1.5f);
 		Assert.True(game.IsHumanBatting());
+
+		Play(() => game.HitType == Baseball.HIT.BUNT, middle, "Bottom", 900);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -123,6 +128,19 @@ public class BaseballMatchTests : BaseballTest
 		Assert.Equal(PLAYER_STATE.AT_SECOND, batter.GetState());
 		Assert.True(Global.CloseEnoughXZ(game.GetPosition(Global.POSITION.BASE_2_RUNNER), batter.transform.position, 0.01f));
 		Assert.False(game.HomeRunMode);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void Rules_ABallIntoTheStandsOnTheFlyIsAHomeRun()
+	{
+		StartMatch();
+		Play(() => game.OffensiveTeam.GetState() == TEAM_STATE.BALL_IN_PLAY && Baseball.ball.IsLocked() == null && !Baseball.ball.HasBounced() && Baseball.ball.Position.z < -15f, V(0, 0.8f, 0));
+		// A low drive that enters the stands under the home-run volume
+		GameObject.Find("Level/steele(Clone)/Stands").transform.position = Baseball.ball.Position;
+		Host.Step();
+		Assert.True(game.HomeRunMode);
+		Assert.False(game.AutomaticDoubleMode);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -166,6 +184,9 @@ public class BaseballMatchTests : BaseballTest
 		BaseballPlayer runner = game.OffensiveTeam.GetBatter();
 		Play(() => game.OffensiveTeam.GetBatter() != runner, wide);
 		Assert.True(Host.RunUntil(() => runner.GetState() == PLAYER_STATE.STEAL_SECOND && game.DefensiveTeam.IsPickOfValid(), 600));
+		BaseballRunnerHud marker = Make("/UI Root/Hud/Runners/Runner 1").GetComponent<BaseballRunnerHud>();
+		Assert.True(marker.gameObject.activeSelf && marker.player == runner);
+		Assert.Equal(runner.transform.position.z * -0.01f, marker.transform.position.y, 2);
 		Assert.True(NGUIHost.Click(Make("/UI Root/Hud/Base 1")));
 		Assert.True(game.PickOff);
 		Assert.Equal(PLAYER_STATE.THROW_TO_FIRST, Pitcher.GetState());
@@ -175,6 +196,8 @@ public class BaseballMatchTests : BaseballTest
 		Assert.Equal(Global.POSITION.RUNNER, runner.GetID());
 
 		Play(() => game.AITeam.Score > 0, middle);
+		Host.Step();
+		Assert.False(marker.gameObject.activeSelf);
 		Assert.Equal(1, game.AITeam.scores[0]);
 		Assert.Equal(1, Enumerable.Range(0, 9).Sum(i => game.AITeam.GetPlayer(i).today.runs));
 		Play(() => game.InningHalf == 1 && game.OffensiveTeam.GetBatter() != null, middle);
@@ -193,8 +216,7 @@ public class BaseballMatchTests : BaseballTest
 	[Fact]
 	public void B7_InningsAndResult()
 	{
-		Baseball.lastInnings = 1;
-		StartMatch();
+		StartMatch(innings: 1);
 		Vector3 middle = V(0, 0.8f, 0);
 		GameObject innings = Make("/UI Root/Innings");
 		Play(() => innings.activeSelf, middle);
@@ -249,8 +271,7 @@ public class BaseballMatchTests : BaseballTest
 	[Fact]
 	public void Rules_ExtraInningAndWalkOff()
 	{
-		Baseball.lastInnings = 1;
-		StartMatch();
+		StartMatch(innings: 1);
 		ThreeOuts();
 		Assert.Equal(1, game.InningHalf);
 		Assert.Same(game.HumanTeam, game.OffensiveTeam);
@@ -278,8 +299,7 @@ public class BaseballMatchTests : BaseballTest
 	[Fact]
 	public void Rules_EventsOutOfTurnAndWinAfterTheTopHalf()
 	{
-		Baseball.lastInnings = 2;
-		StartMatch();
+		StartMatch(innings: 2);
 		game.InBallZone();
 		game.BallEnterStrikeZone();
 		game.BatAnimTriggerEnter();

@@ -69,6 +69,7 @@ public abstract class BaseballTest : GameTest
 		Box<FoulTrigger>(field.transform, "Foul Right", 13, V(-80, 2, 0), V(140, 4, 20));
 		Box<HomeRunTrigger>(field.transform, "Home Run", 13, V(0, 21.5f, -75), V(200, 39, 60));
 		Box<OutOfBoundsTrigger>(field.transform, "Stands", 13, V(0, 0.25f, -75), V(200, 2.5f, 60));
+		Object("Second Base", field.transform).transform.position = V(0, 0, -22.6f);
 		return field;
 	}
 
@@ -130,6 +131,15 @@ public abstract class BaseballTest : GameTest
 		{
 			Ui<UISprite>("/UI Root/Hud/" + b);
 		}
+		UISprite home = Ui<UISprite>("/UI Root/Hud/Runners/Home"), second = Ui<UISprite>("/UI Root/Hud/Runners/Second");
+		second.transform.position = V(0, 0.226f, 0);
+		for (int i = 1; i <= 3; i++)
+		{
+			var marker = Ui<BaseballRunnerHud>("/UI Root/Hud/Runners/Runner " + i);
+			marker.homeBaseUI = home;
+			marker.secondBaseUI = second;
+			marker.gameObject.SetActive(false);
+		}
 
 		var options = Make("/UI Root/Select Play");
 		options.SetActive(false);
@@ -152,11 +162,8 @@ public abstract class BaseballTest : GameTest
 		button("/UI Root/Select Play/Right/Bottom Panel/Powerup Panel 2/Button", selectPlay.OnPowerup2Clicked);
 		button("/UI Root/Select Play/Right/Bottom Panel/Powerup Panel 3/Button", selectPlay.OnPowerup3Clicked);
 		button("/UI Root/Select Play/Right/Top Panel/Button", selectPlay.OnTopClicked);
-		Make("/UI Root/Select Play/Right/Top Panel/Button").GetComponent<UIButton>().onClick.Add(new EventDelegate(hud.OnFlyClicked));
 		button("/UI Root/Select Play/Right/Middle Panel/Button", selectPlay.OnMiddleClicked);
-		Make("/UI Root/Select Play/Right/Middle Panel/Button").GetComponent<UIButton>().onClick.Add(new EventDelegate(hud.OnDriveClicked));
 		button("/UI Root/Select Play/Right/Bottom Panel/Button", selectPlay.OnBottomClicked);
-		Make("/UI Root/Select Play/Right/Bottom Panel/Button").GetComponent<UIButton>().onClick.Add(new EventDelegate(hud.OnFastBallClicked));
 
 		var innings = Make("/UI Root/Innings");
 		innings.SetActive(false);
@@ -199,12 +206,13 @@ public abstract class BaseballTest : GameTest
 	}
 
 	/// <summary>
-	/// Boots, picks the first two teams of the pack as the menus would, builds the gameplay level
+	/// Boots, picks the first two teams of the pack and the innings as the menus would, builds the gameplay level
 	/// and steps until the first batter has come to the plate.
 	/// </summary>
-	protected void StartMatch(string field = "steele")
+	protected void StartMatch(string field = "steele", int innings = 9)
 	{
 		Boot(GameType.Baseball);
+		Profile.instance.numberOfInnings = innings;
 		var teams = new Team[2];
 		for (int i = 0; i < 2; i++)
 		{

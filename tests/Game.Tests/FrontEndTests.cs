@@ -97,6 +97,13 @@ public class FrontEndTests : MenuScene
 		Click("Choose Field/Scroll View/steele");
 		Assert.Equal("steele", Global.selectedField);
 		Assert.True(Ui("Game Settings").activeSelf);
+		GameObject tutorial = Ui("Tutorial Panel");
+		Assert.True(tutorial.activeSelf);
+		Assert.Equal(Global.TUTORIAL.FIRSTGAMESETTINGS, Global.currentTutorial);
+		Assert.StartsWith("Pick a bat!", tutorial.FindChild("Background/Info Background/TutorialLabel").GetComponent<UILabel>().text);
+		Click("Tutorial Panel/Background");
+		Assert.False(tutorial.activeSelf);
+		Assert.True(Profile.instance.HasTutorialShown((int)Global.TUTORIAL.FIRSTGAMESETTINGS));
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -343,6 +350,7 @@ public class FrontEndTests : MenuScene
 		CloseRosterPopups();
 		Click("Common Menu Items/Back Container/Back Button");
 		Assert.True(Ui("Game Settings").activeSelf);
+		Assert.False(Ui("Tutorial Panel").activeSelf);
 		Assert.Empty(Global.playerPositions);
 		Assert.Empty(Global.aiPositions);
 		Click("Common Menu Items/Back Container/Back Button");

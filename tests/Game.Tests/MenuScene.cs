@@ -73,8 +73,8 @@ public abstract class MenuScene : GameTest
 	}
 
 	/// <summary>
-	/// Hub, Quick Play, the teams as drawn, the first field, then (baseball) nine innings, bat 1 and
-	/// ball 1.
+	/// Hub, Quick Play, the teams as drawn, the first field, then (baseball) its first-time tutorial
+	/// closed, nine innings, bat 1 and ball 1.
 	/// </summary>
 	protected void ToRoster(GameType sport)
 	{
@@ -84,6 +84,7 @@ public abstract class MenuScene : GameTest
 		Click("Choose Field/Scroll View/boardwalk");
 		if (sport == GameType.Baseball)
 		{
+			Click("Tutorial Panel/Background");
 			Click("Game Settings/Innings/9");
 			Click("Game Settings/Bat/1");
 			Click("Game Settings/Ball/1");
