@@ -409,8 +409,11 @@ public class BasketballGame : Singleton<BasketballGame>
 
 		Debug.Log("Out of bounds off " + last.GetTeam().id);
 		OutOfBounds = true;
+		float sideline = Mathf.Abs(GetPosition(Global.POSITION.SIDELINE).z);
 		Vector3 pos = Basketball.ball.Position;
+		pos.x = Mathf.Clamp(pos.x, -CourtLength, CourtLength);
 		pos.y = Basketball.groundHeight;
+		pos.z = Mathf.Clamp(pos.z, -sideline, sideline);
 		OutOfBoundsPosition = pos;
 		StartInbound(OtherTeam(last.GetTeam()), SET_PIECE.THROW_IN);
 	}

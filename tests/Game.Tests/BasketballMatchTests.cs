@@ -143,7 +143,7 @@ public class BasketballMatchTests : BasketballScene
 		var holder = Basketball.ball.IsLocked();
 
 		// Carried over the sideline the ball is not called; passed back in over it, it is out.
-		DragTo(new Vector3(-2, 0, 6));
+		DragTo(new Vector3(1, 0, -6));
 		Assert.False(game.OutOfBounds);
 		Tap(OpenTeammate(holder));
 		Assert.True(Play(() => game.OutOfBounds, 60), "no out of bounds");
