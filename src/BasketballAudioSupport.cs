@@ -348,6 +348,7 @@ public class BasketballAudioSupport : MonoBehaviour
 			
 			if(otherTeamPlayer != null && otherTeamPlayer.kid.IsPro == false)
 			{
+				GlobalSingleton<AudioManager>.Instance.PlayVO("VO_Bask_CallForBall_" + otherTeamPlayer.kid.ID, true, delay, volumePercent);
 			}
 		}
 	}

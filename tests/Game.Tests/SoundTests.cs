@@ -266,3 +266,21 @@ public class SoundTests : BaseballTest
 		Assert.False(shown.activeSelf);
 	}
 }
+
+public class BasketballSoundTests : BasketballScene
+{
+	[Fact]
+	public void ReboundCallsPlayInTurnAndNoneForAPro()
+	{
+		StartMatch(new[] { "amara", "dario", "eva" }, new[] { "chloe", "felix", "curry" });
+		Random.InitState(1);
+		game.Audio.CallForRebound(2);
+		// The second kid that seed 2 picks is curry, a pro.
+		Random.InitState(2);
+		game.Audio.CallForRebound(2);
+		var calls = MasterAudio.playing.Where(v => v.soundGroup.StartsWith("VO_Bask_CallForBall_")).ToList();
+		Assert.Equal(new[] { "VO_Bask_CallForBall_felix", "VO_Bask_CallForBall_chloe", "VO_Bask_CallForBall_amara" }, calls.Select(v => v.soundGroup));
+		Assert.Equal(new[] { 0f, 0.45f, 0f }, calls.Select(v => v.delay));
+		Assert.All(calls, v => Assert.Equal(0.5f, v.volume));
+	}
+}
