@@ -201,11 +201,7 @@ public abstract class MenuScene : GameTest
 		Add<UISprite>(root, common + "Next Background/Next Button/Halftone");
 		Button(root, common + "Play Background/Play Button", null);
 		Add<UISprite>(root, common + "Play Background/Play Button/Halftone");
-		Add<TweenWidth>(root, common + "Container/User Background");
-		Add<UILabel>(root, common + "Container/Points");
-		Add<UILabel>(root, common + "Container/Coins");
-		At(root, common + "Container/ActionPointEnd");
-		Add<CoinsAndPoints>(root, common + "Container");
+		BuildPointsBar(root);
 
 		MainMenu mainMenu = Add<MainMenu>(root, "Main Menu");
 		mainMenu.gameType = sport;
@@ -333,6 +329,19 @@ public abstract class MenuScene : GameTest
 		Add<UIScrollView>(root, "Store Category/Scroll View");
 		Add<UILabel>(root, "Store Category/Container/Title");
 		At(root, "Store Category/No Items");
+	}
+
+	/// <summary>
+	/// The shared points and coins bar that the screens show, hide and count points into.
+	/// </summary>
+	internal static void BuildPointsBar(GameObject root)
+	{
+		string container = "Common Menu Items/Container";
+		Add<TweenWidth>(root, container + "/User Background");
+		Add<UILabel>(root, container + "/Points");
+		Add<UILabel>(root, container + "/Coins");
+		At(root, container + "/ActionPointEnd");
+		Add<CoinsAndPoints>(root, container);
 	}
 
 	/// <summary>

@@ -109,10 +109,7 @@ public class ScanCodeTests : GameTest
 		Make("/UI Root/Notification/Yes");
 		Make("/UI Root/Notification/No");
 		Make("/UI Root/Notification").AddComponent<Notification>();
-		Make("/UI Root/Common Menu Items/Container/ActionPointEnd");
-		Make("/UI Root/Common Menu Items/Container/Points").AddComponent<UILabel>();
-		Make("/UI Root/Common Menu Items/Container/Coins").AddComponent<UILabel>();
-		Make("/UI Root/Common Menu Items/Container").AddComponent<CoinsAndPoints>();
+		MenuScene.BuildPointsBar(root);
 		MenuScene.BuildUnlockedCard(root);
 		found = Make("/UI Root/Scan Code/Found").AddComponent<UILabel>();
 		Make("/UI Root/Scan Code/Flash");
