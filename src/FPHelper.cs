@@ -48,7 +48,7 @@ static class FPHelper
         _loginComplete = false;
         Debug.Log("%%%% Initializing Fingerprint");
 
-        GameObject fp = Resources.Load<GameObject>("Fingerprint");
+        GameObject fp = GameObject.Instantiate(Resources.Load<GameObject>("Fingerprint")) as GameObject;
         script = fp.GetComponent<Fingerprint>();
         GameObject.DontDestroyOnLoad(fp);
 

@@ -16,6 +16,7 @@ public class BootTests : GameTest
 		Assert.True(Global.kids.Count >= 9);
 		Assert.Equal(3, Global.teams.Count);
 		Assert.True(Unibiller.Initialised);
+		Assert.Same(FPHelper.script, Object.FindObjectOfType(typeof(Fingerprint)));
 		Assert.Equal(0, Profile.instance.pros["mccutchen"]);
 		int kids = Global.kids.Count;
 
