@@ -14,15 +14,21 @@ public class ResourcesBundle : MonoBehaviour {
 	public bool initialized = false;
 
 	/// <summary>
-	/// Unity creates this component, so the static instance points at the most recently constructed
-	/// one.
+	/// Unity creates this component, so the static instance points at the first one constructed; a
+	/// copy from the scene loaded again removes itself in Awake.
 	/// </summary>
 	public ResourcesBundle()
 	{
-		instance = this;
+		if( instance == null )
+			instance = this;
 	}
 	
 	private void Awake() {
+		if( instance != this )
+		{
+			Destroy( gameObject );
+			return;
+		}
 	    DontDestroyOnLoad( gameObject );
 	}
 

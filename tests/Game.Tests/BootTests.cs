@@ -1,4 +1,5 @@
 using System.IO;
+using System.IO.Compression;
 using UnityEngine;
 using Xunit;
 
@@ -42,5 +43,30 @@ public class BootTests : GameTest
 		Host.RunUntil(() => Host.LoadedLevel != null);
 		Assert.Equal("Basketball", Host.LoadedLevel);
 		Assert.InRange(Host.Frame - shownAt, 59, 61);
+	}
+
+	[Fact]
+	public void TheResourcesBundleServesItsBundleWhenItsSceneLoadsAgain()
+	{
+		string path = Application.dataPath + "\\ResourcesBundle.unity3d";
+		using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
+		using (StreamWriter writer = new StreamWriter(zip.CreateEntry("ball.txt").Open()))
+		{
+			writer.Write("red");
+		}
+		try
+		{
+			Host.RegisterScene("Intro", () => new GameObject("Resources").AddComponent<ResourcesBundle>());
+			Application.LoadLevel("Intro");
+			Assert.True(Host.RunUntil(() => ResourcesBundle.instance != null && ResourcesBundle.instance.initialized, 10));
+
+			Application.LoadLevel("Intro");
+			Host.Step();
+			Assert.Equal("red", ((TextAsset)ResourcesBundle.Load("ball")).text);
+		}
+		finally
+		{
+			File.Delete(path);
+		}
 	}
 }
