@@ -80,9 +80,16 @@ public class KidInfoPanel : MonoBehaviour
 
 	void OnDisable()
 	{
-		// Refunds whatever is still held in price. OK and Cancel zero price first, so this only
-		// returns points when the panel is closed another way.
-		Profile.instance.actionPoints += price;
+		// Undoes what is still held in price as Cancel does. OK and Cancel zero price first, so this
+		// only returns points and skills when the panel is closed another way.
+		if(price != 0) {
+			Profile.instance.actionPoints = originalActionPoints;
+			SkillResetOnCancel(kid.skills.skill0, skill0OriginalExtra);
+			SkillResetOnCancel(kid.skills.skill1, skill1OriginalExtra);
+			SkillResetOnCancel(kid.skills.skill2, skill2OriginalExtra);
+			SkillResetOnCancel(kid.skills.skill3, skill3OriginalExtra);
+			SkillResetOnCancel(kid.skills.skill4, skill4OriginalExtra);
+		}
 		RosterSetEnable(true);
 
 		if(uiTexture != null) {

@@ -403,6 +403,13 @@ public class FrontEndTests : MenuScene
 		Click(panel + "Large OK Button");
 		Click("Choose Roster/Scroll View/Grid/stone");
 		Assert.True(Ui("Choose Roster/Info Panel/Background/Panel/MojoPro").activeSelf);
+		Click(panel + "Large OK Button");
+
+		// Hidden with its screen instead of closed, the panel undoes a buy as Cancel does
+		Click("Choose Roster/Positions/PITCHER/Grid/ava");
+		Click(panel + "Skill0/PlusMinus/Plus");
+		Ui("Choose Roster").SetActive(false);
+		Assert.Equal(new[] { 90, 20 }, new[] { Profile.instance.actionPoints, pitching.Extra });
 		Assert.Empty(Host.Exceptions);
 	}
 }
