@@ -61,7 +61,7 @@ static class AssetLoader {
             return null;
         }
         else {
-            var result = bundle.Load(filename) as T;
+            var result = bundle.Load(filename, type) as T;
             return result;
         }
     }
