@@ -186,6 +186,7 @@ public class MainMenu : BaseScreen
 				trophyDelay += Time.deltaTime;
 				if (trophyDelay > 0.25F)
 				{
+					trophyDelay = 0;
 					Trophy trophy = Trophies.PopPendingNotification();
 					UnlockedScreen.cardPoints = string.Empty;
 					UnlockedScreen.cardTexture = trophy.Id;
@@ -292,6 +293,6 @@ public class MainMenu : BaseScreen
 		ShowUI("Trophies");
 		GlobalSingleton<Quadarel.AudioManager>.Instance.Click();
 
-		FPHelper.Metric("BYS" + Global.GameType.ToString() + "_MM_SettingsButton_Tap");
+		FPHelper.Metric("BYS" + Global.GameType.ToString() + "_MM_TrophiesButton_Tap");
 	}
 }
