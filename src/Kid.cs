@@ -295,7 +295,7 @@ public class Kid
         string empty = string.Empty;
         jSONObject.GetField(ref empty, "ID", null);
         this.ID = empty;
-        // Bats is only read for MLB. Otherwise, or for any value other than "Left"/"Right", it
+        // Bats is only read for baseball. Otherwise, or for any value other than "Left"/"Right", it
         // keeps the enum default.
         if (Global.GameType == GameType.Baseball)
         {
