@@ -82,16 +82,16 @@ public class TeamRoster : BaseScreen
 		var item2 = Dlc.GetItemById(id2);
 
 		// Locked before unlocked
-		bool locked1 = item1.IsMojo && !Profile.instance.pros.ContainsKey(id1);
-		bool locked2 = item2.IsMojo && !Profile.instance.pros.ContainsKey(id2);
+		bool locked1 = item1 != null && item1.IsMojo && !Profile.instance.pros.ContainsKey(id1);
+		bool locked2 = item2 != null && item2.IsMojo && !Profile.instance.pros.ContainsKey(id2);
 		if(locked1 != locked2)
 		{
 			return locked1 ? 1 : -1;
 		}
 
 		// Pros before regular kids
-		bool pro1 = item1.Filter == "Pros";
-		bool pro2 = item2.Filter == "Pros";
+		bool pro1 = item1 != null && item1.Filter == "Pros";
+		bool pro2 = item2 != null && item2.Filter == "Pros";
 		if(pro1 != pro2)
 		{
 			return pro1 ? -1 : 1;
@@ -410,6 +410,7 @@ public class TeamRoster : BaseScreen
 		if(rosterKids.Count == 0)
 		{
 			Debug.Log("Oh dear. Away team ended up with no players to select from.");
+			return;
 		}
 
 		int selection = Random.Range(0, rosterKids.Count);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -339,6 +340,25 @@ public class FrontEndTests : MenuScene
 		Assert.Equal(3, Global.playerByPosition.Count);
 		Assert.Equal(UIWidget.Pivot.Center, Ui("Choose Roster/Positions/BASE_2/Label").GetComponent<UILabel>().pivot);
 		Assert.False(Ui("Common Menu Items/Play Background/Play Button").GetComponent<UIButton>().isEnabled);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void RosterShowsTheKidsACachedIndexListsAndTheOtherTeamStopsWhenNoneAreLeft()
+	{
+		// An index cached by an earlier version lists three of the required pack's kids
+		Directory.CreateDirectory(dataPath);
+		File.WriteAllText(Path.Combine(dataPath, "index.xml"), @"<Dlc><Packs><Pack Id=""ActionTrack"" Version=""1"" BuiltIn=""True"" Path=""{PackId}"" Url=""{Platform}/{PackId}.unity3d.lz4"" Required=""True""><Items>
+<Item Id=""ava"" Filter=""Kids"" /><Item Id=""ben"" Filter=""Kids"" /><Item Id=""cora"" Filter=""Kids"" /></Items></Pack></Packs></Dlc>");
+		ToRoster(GameType.Baseball);
+		Assert.Equal(3, Ui("Choose Roster/Scroll View/Grid").transform.childCount);
+
+		// Ours, theirs, then ours takes the last kid
+		Drop(Kid("ava"), "PITCHER");
+		CloseRosterPopups();
+		Assert.True(Drop(new[] { Kid("ben"), Kid("cora") }.Single(k => k.Taken == Taken.Available), "CATCHER"));
+		Assert.Equal(2, Global.playerPositions.Count);
+		Assert.Single(Global.aiPositions);
 		Assert.Empty(Host.Exceptions);
 	}
 
