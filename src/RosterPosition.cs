@@ -52,6 +52,7 @@ public class RosterPosition : MonoBehaviour
 		{	//if the kid was in the roster before, we have its old position.
 			//move the kid that's in this spot to the kid's old spot.
 		
+			Global.playerByPosition.Remove(oldPosition);
 			Kid oldKid;
 			if ( Global.playerByPosition.TryGetValue( (int)position, out oldKid ) )
 			{

@@ -340,6 +340,12 @@ public class FrontEndTests : MenuScene
 		Assert.Equal(3, Global.playerByPosition.Count);
 		Assert.Equal(UIWidget.Pivot.Center, Ui("Choose Roster/Positions/BASE_2/Label").GetComponent<UILabel>().pivot);
 		Assert.False(Ui("Common Menu Items/Play Background/Play Button").GetComponent<UIButton>().isEnabled);
+
+		// Onto an empty slot: the old one is free again
+		Drop(cora, "BASE_3");
+		Assert.Equal("BASE_3", at(cora));
+		Assert.Equal(3, Global.playerByPosition.Count);
+		Assert.False(Global.playerByPosition.ContainsKey((int)Global.POSITION.CATCHER));
 		Assert.Empty(Host.Exceptions);
 	}
 
