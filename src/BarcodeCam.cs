@@ -45,6 +45,7 @@ public class BarcodeCam : BaseScreen
         c = null;
 
         isQuit = false;
+        suspend = false;
 
         try
         {

@@ -83,6 +83,21 @@ public class ScanCodeTests : GameTest
 		Assert.Empty(Host.Exceptions);
 	}
 
+	[Fact]
+	public void BackWhileACodeRegistersThenScansAgain()
+	{
+		Open();
+		Fingerprint.RedeemNextGUID();
+		Scan("guid-1", Says("Code scanned!"));
+		Scan(TripleThreat, () => FPHelper.Redeemed);
+		MenuScene.Click("Common Menu Items/Back Container/Back Button");
+		Assert.True(menu.gameObject.activeSelf);
+
+		menu.ShowUI("Scan Code");
+		Scan("guid-2", () => found.text == "Now scan the product code.");
+		Assert.Empty(Host.Exceptions);
+	}
+
 	static string Points()
 	{
 		return Make("/Unlocked 3D/Card/Card Front/Card Points").GetComponent<TextMesh>().text;
@@ -110,6 +125,7 @@ public class ScanCodeTests : GameTest
 		Make("/UI Root/Notification/No");
 		Make("/UI Root/Notification").AddComponent<Notification>();
 		MenuScene.BuildPointsBar(root);
+		MenuScene.Button(root, "Common Menu Items/Back Container/Back Button", null);
 		MenuScene.BuildUnlockedCard(root);
 		found = Make("/UI Root/Scan Code/Found").AddComponent<UILabel>();
 		Make("/UI Root/Scan Code/Flash");
