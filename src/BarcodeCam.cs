@@ -442,6 +442,7 @@ public class BarcodeCam : BaseScreen
 			}
 			catch (System.Exception) 
 			{
+				c = null;
 			}
 		}
 	}
