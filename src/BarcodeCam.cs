@@ -145,6 +145,12 @@ public class BarcodeCam : BaseScreen
 				// NOTE: with any multi-threaded buffer like this, I recommended you consider instead using a "double-buffer" or "flip-flop" scheme to avoid
 				// a potentially significant cost that could result from execution bouncing between cores.  You'll need two buffers whose purpose can be flipped each iteration
 				// ex. iteration 1 you copy into buffer A and access from buffer B, 2: buffer B / A, 3: buffer A / B, ...
+                if (W != camTexture.width || H != camTexture.height)
+                {
+                    W = camTexture.width;
+                    H = camTexture.height;
+                    colorData = new Color32[W * H];
+                }
                 c = camTexture.GetPixels32(colorData);
 
                 if (c.Length != W * H)
