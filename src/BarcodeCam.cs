@@ -417,7 +417,7 @@ public class BarcodeCam : BaseScreen
 		
 		while (true)
 		{
-			if (isQuit) break;
+			if (isQuit || qrThread != Thread.CurrentThread) break;
 
 			try
 			{
