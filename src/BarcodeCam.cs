@@ -169,7 +169,8 @@ public class BarcodeCam : BaseScreen
         }
 
         
-        if (LastResult != previousResult)
+        string result = LastResult;
+        if (result != previousResult)
         {
             Debug.Log("Scanned " + LastResult);
             if (flash != null)
@@ -178,10 +179,10 @@ public class BarcodeCam : BaseScreen
                 flashCounter = 4;
                 Quadarel.AudioManager.Instance.UnlockCardFlash();
             }
-            previousResult = LastResult;
+            previousResult = result;
 
             CodeItem product;
-            if (QRCodes.TryGetValue(LastResult, out product))
+            if (QRCodes.TryGetValue(result, out product))
             {
                 Debug.Log("Found item '" + product.id + "' for code " + LastResult);
                 StartCoroutine(RegisterItem(product));
@@ -191,7 +192,7 @@ public class BarcodeCam : BaseScreen
                 // We're making a very brittle assumption here that a failed code lookup is actually a scanned
                 // Guid code, but there will likely be no surprises given the source of the barcodes.
                 // Furthermore, the server will reject it if it's not a valid Guid.
-                stashedGuid = LastResult;
+                stashedGuid = result;
                 Debug.Log("Scanned what we assume to be a one-shot GUID: " + stashedGuid);
                 foundLabel.text = Loc.Get("Scan product code");
                 Notification.Show(Loc.Get("GUID Scanned"), true);
