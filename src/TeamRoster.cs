@@ -16,7 +16,7 @@ public class TeamRoster : BaseScreen
 	int rosterOriginalActionPoints;
 
 	#region MonoBehaviour
-	void Start()
+	void Awake()
 	{
 		// coin flip to see if away team starts picking first
 		awayPicksFirst = Random.value > 0.5f;

@@ -81,6 +81,8 @@ public abstract class MenuScene : GameTest
 		StartMenu(sport);
 		Click("Main Menu/Menu Container/Quick Play");
 		Next();
+		// The roster's coin flip comes out home first
+		Random.InitState(1);
 		Click("Choose Field/Scroll View/boardwalk");
 		if (sport == GameType.Baseball)
 		{
