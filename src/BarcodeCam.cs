@@ -45,6 +45,7 @@ public class BarcodeCam : BaseScreen
         c = null;
 
         isQuit = false;
+        suspend = false;
 
         try
         {
@@ -144,6 +145,12 @@ public class BarcodeCam : BaseScreen
 				// NOTE: with any multi-threaded buffer like this, I recommended you consider instead using a "double-buffer" or "flip-flop" scheme to avoid
 				// a potentially significant cost that could result from execution bouncing between cores.  You'll need two buffers whose purpose can be flipped each iteration
 				// ex. iteration 1 you copy into buffer A and access from buffer B, 2: buffer B / A, 3: buffer A / B, ...
+                if (W != camTexture.width || H != camTexture.height)
+                {
+                    W = camTexture.width;
+                    H = camTexture.height;
+                    colorData = new Color32[W * H];
+                }
                 c = camTexture.GetPixels32(colorData);
 
                 if (c.Length != W * H)
@@ -162,7 +169,8 @@ public class BarcodeCam : BaseScreen
         }
 
         
-        if (LastResult != previousResult)
+        string result = LastResult;
+        if (result != previousResult)
         {
             Debug.Log("Scanned " + LastResult);
             if (flash != null)
@@ -171,10 +179,10 @@ public class BarcodeCam : BaseScreen
                 flashCounter = 4;
                 Quadarel.AudioManager.Instance.UnlockCardFlash();
             }
-            previousResult = LastResult;
+            previousResult = result;
 
             CodeItem product;
-            if (QRCodes.TryGetValue(LastResult, out product))
+            if (QRCodes.TryGetValue(result, out product))
             {
                 Debug.Log("Found item '" + product.id + "' for code " + LastResult);
                 StartCoroutine(RegisterItem(product));
@@ -184,7 +192,7 @@ public class BarcodeCam : BaseScreen
                 // We're making a very brittle assumption here that a failed code lookup is actually a scanned
                 // Guid code, but there will likely be no surprises given the source of the barcodes.
                 // Furthermore, the server will reject it if it's not a valid Guid.
-                stashedGuid = LastResult;
+                stashedGuid = result;
                 Debug.Log("Scanned what we assume to be a one-shot GUID: " + stashedGuid);
                 foundLabel.text = Loc.Get("Scan product code");
                 Notification.Show(Loc.Get("GUID Scanned"), true);
@@ -410,7 +418,7 @@ public class BarcodeCam : BaseScreen
 		
 		while (true)
 		{
-			if (isQuit) break;
+			if (isQuit || qrThread != Thread.CurrentThread) break;
 
 			try
 			{
@@ -441,6 +449,7 @@ public class BarcodeCam : BaseScreen
 			}
 			catch (System.Exception) 
 			{
+				c = null;
 			}
 		}
 	}
