@@ -257,9 +257,9 @@ namespace Quadarel
 				if(VOVolume != 0)
 				{
 					soundResult = MasterAudio.PlaySound(soundGroupName, volumePercent, null, delay);
-					// The channel is claimed only if Master Audio actually returned a result. It
-					// is released by SetVOFinished when the variation ends.
-					if((soundResult != null) && !allowOverlap)
+					// The channel is claimed only if Master Audio actually played or scheduled the
+					// sound. It is released by SetVOFinished when the variation ends.
+					if((soundResult != null) && (soundResult.SoundPlayed || soundResult.SoundScheduled) && !allowOverlap)
 					{
 						stitchedAudioPlaying = true;
 					}
