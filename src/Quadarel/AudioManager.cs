@@ -274,7 +274,9 @@ namespace Quadarel
 						{
 							// RestoreVolumes runs before SetVOFinished because it was subscribed
 							// first.
-							soundResult.ActingVariation.SoundFinished += new SoundGroupVariation.SoundFinishedEventHandler(RestoreVolumes);
+							// An overlapping line that ends while other VO holds the channel leaves the
+							// volumes ducked for it.
+							soundResult.ActingVariation.SoundFinished += delegate { if(!allowOverlap || !stitchedAudioPlaying) RestoreVolumes(); };
 							if(!allowOverlap) soundResult.ActingVariation.SoundFinished += new SoundGroupVariation.SoundFinishedEventHandler(SetVOFinished);
 							// Ducking is skipped when SFX is already at or below the ducked level,
 							// or muted, so VO never raises the volume.
@@ -370,8 +372,9 @@ namespace Quadarel
 						yield return StartCoroutine(MasterAudio.PlaySoundAndWaitUntilFinished(VOline11));
 					}
 					// Volumes are restored and the flag cleared before the callback runs, so the
-					// callback can start new VO straight away.
-					RestoreVolumes();
+					// callback can start new VO straight away; an overlapping sequence leaves both
+					// to the VO that holds the channel.
+					if(!allowOverlap || !stitchedAudioPlaying) RestoreVolumes();
 					stitchedAudioPlaying &= allowOverlap;
 					// The stored callback is always replaced, so a callback from an earlier
 					// sequence is never run again.

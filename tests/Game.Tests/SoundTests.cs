@@ -210,6 +210,9 @@ public class SoundTests : BaseballTest
 		audio.PlayVO("Cheer", true);
 		Host.Step(75);
 		Assert.True(audio.StitchedAudioPlaying);
+		// The cheer and the overlapping sequence have ended; the held line keeps the volumes down.
+		Assert.Equal(0.3f, Sfx);
+		Assert.Equal(0.1f, MasterAudio.PlaylistMasterVolume);
 		caller.StartCoroutine(audio.PlayStitchedVO("X", "Y"));
 		Assert.Null(audio.PlayVO("Z"));
 		Host.Step(30);
