@@ -190,15 +190,15 @@ public class BasketballBall : Ball
 						
 						float segment = 1.0f/(float)ballAnim.samples;
 						float firstPos = segment*idx;
-						float nextPos = segment*nextIdx;
-						// When nextIdx wraps to 0, len is negative, so curPos and remainingPos
-						// keep their ratio and still sum to 1. Example with 4 samples, norm 0.85:
-						// idx 3, firstPos 0.75, nextPos 0, len -0.75, curPos 0.133, remainingPos
-						// 0.867.
+						float nextPos = segment*(idx+1);
+						// nextPos is the end of this segment even when nextIdx wraps to 0, so len is
+						// one segment and curPos and remainingPos run from 0 to 1. Example with 4
+						// samples, norm 0.85: idx 3, firstPos 0.75, nextPos 1, len 0.25, curPos 0.4,
+						// remainingPos 0.6.
 						float len = nextPos-firstPos;
 						float curPos = norm-firstPos;
 						float remainingPos = nextPos-norm;
-						// len is zero only when samples is 1; the weights then stay unscaled.
+						// len is a whole segment, so never zero.
 						if (len != 0)
 						{
 							curPos = curPos / len;

@@ -76,6 +76,33 @@ public class BasketballMatchTests : BasketballScene
 	}
 
 	[Fact]
+	public void K3_TheDunkedBallBlendsBetweenItsClipSamplesToTheClipEnd()
+	{
+		StartMatch(shooters, weak);
+		Basketball.ball.ballAnims[0].ballAnim[1].offset = new Vector3(0, 1.5f, 0.45f);
+		Assert.True(Play(HumanHasBallInPlay, 3000));
+		var dunker = Basketball.ball.IsLocked();
+		DragTo(new Vector3(5.5f, 0, 0));
+		Touch(game.HumanTeam.GetHoop(), 15);
+		var clip = dunker.GetComponentInChildren<Animator>();
+		float highest = 0, latest = 0;
+		Assert.True(Play(() =>
+		{
+			if (Basketball.ball.IsLocked() == dunker && dunker.CurrentAnimName == "o_Dunk_01_R")
+			{
+				float height = (Basketball.ball.transform.position.y - dunker.GetHips().position.y) / dunker.ScaleFactor;
+				highest = System.Math.Max(highest, height);
+				latest = System.Math.Max(latest, clip.GetCurrentAnimatorStateInfo(0).normalizedTime % 1);
+			}
+			return Basketball.ball.IsLocked() != dunker;
+		}, 300));
+		// In the clip's last segment the ball blends from the last sample toward the first, never
+		// beyond the last.
+		Assert.True(latest > 0.5f, "no frame in the clip's last segment");
+		Assert.InRange(highest, 1.1f, 1.5f + 0.001f);
+	}
+
+	[Fact]
 	public void K4_TheAiGuardsThenBringsTheBallUpAndShoots()
 	{
 		StartMatch(shooters, weak);
