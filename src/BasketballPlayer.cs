@@ -964,7 +964,7 @@ public class BasketballPlayer : Player
 		// Facing closes a fraction modTurnSpeed of the remaining angle each frame. With turnSpeed
 		// * dt = 0.2 and 90 degrees left it turns 18 degrees. Once the fraction reaches 1 (a slow
 		// frame or a high turn speed) it snaps straight to the target angle.
-		if (rem * modTurnSpeed > rem)
+		if (modTurnSpeed > 1)
 			facingDirection = angle;
 		else
 			facingDirection += rem * modTurnSpeed;

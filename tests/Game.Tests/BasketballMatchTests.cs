@@ -53,6 +53,23 @@ public class BasketballMatchTests : BasketballScene
 	}
 
 	[Fact]
+	public void K2_TheDraggedPlayerEasesRoundToANewHeadingToHisLeft()
+	{
+		StartMatch(shooters, weak);
+		Assert.True(Play(HumanHasBallInPlay, 3000));
+		var holder = Basketball.ball.IsLocked();
+		DragTo(new Vector3(3, 0, -2));
+		System.Func<float> heading = () => Vector3.Angle(holder.transform.forward, Vector3.forward);
+		Assert.True(heading() > 110);
+
+		// Sent on up the court he turns left, by a share of the angle each frame.
+		Host.SetMouse(true, Camera.main.WorldToScreenPoint(new Vector3(3, 0, 2)));
+		Assert.True(Play(() => heading() < 100, 10));
+		Assert.True(heading() > 30, "the turn snapped");
+		Assert.True(Play(() => heading() < 5, 30));
+	}
+
+	[Fact]
 	public void K3_ShotsScoreTwoOrThreeByPositionAndAHeldTapDunks()
 	{
 		StartMatch(shooters, weak);
