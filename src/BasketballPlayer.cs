@@ -2310,12 +2310,12 @@ public class BasketballPlayer : Player
 
 			break;
 		case PLAYER_STATE.INBOUND_THROW:
-			// If someone else took the ball, go back to collecting it. The method keeps running
-			// this frame.
+			// If someone else took the ball, go back to collecting it, with no throw this frame.
 			if (Basketball.ball.IsLocked() && Basketball.ball.IsLocked() != this)
 			{
 				throwIn = false;
 				SetState(PLAYER_STATE.MOVE_TO_INBOUND_POINT);
+				break;
 			}
 			if (Moving)
 				break;
