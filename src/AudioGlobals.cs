@@ -105,8 +105,9 @@ public class AudioGlobals : MonoBehaviour
         // Later gaps are 6 + 1..10, which gives 7 to 16 seconds.
         ambientTimer = 6 + Random.Range(1f, 10f);
 
-        // The cast truncates, so values from 0 up to 3 map to the cases below.
-        var randomPicker = (int) Random.Range(0f, 3f);
+        // The cast truncates, so values from 0 up to 4 map to the cases below; 3 and the rare
+        // 4 both take the last.
+        var randomPicker = (int) Random.Range(0f, 4f);
 
         switch (randomPicker)
         {

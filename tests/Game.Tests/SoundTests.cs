@@ -112,7 +112,7 @@ public class SoundTests : BaseballTest
 
 		var clip = new AudioClip();
 		var globals = new GameObject("Audio Globals").AddComponent<AudioGlobals>();
-		globals.throwBall = globals.ambient0 = globals.ambient1 = globals.ambient2 = clip;
+		globals.throwBall = globals.ambient0 = globals.ambient1 = globals.ambient2 = globals.ambient3 = clip;
 		globals.throwBallVolume = 0.6f;
 		var delayed = new GameObject("Crowd").AddComponent<AudioDelay>();
 		delayed.audioClip = clip;
@@ -126,6 +126,8 @@ public class SoundTests : BaseballTest
 		Assert.False(sources[0].isPlaying);
 		Assert.Equal(Time.time + 0.5f, delayed.GetComponentInChildren<AudioSource>().startTime, 3);
 		Assert.True(Host.RunUntil(() => sources.Skip(3).Any(s => s.isPlaying), 300));
+		// The fourth ambient sound comes round too.
+		Assert.True(Host.RunUntil(() => sources[6].isPlaying, 6000));
 		Assert.Empty(Host.Exceptions);
 	}
 
