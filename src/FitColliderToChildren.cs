@@ -23,7 +23,7 @@ public class FitColliderToChildren : MonoBehaviour
 		foreach(Transform child in renderers) 
 		{
 			Collider collider = child.GetComponent<Collider>();
-			if( collider != null)
+			if( collider != null && child != transform)
 			{
 				if( hasBounds )
 				{

@@ -183,6 +183,7 @@ public class SceneryTests : GameTest
 		preprocess.animset = new[] { new AnimSet { playerAnim = Host.NewPrefab("Swing"), ballAnim = Host.NewPrefab("SwingBall") }, new AnimSet { playerAnim = Host.NewPrefab("Catch"), ballAnim = Host.NewPrefab("CatchBall") } };
 
 		var stack = Prop<BoxCollider>("/Crate Stack");
+		stack.size = new Vector3(8f, 8f, 8f);
 		stack.transform.position = new Vector3(1f, 0f, 0f);
 		stack.transform.localScale = new Vector3(2f, 2f, 2f);
 		Prop<BoxCollider>("/Crate Stack/A").transform.localPosition = new Vector3(-2f, 0f, 0f);
@@ -226,8 +227,8 @@ public class SceneryTests : GameTest
 		Assert.True(Global.debug);
 		Assert.Equal("Swing", kid.currentState);
 		Assert.Equal("SwingBall", ball.currentState);
-		Near(new Vector3(1f, 0.75f, 0f), stack.bounds.center);
-		Near(new Vector3(11f, 3.5f, 4f), stack.bounds.size);
+		Near(new Vector3(1f, 1f, 0f), stack.bounds.center);
+		Near(new Vector3(11f, 3f, 2f), stack.bounds.size);
 		Near(new Vector3(3f, 3f, 3f), lone.size);
 		Assert.Equal(new[] { "achmed.avatar" }, avatars.Select(a => GameObject.Find(a + ".avatar")).Where(go => go != null).Select(go => go.name));
 		Assert.Equal(Vector3.zero, GameObject.Find("achmed.avatar").transform.position);
