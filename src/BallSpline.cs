@@ -47,14 +47,15 @@ public class BallSpline : MonoBehaviour {
         
 		Vector3 previous = points[0].transform.position;
 		
-		// j never changes, so every section uses point 0 as its first control point. The preview
-		// can therefore differ from Interp.
+		// j trails i by one (held at 0 for the first section), so each section uses the point
+		// before it as its first control point, as Interp does.
 		int j = 0;
         for (int i = 0; i < points.Length-1; i++)
         {
             Gizmos.color = Color.blue;
             Gizmos.DrawSphere(points[i].position, 0.05f);
 
+            j = Mathf.Max(i - 1, 0);
             int i0 = i;
             int i1 = i + 1;
             int i2 = i + 2;
