@@ -85,7 +85,7 @@ public class BasketballMatchTests : BasketballScene
 
 		Assert.Equal(2, ScoreFrom(new Vector3(4.5f, 0, 0.5f), 1));
 		Assert.Contains(shooter, shotEvents);
-		Assert.Equal(3, ScoreFrom(new Vector3(2, 0, 1.5f), 1));
+		Assert.Equal(3, ScoreFrom(new Vector3(2, 0, -1.5f), 1));
 
 		// Held on the hoop near it, the tap becomes a dunk.
 		Assert.Equal(2, ScoreFrom(new Vector3(5.5f, 0, 0), 15));
@@ -281,7 +281,7 @@ public class BasketballMatchTests : BasketballScene
 		{
 			Assert.True(Play(HumanHasBallInPlay, 3000), "the ball did not come back");
 			start = Host.Frame;
-			DragTo(new Vector3(0.5f, 0, -1));
+			DragTo(new Vector3(0.5f, 0, 0));
 			Play(() => (Host.Frame - start) * Host.FrameTime > 23, 900);
 			int before = game.HumanTeam.score;
 			Touch(game.HumanTeam.GetHoop());

@@ -169,6 +169,9 @@ public class BasketballPowerUpTests : BasketballScene
 		}
 
 		// Ice shoes: the AI runners at half speed. The hoop cover: the AI's shot does not go in.
+		// (Seeded: on some courses a shot comes to rest on the cover, and the physics stand-in
+		// lets a ball at rest sink through a collider.)
+		Random.InitState(1);
 		normal = MaxStep(10, ai);
 		Assert.True(Use(5));
 		Assert.InRange(MaxStep(10, ai) / normal, 0.45f, 0.55f);
