@@ -53,6 +53,23 @@ public class BasketballMatchTests : BasketballScene
 	}
 
 	[Fact]
+	public void K2_TheDraggedPlayerEasesRoundToANewHeadingToHisLeft()
+	{
+		StartMatch(shooters, weak);
+		Assert.True(Play(HumanHasBallInPlay, 3000));
+		var holder = Basketball.ball.IsLocked();
+		DragTo(new Vector3(3, 0, -2));
+		System.Func<float> heading = () => Vector3.Angle(holder.transform.forward, Vector3.forward);
+		Assert.True(heading() > 110);
+
+		// Sent on up the court he turns left, by a share of the angle each frame.
+		Host.SetMouse(true, Camera.main.WorldToScreenPoint(new Vector3(3, 0, 2)));
+		Assert.True(Play(() => heading() < 100, 10));
+		Assert.True(heading() > 30, "the turn snapped");
+		Assert.True(Play(() => heading() < 5, 30));
+	}
+
+	[Fact]
 	public void K3_ShotsScoreTwoOrThreeByPositionAndAHeldTapDunks()
 	{
 		StartMatch(shooters, weak);
@@ -68,11 +85,38 @@ public class BasketballMatchTests : BasketballScene
 
 		Assert.Equal(2, ScoreFrom(new Vector3(4.5f, 0, 0.5f), 1));
 		Assert.Contains(shooter, shotEvents);
-		Assert.Equal(3, ScoreFrom(new Vector3(2, 0, 1.5f), 1));
+		Assert.Equal(3, ScoreFrom(new Vector3(2, 0, -1.5f), 1));
 
 		// Held on the hoop near it, the tap becomes a dunk.
 		Assert.Equal(2, ScoreFrom(new Vector3(5.5f, 0, 0), 15));
 		Assert.True(game.TakingADunk);
+	}
+
+	[Fact]
+	public void K3_TheDunkedBallBlendsBetweenItsClipSamplesToTheClipEnd()
+	{
+		StartMatch(shooters, weak);
+		Basketball.ball.ballAnims[0].ballAnim[1].offset = new Vector3(0, 1.5f, 0.45f);
+		Assert.True(Play(HumanHasBallInPlay, 3000));
+		var dunker = Basketball.ball.IsLocked();
+		DragTo(new Vector3(5.5f, 0, 0));
+		Touch(game.HumanTeam.GetHoop(), 15);
+		var clip = dunker.GetComponentInChildren<Animator>();
+		float highest = 0, latest = 0;
+		Assert.True(Play(() =>
+		{
+			if (Basketball.ball.IsLocked() == dunker && dunker.CurrentAnimName == "o_Dunk_01_R")
+			{
+				float height = (Basketball.ball.transform.position.y - dunker.GetHips().position.y) / dunker.ScaleFactor;
+				highest = System.Math.Max(highest, height);
+				latest = System.Math.Max(latest, clip.GetCurrentAnimatorStateInfo(0).normalizedTime % 1);
+			}
+			return Basketball.ball.IsLocked() != dunker;
+		}, 300));
+		// In the clip's last segment the ball blends from the last sample toward the first, never
+		// beyond the last.
+		Assert.True(latest > 0.5f, "no frame in the clip's last segment");
+		Assert.InRange(highest, 1.1f, 1.5f + 0.001f);
 	}
 
 	[Fact]
@@ -237,7 +281,7 @@ public class BasketballMatchTests : BasketballScene
 		{
 			Assert.True(Play(HumanHasBallInPlay, 3000), "the ball did not come back");
 			start = Host.Frame;
-			DragTo(new Vector3(0.5f, 0, -1));
+			DragTo(new Vector3(0.5f, 0, 0));
 			Play(() => (Host.Frame - start) * Host.FrameTime > 23, 900);
 			int before = game.HumanTeam.score;
 			Touch(game.HumanTeam.GetHoop());
