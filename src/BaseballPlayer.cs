@@ -3466,7 +3466,7 @@ public class BaseballPlayer : Player
 			return false;
 		}
 
-		return Baseball.ball.LockBallToPlayer(this, false);
+		return !startFumble && Baseball.ball.LockBallToPlayer(this, false);
 	}
 	
 	// clears all flags

@@ -176,6 +176,48 @@ public class BaseballMatchTests : BaseballTest
 		Assert.Empty(Host.Exceptions);
 	}
 
+	/// <summary>
+	/// The host's catch poses: every catch clip but the high fumble holds the hand out of reach,
+	/// so a fielder under the ball goes for the high catch that can be fumbled.
+	/// </summary>
+	static void CatchPoses(float deltaTime)
+	{
+		foreach (Animator animator in Host.behaviours.OfType<Animator>().ToArray())
+		{
+			bool away = new[] { "CatchGroundBall", "CatchDiveRight", "CatchMid", "CatchHigh" }.Contains(animator.currentState);
+			foreach (string hand in new[] { "LeftHandLocator", "RightHandLocator" })
+			{
+				Transform t = animator.gameObject.FindChild(hand).transform;
+				t.localPosition = V(t.localPosition.x, away ? 5f : 0.9f, 0.2f);
+			}
+		}
+	}
+
+	[Fact]
+	public void B5_AFumbledHighCatchDropsTheBall()
+	{
+		Host.Stepped += CatchPoses;
+		try
+		{
+			StartMatch();
+			for (int i = 0; i < 9; i++)
+			{
+				game.HumanTeam.GetPlayer(i).kid.skills.skill3.Actual = 0;
+			}
+			BaseballPlayer fielder = null;
+			Play(() => (fielder = Enumerable.Range(0, 9).Select(i => game.HumanTeam.GetPlayer(i)).FirstOrDefault(p => p.today.errors > 0)) != null, V(0, 0.8f, 0));
+			Assert.Equal(1, fielder.today.errors);
+			// The fumble keeps the ball out of the glove while its clip plays (0.85 s).
+			Assert.False(Host.RunUntil(() => Baseball.ball.IsLocked() == fielder, 25));
+			Play(() => Baseball.ball.IsLocked() != null, V(0, 0.8f, 0));
+		}
+		finally
+		{
+			Host.Stepped -= CatchPoses;
+		}
+		Assert.Empty(Host.Exceptions);
+	}
+
 	[Fact]
 	public void B6_RunsTheBases()
 	{
