@@ -203,8 +203,8 @@ public class ArcadeProps : MonoBehaviour {
         foreach (ArcadeProps ap in BaseballGame.Instance.ArcadePropsList)
         {    
             // Both sides are squared, avoiding a square root; range 2 means squared distance under
-            // 4.
-            if (QuickDistance(explosionPosition, ap.transform.position) < (explosionRange * explosionRange))
+            // 4. Props already hit and hidden are left alone.
+            if (ap.renderer.enabled && QuickDistance(explosionPosition, ap.transform.position) < (explosionRange * explosionRange))
             {
                 ArcadeProps arcadeProperty = ap.GetComponent<ArcadeProps>();
                 if (arcadeProperty.arcadePropType == ARCADE_PROP_TYPE.UNBREAKABLE)
@@ -214,7 +214,6 @@ public class ArcadeProps : MonoBehaviour {
                     arcadeProperty.breakObject = true;
                 }
 
-                // Already hidden props in range are still hit and score again.
                 ap.ObjectHit();               
             }
         }

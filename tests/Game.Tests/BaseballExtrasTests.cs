@@ -123,6 +123,27 @@ public class BaseballExtrasTests : BaseballTest
 		Assert.Empty(Host.Exceptions);
 	}
 
+	[Fact]
+	public void B9_ABlastLeavesABrokenPropAlone()
+	{
+		Global.arcade = true;
+		StartMatch();
+		// The ball breaks the 100 prop and goes on to the exploding one, whose blast reaches it.
+		GameObject first = Prop("Arcade_100", V(-0.6f, 8.3f, -14.2f), V(1.5f, 1.5f, 0.3f));
+		GameObject blast = Prop("Arcade_Exploding", V(1.2f, 8f, -14.2f), V(1f, 2f, 2f));
+		GameObject options = Make("/UI Root/Select Play");
+		BaseballPlayer batter = game.OffensiveTeam.GetBatter();
+		Assert.True(Host.RunUntil(() => options.activeSelf && batter.GetState() == PLAYER_STATE.ARCADE_BATTER_IDLE_READY, 600));
+		Assert.True(NGUIHost.Click(Make(Menu + "Top Panel/Button")));
+		Swing(7f, 0.3f);
+
+		Assert.True(Host.RunUntil(() => !blast.renderer.enabled, 300));
+		Assert.False(first.renderer.enabled);
+		Assert.Equal(1, MasterAudio.played.Count(s => s == "Arcade_Hit_Medium"));
+		Assert.Equal("Arcade score 200", Host.Logs.Last(l => l.StartsWith("Arcade score")));
+		Assert.Empty(Host.Exceptions);
+	}
+
 	static float[] Heights()
 	{
 		return new[] { "Top Panel", "Middle Panel", "Bottom Panel" }.Select(p => Make(Menu + p).transform.localPosition.y).ToArray();
