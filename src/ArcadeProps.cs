@@ -209,8 +209,8 @@ public class ArcadeProps : MonoBehaviour {
                 ArcadeProps arcadeProperty = ap.GetComponent<ArcadeProps>();
                 if (arcadeProperty.arcadePropType == ARCADE_PROP_TYPE.UNBREAKABLE)
                 {
-                    // A blast is the only way to break an unbreakable blocker; the flag is never
-                    // cleared, so later plain hits break it too.
+                    // A blast is the only way to break an unbreakable blocker; the break clears
+                    // the flag, so after a respawn plain hits deflect again.
                     arcadeProperty.breakObject = true;
                 }
 
@@ -285,6 +285,7 @@ public class ArcadeProps : MonoBehaviour {
             case ARCADE_PROP_TYPE.UNBREAKABLE:
                 if (breakObject)
                 {
+                    breakObject = false;
                     GlobalSingleton<AudioManager>.Instance.BallHitShatter(this.transform.position);
                     destroyedParticle = this.gameObject.FindChild("destroyedParticle").GetComponent<ParticleSystem>();
                     if (destroyedParticle != null)
