@@ -92,7 +92,7 @@ public class PowerUpController : MonoBehaviour
 			if( index != POWERUPS.NONE )
 				Global.Log( Global.DEBUG_GAMEPLAY, "  Powerup Selected: " + index.ToString() );
 			
-			if ( power >= 0 )
+			if ( power >= 0 && powerUps[power] )
 			{
 				powerUps[power].SetActive( true );
 			

@@ -8,13 +8,18 @@ public class BaseballExtrasTests : BaseballTest
 
 	/// <summary>
 	/// The ball prefab's power-up children, one for each POWERUPS value as PowerUpController indexes
-	/// them: pitching ones double the pitch's speed, batting ones keep the hit on the ground.
+	/// them: pitching ones double the pitch's speed, batting ones keep the hit on the ground. The
+	/// wrecking ball's slot was left empty.
 	/// </summary>
 	static void PowerUps()
 	{
 		var objects = new GameObject[(int)POWERUPS.LOCO + 1];
 		for (int i = 0; i < objects.Length; i++)
 		{
+			if (i == (int)POWERUPS.WRECKING)
+			{
+				continue;
+			}
 			objects[i] = new GameObject(((POWERUPS)i).ToString());
 			objects[i].SetActive(false);
 			objects[i].transform.parent = Baseball.ball.transform;
@@ -72,6 +77,14 @@ public class BaseballExtrasTests : BaseballTest
 		Assert.InRange(advance[0] / advance[1], 1.9f, 2.1f);
 		Assert.Equal(new[] { true, false }, flyBall);
 		Assert.Equal("1", Label(1));
+
+		// The wrecking ball has no object on the ball: picking it still spends it and the pitch goes on.
+		Play(() => game.IsHumanPitching() && game.DefensiveTeam.GetState() == TEAM_STATE.PITCHER_WIND_UP && game.OffensiveTeam.GetState() == TEAM_STATE.BATTER_READY, middle);
+		Assert.True(NGUIHost.Click(Make(Menu + "Bottom Panel/Button")));
+		Assert.True(NGUIHost.Click(Make(Menu + "Bottom Panel/Powerup Panel 2/Button")));
+		Assert.Equal(POWERUPS.WRECKING, Baseball.ball.GetPowerUp());
+		Assert.Equal(0, Profile.instance.GetPowerupQuantity(PowerupType.FastBall, Tier.Three));
+		Play(() => PitchInFlight, middle);
 		Assert.Empty(Host.Exceptions);
 	}
 
