@@ -208,7 +208,7 @@ public class BaseballInningsScreen : BaseScreen
         }
         else
         {
-            if (homeTeam.scores[bg.Inning - 1] > 15 && bg.Inning - 1 > 0)
+            if (bg.Inning > 0 && homeTeam.scores[bg.Inning - 1] > 15)
             {
                 intro = "VO_EndOfInnings_HighRuns";
             }
