@@ -336,10 +336,10 @@ public class BaseballInningsScreen : BaseScreen
 		    StartCoroutine(GlobalSingleton<AudioManager>.Instance.PlayStitchedVO(
                                       intro2,
                                      finalScore,
-                "VO_Team_" + Global.homeTeam.ID,
-                                         bScore,
-                "VO_Team_" + Global.awayTeam.ID + "_down",
+                "VO_Team_" + Global.awayTeam.ID,
                                          aScore,
+                "VO_Team_" + Global.homeTeam.ID + "_down",
+                                         bScore,
                               teamWin ));
 
 			if(Singleton<BaseballGame>.Instance.WinningTeam == BaseballGame.WINNING_TEAM.WINNING_HOME)
