@@ -1399,11 +1399,10 @@ public class BaseballTeam : STeam
 
     public void LoadState(Baseball.LOAD_TYPE loadType)
     {
-        aiPitchTimer = savedAITimer; 
         scores[Singleton<BaseballGame>.Instance.Inning] = savedScore;
     
-        // SetState runs before the loop, so restoring from PITCHER_WIND_UP does not rearm the AI
-        // timer. That timer has just been restored.
+        // SetState rearms the AI timer when it leaves PITCHER_WIND_UP, so the saved timer is
+        // restored last, after every SetState here.
         SetState(savedState);
         // The batter index is restored only for a RUNNING load. Other load types keep the current
         // batter.
@@ -1423,6 +1422,7 @@ public class BaseballTeam : STeam
             Baseball.ball.SetPosition(roster[GetID(Global.POSITION.PITCHER)].GetPosition());
             SetState(TEAM_STATE.WAIT_BATTER_UP);
         }
+        aiPitchTimer = savedAITimer;
     }
 
     public void ClearCatchFlags()
