@@ -145,7 +145,7 @@ public class BaseballTeam : STeam
               : GameObject.Find("Glove_Right_Low")
               ;
             // The glove is created even in arcade mode but is attached only outside it. In arcade
-            // mode the copy is left in the scene unattached.
+            // mode the copy is destroyed.
             GameObject glove = (GameObject)GameObject.Instantiate(g, player.transform.position, player.transform.rotation);
             SkinnedMeshRenderer[] sms = glove.GetComponentsInChildren<SkinnedMeshRenderer>();
             foreach(SkinnedMeshRenderer s in sms)
@@ -156,6 +156,10 @@ public class BaseballTeam : STeam
             if (!Global.arcade)
             {
                 player.AddAvatarItem(glove);
+            }
+            else
+            {
+                GameObject.Destroy(glove);
             }
 
             // Team kit is applied only to pro kids playing for a licensed team that is not their
