@@ -203,18 +203,17 @@ public class ArcadeProps : MonoBehaviour {
         foreach (ArcadeProps ap in BaseballGame.Instance.ArcadePropsList)
         {    
             // Both sides are squared, avoiding a square root; range 2 means squared distance under
-            // 4.
-            if (QuickDistance(explosionPosition, ap.transform.position) < (explosionRange * explosionRange))
+            // 4. Props already hit and hidden are left alone.
+            if (ap.renderer.enabled && QuickDistance(explosionPosition, ap.transform.position) < (explosionRange * explosionRange))
             {
                 ArcadeProps arcadeProperty = ap.GetComponent<ArcadeProps>();
                 if (arcadeProperty.arcadePropType == ARCADE_PROP_TYPE.UNBREAKABLE)
                 {
-                    // A blast is the only way to break an unbreakable blocker; the flag is never
-                    // cleared, so later plain hits break it too.
+                    // A blast is the only way to break an unbreakable blocker; the break clears
+                    // the flag, so after a respawn plain hits deflect again.
                     arcadeProperty.breakObject = true;
                 }
 
-                // Already hidden props in range are still hit and score again.
                 ap.ObjectHit();               
             }
         }
@@ -286,6 +285,7 @@ public class ArcadeProps : MonoBehaviour {
             case ARCADE_PROP_TYPE.UNBREAKABLE:
                 if (breakObject)
                 {
+                    breakObject = false;
                     GlobalSingleton<AudioManager>.Instance.BallHitShatter(this.transform.position);
                     destroyedParticle = this.gameObject.FindChild("destroyedParticle").GetComponent<ParticleSystem>();
                     if (destroyedParticle != null)

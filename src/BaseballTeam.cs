@@ -145,7 +145,7 @@ public class BaseballTeam : STeam
               : GameObject.Find("Glove_Right_Low")
               ;
             // The glove is created even in arcade mode but is attached only outside it. In arcade
-            // mode the copy is left in the scene unattached.
+            // mode the copy is destroyed.
             GameObject glove = (GameObject)GameObject.Instantiate(g, player.transform.position, player.transform.rotation);
             SkinnedMeshRenderer[] sms = glove.GetComponentsInChildren<SkinnedMeshRenderer>();
             foreach(SkinnedMeshRenderer s in sms)
@@ -156,6 +156,10 @@ public class BaseballTeam : STeam
             if (!Global.arcade)
             {
                 player.AddAvatarItem(glove);
+            }
+            else
+            {
+                GameObject.Destroy(glove);
             }
 
             // Team kit is applied only to pro kids playing for a licensed team that is not their
@@ -1399,11 +1403,10 @@ public class BaseballTeam : STeam
 
     public void LoadState(Baseball.LOAD_TYPE loadType)
     {
-        aiPitchTimer = savedAITimer; 
         scores[Singleton<BaseballGame>.Instance.Inning] = savedScore;
     
-        // SetState runs before the loop, so restoring from PITCHER_WIND_UP does not rearm the AI
-        // timer. That timer has just been restored.
+        // SetState rearms the AI timer when it leaves PITCHER_WIND_UP, so the saved timer is
+        // restored last, after every SetState here.
         SetState(savedState);
         // The batter index is restored only for a RUNNING load. Other load types keep the current
         // batter.
@@ -1423,6 +1426,7 @@ public class BaseballTeam : STeam
             Baseball.ball.SetPosition(roster[GetID(Global.POSITION.PITCHER)].GetPosition());
             SetState(TEAM_STATE.WAIT_BATTER_UP);
         }
+        aiPitchTimer = savedAITimer;
     }
 
     public void ClearCatchFlags()

@@ -8,13 +8,18 @@ public class BaseballExtrasTests : BaseballTest
 
 	/// <summary>
 	/// The ball prefab's power-up children, one for each POWERUPS value as PowerUpController indexes
-	/// them: pitching ones double the pitch's speed, batting ones keep the hit on the ground.
+	/// them: pitching ones double the pitch's speed, batting ones keep the hit on the ground. The
+	/// wrecking ball's slot was left empty.
 	/// </summary>
 	static void PowerUps()
 	{
 		var objects = new GameObject[(int)POWERUPS.LOCO + 1];
 		for (int i = 0; i < objects.Length; i++)
 		{
+			if (i == (int)POWERUPS.WRECKING)
+			{
+				continue;
+			}
 			objects[i] = new GameObject(((POWERUPS)i).ToString());
 			objects[i].SetActive(false);
 			objects[i].transform.parent = Baseball.ball.transform;
@@ -72,6 +77,14 @@ public class BaseballExtrasTests : BaseballTest
 		Assert.InRange(advance[0] / advance[1], 1.9f, 2.1f);
 		Assert.Equal(new[] { true, false }, flyBall);
 		Assert.Equal("1", Label(1));
+
+		// The wrecking ball has no object on the ball: picking it still spends it and the pitch goes on.
+		Play(() => game.IsHumanPitching() && game.DefensiveTeam.GetState() == TEAM_STATE.PITCHER_WIND_UP && game.OffensiveTeam.GetState() == TEAM_STATE.BATTER_READY, middle);
+		Assert.True(NGUIHost.Click(Make(Menu + "Bottom Panel/Button")));
+		Assert.True(NGUIHost.Click(Make(Menu + "Bottom Panel/Powerup Panel 2/Button")));
+		Assert.Equal(POWERUPS.WRECKING, Baseball.ball.GetPowerUp());
+		Assert.Equal(0, Profile.instance.GetPowerupQuantity(PowerupType.FastBall, Tier.Three));
+		Play(() => PitchInFlight, middle);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -120,6 +133,27 @@ public class BaseballExtrasTests : BaseballTest
 		Assert.Contains("Arcade_Hit_Medium", MasterAudio.played);
 		Assert.Contains("Arcade_Hit_Hard", MasterAudio.played);
 		Assert.Contains("Arcade score 600", Host.Logs);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void B9_ABlastLeavesABrokenPropAlone()
+	{
+		Global.arcade = true;
+		StartMatch();
+		// The ball breaks the 100 prop and goes on to the exploding one, whose blast reaches it.
+		GameObject first = Prop("Arcade_100", V(-0.6f, 8.3f, -14.2f), V(1.5f, 1.5f, 0.3f));
+		GameObject blast = Prop("Arcade_Exploding", V(1.2f, 8f, -14.2f), V(1f, 2f, 2f));
+		GameObject options = Make("/UI Root/Select Play");
+		BaseballPlayer batter = game.OffensiveTeam.GetBatter();
+		Assert.True(Host.RunUntil(() => options.activeSelf && batter.GetState() == PLAYER_STATE.ARCADE_BATTER_IDLE_READY, 600));
+		Assert.True(NGUIHost.Click(Make(Menu + "Top Panel/Button")));
+		Swing(7f, 0.3f);
+
+		Assert.True(Host.RunUntil(() => !blast.renderer.enabled, 300));
+		Assert.False(first.renderer.enabled);
+		Assert.Equal(1, MasterAudio.played.Count(s => s == "Arcade_Hit_Medium"));
+		Assert.Equal("Arcade score 200", Host.Logs.Last(l => l.StartsWith("Arcade score")));
 		Assert.Empty(Host.Exceptions);
 	}
 
