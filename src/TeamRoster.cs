@@ -355,6 +355,7 @@ public class TeamRoster : BaseScreen
 		if(rosterKids.Count == 0)
 		{
 			Debug.Log("Oh dear. Home team ended up with no players to select from.");
+			return;
 		}
 
 		int selection = Random.Range(0, rosterKids.Count);
