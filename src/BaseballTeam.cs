@@ -538,14 +538,14 @@ public class BaseballTeam : STeam
             {
                 if (UnityEngine.Random.Range(0.0f, 1.0f) < Baseball.AIPowerupChance)
                 {
-                    Baseball.ball.SelectPowerUp(pitchingPowerUps[UnityEngine.Random.Range(0, 7)]);
+                    Baseball.ball.SelectPowerUp(pitchingPowerUps[UnityEngine.Random.Range(0, pitchingPowerUps.Length)]);
                 }
             }
             if (Singleton<BaseballGame>.Instance.IsHumanPitching())
             {
                 if (UnityEngine.Random.Range(0.0f, 1.0f) < Baseball.AIPowerupChance)
                 {
-                    Baseball.ball.SelectPowerUp(battingPowerUps[UnityEngine.Random.Range(0, 7)]);
+                    Baseball.ball.SelectPowerUp(battingPowerUps[UnityEngine.Random.Range(0, battingPowerUps.Length)]);
                 }
             }
         }
