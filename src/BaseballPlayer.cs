@@ -3982,10 +3982,10 @@ public class BaseballPlayer : Player
 		
 		max = turnSpeed * GameTime.DeltaTime;
 		// The step is the remaining angle times turnSpeed × deltaTime, so the turn slows down as
-		// it nears the target. When the product passes s, the facing snaps to the target.
+		// it nears the target. Once turnSpeed × deltaTime passes 1, the facing snaps to the target.
 		c = s * max;
 		
-		if(c > s)
+		if(max > 1f)
 		{
 			facingDirection = a;
 		}
