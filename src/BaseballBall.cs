@@ -989,6 +989,8 @@ public class BaseballBall : Ball
 		currentBallNodeTime = 0f;
 		ballPositions = 0;
 		currentBallPosition = 0;
+		// A catch offset was set for the old path's nodes, so it must not bend the new one.
+		ballCatchEnable = false;
 		float stepTime = 0f;
 		float pointTime = 0f;
 		// These two settings are copied and put back afterwards, so building the path leaves them

@@ -176,6 +176,18 @@ public class BaseballMatchTests : BaseballTest
 		Assert.Empty(Host.Exceptions);
 	}
 
+	[Fact]
+	public void B5_FieldsAGroundBallThatStops()
+	{
+		StartMatch();
+		// On this course a ground ball stops within a second of the time an earlier catch was
+		// aimed at. That catch's pull toward the glove must not bend the new path under the
+		// ground, where no fielder goes for the ball and the half inning never ends.
+		Random.InitState(9);
+		Play(() => game.InningHalf == 1, V(0, 0.8f, 0));
+		Assert.Empty(Host.Exceptions);
+	}
+
 	/// <summary>
 	/// The host's catch poses: every catch clip but the high fumble holds the hand out of reach,
 	/// so a fielder under the ball goes for the high catch that can be fumbled.
