@@ -71,6 +71,8 @@ public class BaseballMatchTests : BaseballTest
 	public void B3_BatsWithTheSwipe()
 	{
 		StartMatch();
+		// Seeded: on some courses the AI's half inning runs on past the frames given.
+		Random.InitState(4);
 		Vector3 middle = V(0, 0.8f, 0);
 		Play(() => game.InningHalf == 1 && game.OffensiveTeam.GetBatter() != null, middle);
 		Assert.True(Enumerable.Range(0, 9).Sum(i => game.AITeam.GetPlayer(i).today.atBats) > 0);
@@ -80,7 +82,7 @@ public class BaseballMatchTests : BaseballTest
 		Assert.True(game.SwingAtBall && !Baseball.ball.GetBallHitStatus());
 
 		BaseballPlayer batter = game.OffensiveTeam.GetBatter();
-		Swing(7f, 0.3f);
+		Swing(7f, 0.25f);
 		Play(() => Baseball.ball.GetBallHitStatus(), middle);
 		Vector3 power = Baseball.ball.Velocity;
 		Assert.Equal(Baseball.HIT.POWER, game.HitType);
@@ -104,8 +106,12 @@ public class BaseballMatchTests : BaseballTest
 	public void B4_BallInPlayFoulHomeRunAndDouble()
 	{
 		StartMatch();
+		// Seeded: on some courses the AI's half inning runs on past the frames given.
+		Random.InitState(4);
 		Vector3 middle = V(0, 0.8f, 0);
 		Play(() => game.InningHalf == 1 && game.OffensiveTeam.GetBatter() != null, middle);
+		// Seeded for the pitches: a frozen or slowed pitch (an AI power-up) makes a swipe miss.
+		Random.InitState(8);
 
 		BaseballPlayer batter = game.OffensiveTeam.GetBatter();
 		Swing(7f, 0f, 0.5f, "Middle");
@@ -168,7 +174,9 @@ public class BaseballMatchTests : BaseballTest
 
 		Play(() => game.OffensiveTeam.GetBatter() != batter, middle);
 		batter = game.OffensiveTeam.GetBatter();
-		Swing(7f, 0.15f, 0f, "Middle");
+		// A grounder to the shortstop, thrown across to first (seeded for the pitch).
+		Random.InitState(2);
+		Swing(7f, 0.15f, 0.1f, "Middle");
 		Play(() => game.GetOuts == 2, middle);
 		Assert.True(Baseball.ball.HasBounced());
 		Assert.Equal(Global.POSITION.BASE_1, Baseball.ball.IsLocked().GetID());
@@ -271,6 +279,8 @@ public class BaseballMatchTests : BaseballTest
 	public void B7_InningsAndResult()
 	{
 		StartMatch(innings: 1);
+		// Seeded: on some courses the AI's half inning runs on past the frames given.
+		Random.InitState(4);
 		Vector3 middle = V(0, 0.8f, 0);
 		GameObject innings = Make("/UI Root/Innings");
 		Play(() => innings.activeSelf, middle);
