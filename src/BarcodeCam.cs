@@ -172,7 +172,7 @@ public class BarcodeCam : BaseScreen
         string result = LastResult;
         if (result != previousResult)
         {
-            Debug.Log("Scanned " + LastResult);
+            Debug.Log("Scanned " + result);
             if (flash != null)
             {
                 flash.SetActive(true);
@@ -184,7 +184,7 @@ public class BarcodeCam : BaseScreen
             CodeItem product;
             if (QRCodes.TryGetValue(result, out product))
             {
-                Debug.Log("Found item '" + product.id + "' for code " + LastResult);
+                Debug.Log("Found item '" + product.id + "' for code " + result);
                 StartCoroutine(RegisterItem(product));
             }
             else
